@@ -1,0 +1,12 @@
+using XnaFont = Microsoft.Xna.Framework.Graphics.SpriteFont;
+
+namespace Jukebox
+{
+    public enum FontStyle
+    {
+        /// <summary>
+        /// Value 0, so an unset FontStyle field or variable equals Text.
+        /// </summary>
+        Text
+    }
+}
