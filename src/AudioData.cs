@@ -149,7 +149,7 @@ namespace Jukebox
 	
 		public bool SongIsOver()
 		{
-			int active=Bass.BASS_ChannelIsActive(_stream);
+			int active=(int)Bass.BASS_ChannelIsActive(_stream);
 
 			if(active==(int)BASSActive.BASS_ACTIVE_STALLED || active==(int)BASSActive.BASS_ACTIVE_STOPPED)
 				return true;

@@ -97,7 +97,7 @@ namespace Jukebox
             fontTexture = (Texture2D)Texture.FromFile(graphicsService.GraphicsDevice, assembly.GetManifestResourceStream("Jukebox.superFont.png"));
 
             // Register an event handler for DeviceCreated.
-            graphicsService.DeviceCreated += new EventHandler(graphicsService_DeviceCreated);
+            graphicsService.DeviceCreated += new EventHandler<EventArgs>(graphicsService_DeviceCreated);
 
             // Only created when missing, so calling Init again after Dispose builds a fresh batch.
             if (batch == null)

@@ -306,6 +306,11 @@ namespace Jukebox {
         /// </summary>
         public static bool ControllerABtnDown(PlayerIndex CurIndex)
         { return ControllerABtnDown(CurIndex, true); }
+        /// <summary>
+        /// The no-argument forms read pad one and report a fresh press only (Repeat false).
+        /// </summary>
+        public static bool ControllerABtnDown()
+        { return ControllerABtnDown(PlayerIndex.One, false); }
         public static bool WasControllerABtnDown(PlayerIndex CurIndex)
         {
             return (LastGamePadState[(int)CurIndex].Buttons.A == ButtonState.Pressed);
@@ -321,6 +326,8 @@ namespace Jukebox {
         }
         public static bool ControllerBBtnDown(PlayerIndex CurIndex)
         { return ControllerBBtnDown(CurIndex, true); }
+        public static bool ControllerBBtnDown()
+        { return ControllerBBtnDown(PlayerIndex.One, false); }
         public static bool WasControllerBBtnDown(PlayerIndex CurIndex)
         {
             return (LastGamePadState[(int)CurIndex].Buttons.B == ButtonState.Pressed);
@@ -336,6 +343,8 @@ namespace Jukebox {
         }
         public static bool ControllerXBtnDown(PlayerIndex CurIndex)
         { return ControllerXBtnDown(CurIndex, true); }
+        public static bool ControllerXBtnDown()
+        { return ControllerXBtnDown(PlayerIndex.One, false); }
         public static bool WasControllerXBtnDown(PlayerIndex CurIndex)
         {
             return (LastGamePadState[(int)CurIndex].Buttons.X == ButtonState.Pressed);
@@ -351,6 +360,8 @@ namespace Jukebox {
         }
         public static bool ControllerYBtnDown(PlayerIndex CurIndex)
         { return ControllerYBtnDown(CurIndex, true); }
+        public static bool ControllerYBtnDown()
+        { return ControllerYBtnDown(PlayerIndex.One, false); }
         public static bool WasControllerYBtnDown(PlayerIndex CurIndex)
         {
             return (LastGamePadState[(int)CurIndex].Buttons.Y == ButtonState.Pressed);
@@ -381,6 +392,8 @@ namespace Jukebox {
         }
         public static bool ControllerStartBtnDown(PlayerIndex CurIndex)
         { return ControllerStartBtnDown(CurIndex, true); }
+        public static bool ControllerStartBtnDown()
+        { return ControllerStartBtnDown(PlayerIndex.One, false); }
         public static bool WasControllerStartBtnDown(PlayerIndex CurIndex)
         {
             return (LastGamePadState[(int)CurIndex].Buttons.Start == ButtonState.Pressed);
@@ -396,6 +409,8 @@ namespace Jukebox {
         }
         public static bool ControllerLeftShoulderBtnDown(PlayerIndex CurIndex)
         { return ControllerLeftShoulderBtnDown(CurIndex, true); }
+        public static bool ControllerLeftShoulderBtnDown()
+        { return ControllerLeftShoulderBtnDown(PlayerIndex.One, false); }
         public static bool WasControllerLeftShoulderBtnDown(PlayerIndex CurIndex)
         {
             return (LastGamePadState[(int)CurIndex].Buttons.LeftShoulder == ButtonState.Pressed);
@@ -411,6 +426,8 @@ namespace Jukebox {
         }
         public static bool ControllerRightShoulderBtnDown(PlayerIndex CurIndex)
         { return ControllerRightShoulderBtnDown(CurIndex, true); }
+        public static bool ControllerRightShoulderBtnDown()
+        { return ControllerRightShoulderBtnDown(PlayerIndex.One, false); }
         public static bool WasControllerRightShoulderBtnDown(PlayerIndex CurIndex)
         {
             return (LastGamePadState[(int)CurIndex].Buttons.RightShoulder == ButtonState.Pressed);
@@ -517,6 +534,8 @@ namespace Jukebox {
         {
             return (CurrentGamePadState[(int)CurIndex].ThumbSticks.Left);
         }
+        public static Vector2 ControllerLeftStick()
+        { return ControllerLeftStick(PlayerIndex.One); }
         public static Vector2 ControllerRightStick(PlayerIndex CurIndex) //returns the position of the right stick on the controller on the given index
         {
             return (CurrentGamePadState[(int)CurIndex].ThumbSticks.Right);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Ch.Pelbenor.EDGE.Jukebox;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
@@ -2966,7 +2965,7 @@ namespace Jukebox
             if (fadeOut > 1.0)
                 fadeOut = 1.0;
 
-            spriteBatch.Draw(feedbackTexture[feedbackColor1], new Rectangle(0, (int)(452 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(92 * jukebox.heightFactor)), new Color(255, 255, 255, (byte)(255.0 * fadeOut)));
+            spriteBatch.Draw(feedbackTexture[feedbackColor1], new Rectangle(0, (int)(452 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(92 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255.0 * fadeOut)));
         }
 
         //displays the score for player two
@@ -2980,7 +2979,7 @@ namespace Jukebox
             if (fadeOut > 1.0)
                 fadeOut = 1.0;
 
-            spriteBatch.Draw(feedbackTexture[feedbackColor2], new Rectangle((int)(720 * jukebox.widthFactor), (int)(452 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(92 * jukebox.heightFactor)), new Color(255, 255, 255, (byte)(255.0 * fadeOut)));
+            spriteBatch.Draw(feedbackTexture[feedbackColor2], new Rectangle((int)(720 * jukebox.widthFactor), (int)(452 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(92 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255.0 * fadeOut)));
         }
     }
 }

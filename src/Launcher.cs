@@ -81,7 +81,7 @@ namespace Jukebox {
 
 			Window.Title = "Jukebox";
 			Window.AllowUserResizing = true;
-			Window.ClientSizeChanged += new EventHandler(Window_ClientSizeChanged);
+			Window.ClientSizeChanged += new EventHandler<EventArgs>(Window_ClientSizeChanged);
 
 			audioObject.Initialize();
 			audioObject2.Initialize();
@@ -202,7 +202,7 @@ namespace Jukebox {
 		/// Only the current mode's textures are loaded, so every change of gameMode has to be
 		/// followed by a call here. The sprite batch is rebuilt on each call.
 		/// </summary>
-		protected override void LoadGraphicsContent(bool loadAllContent) {
+		protected void LoadGraphicsContent(bool loadAllContent) {
 			reload = false;
 
 			Assembly assembly = Assembly.GetExecutingAssembly();
@@ -251,7 +251,7 @@ namespace Jukebox {
 			spriteBatch = new SpriteBatch(graphics.GraphicsDevice);
 		}
 
-		protected override void UnloadGraphicsContent(bool unloadAllContent) {
+		protected void UnloadGraphicsContent(bool unloadAllContent) {
 			if(unloadAllContent) {
 				content.Unload();
 			}

@@ -5,7 +5,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -2425,7 +2424,7 @@ namespace Jukebox
                 if (scoreTransparancy > 1) scoreTransparancy = 1;
                 if (num > 0)
                 {
-                    spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color(255, 255, 255, (byte)(255f * scoreTransparancy)));
+                    spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreTransparancy)));
                     // The rightmost digit sits at 523 + 12.5 * digits so the number is centred in
                     // the bubble. Example: 1800 puts its rightmost digit at 573 and its leftmost
                     // at 498.
@@ -2433,7 +2432,7 @@ namespace Jukebox
                     while (num >= 1)
                     {
                         int remainder = num % 10;
-                        spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((digits - 25 * place) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color(255, 255, 255, (byte)(255f * scoreTransparancy)));
+                        spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((digits - 25 * place) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreTransparancy)));
                         place++;
                         num = num / 10;
 
@@ -2441,8 +2440,8 @@ namespace Jukebox
                 }
                 else if (num < 0)
                 {
-                    spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color(255, 255, 255, (byte)(255f * scoreTransparancy)));
-                    spriteBatch.Draw(lose1000Texture, new Rectangle((int)(468 * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color(255, 255, 255, (byte)(255f * scoreTransparancy)));
+                    spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreTransparancy)));
+                    spriteBatch.Draw(lose1000Texture, new Rectangle((int)(468 * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreTransparancy)));
                 }
             }
         }

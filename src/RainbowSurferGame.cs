@@ -2212,23 +2212,23 @@ namespace Jukebox
 
             // Each tile is drawn one pixel wider to hide seams after rounding. Tiles take the
             // three alphas in a different order so neighbours do not pulse together.
-            spriteBatch.Draw(star1Texture, new Rectangle((int)(bg1.x*jukebox.widthFactor), (int)(bg1.y*jukebox.heightFactor), (int)((bg1.width+1) * jukebox.widthFactor), (int)(bg1.height*jukebox.heightFactor)), new Color(255, 255, 255, starAlpha1));
-            spriteBatch.Draw(star2Texture, new Rectangle((int)(bg1.x * jukebox.widthFactor), (int)(bg1.y * jukebox.heightFactor), (int)((bg1.width + 1) * jukebox.widthFactor), (int)(bg1.height * jukebox.heightFactor)), new Color(255, 255, 255, starAlpha2));
-            spriteBatch.Draw(star3Texture, new Rectangle((int)(bg1.x * jukebox.widthFactor), (int)(bg1.y * jukebox.heightFactor), (int)((bg1.width + 1) * jukebox.widthFactor), (int)(bg1.height * jukebox.heightFactor)), new Color(255, 255, 255, starAlpha3));
+            spriteBatch.Draw(star1Texture, new Rectangle((int)(bg1.x*jukebox.widthFactor), (int)(bg1.y*jukebox.heightFactor), (int)((bg1.width+1) * jukebox.widthFactor), (int)(bg1.height*jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, starAlpha1));
+            spriteBatch.Draw(star2Texture, new Rectangle((int)(bg1.x * jukebox.widthFactor), (int)(bg1.y * jukebox.heightFactor), (int)((bg1.width + 1) * jukebox.widthFactor), (int)(bg1.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, starAlpha2));
+            spriteBatch.Draw(star3Texture, new Rectangle((int)(bg1.x * jukebox.widthFactor), (int)(bg1.y * jukebox.heightFactor), (int)((bg1.width + 1) * jukebox.widthFactor), (int)(bg1.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, starAlpha3));
 
-            spriteBatch.Draw(star1Texture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), new Color(255, 255, 255, starAlpha2));
-            spriteBatch.Draw(star2Texture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), new Color(255, 255, 255, starAlpha3));
-            spriteBatch.Draw(star3Texture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), new Color(255, 255, 255, starAlpha1));
+            spriteBatch.Draw(star1Texture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, starAlpha2));
+            spriteBatch.Draw(star2Texture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, starAlpha3));
+            spriteBatch.Draw(star3Texture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, starAlpha1));
 
-            spriteBatch.Draw(star1Texture, new Rectangle((int)(bg3.x * jukebox.widthFactor), (int)(bg3.y * jukebox.heightFactor), (int)((bg3.width + 1) * jukebox.widthFactor), (int)(bg3.height * jukebox.heightFactor)), new Color(255, 255, 255, starAlpha3));
-            spriteBatch.Draw(star2Texture, new Rectangle((int)(bg3.x * jukebox.widthFactor), (int)(bg3.y * jukebox.heightFactor), (int)((bg3.width + 1) * jukebox.widthFactor), (int)(bg3.height * jukebox.heightFactor)), new Color(255, 255, 255, starAlpha1));
-            spriteBatch.Draw(star3Texture, new Rectangle((int)(bg3.x * jukebox.widthFactor), (int)(bg3.y * jukebox.heightFactor), (int)((bg3.width + 1) * jukebox.widthFactor), (int)(bg3.height * jukebox.heightFactor)), new Color(255, 255, 255, starAlpha2));
+            spriteBatch.Draw(star1Texture, new Rectangle((int)(bg3.x * jukebox.widthFactor), (int)(bg3.y * jukebox.heightFactor), (int)((bg3.width + 1) * jukebox.widthFactor), (int)(bg3.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, starAlpha3));
+            spriteBatch.Draw(star2Texture, new Rectangle((int)(bg3.x * jukebox.widthFactor), (int)(bg3.y * jukebox.heightFactor), (int)((bg3.width + 1) * jukebox.widthFactor), (int)(bg3.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, starAlpha1));
+            spriteBatch.Draw(star3Texture, new Rectangle((int)(bg3.x * jukebox.widthFactor), (int)(bg3.y * jukebox.heightFactor), (int)((bg3.width + 1) * jukebox.widthFactor), (int)(bg3.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, starAlpha2));
 
 
             // The blue sky fades out over the song, uncovering the stars drawn beneath it.
             byte skyAlpha = (byte)(255 * ratio);
 
-            spriteBatch.Draw(blueSkyTexture, new Rectangle(0, 0, (int)(1280 * jukebox.widthFactor), (int)(960 * jukebox.heightFactor)), new Color(255, 255, 255, skyAlpha));
+            spriteBatch.Draw(blueSkyTexture, new Rectangle(0, 0, (int)(1280 * jukebox.widthFactor), (int)(960 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, skyAlpha));
 
             
 
@@ -2316,7 +2316,7 @@ namespace Jukebox
             int scoreX = (int)(avatar.baseX * zoomScale - screenZoomXOffset);
             int scoreY = (int)(avatar.baseY * zoomScale - screenZoomYOffset);
             // The cloud sits 150 pixels above the rider, scaled with the zoom.
-            spriteBatch.Draw(scoreCloudTexture, new Rectangle((int)((scoreX - 63 * zoomScale) * jukebox.widthFactor), (int)((scoreY - (int)(150 * zoomScale)) * jukebox.heightFactor), (int)(125 * zoomScale * jukebox.widthFactor), (int)(90 * zoomScale * jukebox.heightFactor)), new Color(255, 255, 255, (byte)(255 * ratio)));
+            spriteBatch.Draw(scoreCloudTexture, new Rectangle((int)((scoreX - 63 * zoomScale) * jukebox.widthFactor), (int)((scoreY - (int)(150 * zoomScale)) * jukebox.heightFactor), (int)(125 * zoomScale * jukebox.widthFactor), (int)(90 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * ratio)));
             int legit_length = (int)(Math.Floor(Math.Log10(scoreCopy)) + 1);
             while (scoreCopy >= 1)
             {
@@ -2324,7 +2324,7 @@ namespace Jukebox
 
                 // Digits are 20 wide and centred on the rider. Example: 250 puts 0, 5, 2 at
                 // offsets 10, -10, -30, since iter starts at 1.
-                spriteBatch.Draw(scoreTexture[digit], new Rectangle((int)((scoreX + (legit_length * 10 - 20 * iter) * zoomScale) * jukebox.widthFactor), (int)((scoreY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color(255, 255, 255, (byte)(255 * ratio)));
+                spriteBatch.Draw(scoreTexture[digit], new Rectangle((int)((scoreX + (legit_length * 10 - 20 * iter) * zoomScale) * jukebox.widthFactor), (int)((scoreY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * ratio)));
 
                 iter++;
                 scoreCopy = scoreCopy / 10;

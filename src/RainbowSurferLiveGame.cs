@@ -1604,25 +1604,25 @@ namespace Jukebox
             byte star3Alpha = (byte)(255.0 * Math.Pow(jukebox.audioObjectLive.GetChannelNormalizedZScore(192), 1) * (1.0 - percent));
 
             // One extra unit of width overlaps the next tile so rounding leaves no seam.
-            spriteBatch.Draw(star1Texture, new Rectangle((int)(bg1.x * jukebox.widthFactor), (int)(bg1.y * jukebox.heightFactor), (int)((bg1.width + 1) * jukebox.widthFactor), (int)(bg1.height * jukebox.heightFactor)), new Color(255, 255, 255, star1Alpha));
-            spriteBatch.Draw(star2Texture, new Rectangle((int)(bg1.x * jukebox.widthFactor), (int)(bg1.y * jukebox.heightFactor), (int)((bg1.width + 1) * jukebox.widthFactor), (int)(bg1.height * jukebox.heightFactor)), new Color(255, 255, 255, star2Alpha));
-            spriteBatch.Draw(star3Texture, new Rectangle((int)(bg1.x * jukebox.widthFactor), (int)(bg1.y * jukebox.heightFactor), (int)((bg1.width + 1) * jukebox.widthFactor), (int)(bg1.height * jukebox.heightFactor)), new Color(255, 255, 255, star3Alpha));
+            spriteBatch.Draw(star1Texture, new Rectangle((int)(bg1.x * jukebox.widthFactor), (int)(bg1.y * jukebox.heightFactor), (int)((bg1.width + 1) * jukebox.widthFactor), (int)(bg1.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, star1Alpha));
+            spriteBatch.Draw(star2Texture, new Rectangle((int)(bg1.x * jukebox.widthFactor), (int)(bg1.y * jukebox.heightFactor), (int)((bg1.width + 1) * jukebox.widthFactor), (int)(bg1.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, star2Alpha));
+            spriteBatch.Draw(star3Texture, new Rectangle((int)(bg1.x * jukebox.widthFactor), (int)(bg1.y * jukebox.heightFactor), (int)((bg1.width + 1) * jukebox.widthFactor), (int)(bg1.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, star3Alpha));
 
             // The three alphas are assigned in a rotated order on each tile, so neighbouring tiles
             // do not pulse in step.
-            spriteBatch.Draw(star1Texture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), new Color(255, 255, 255, star2Alpha));
-            spriteBatch.Draw(star2Texture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), new Color(255, 255, 255, star3Alpha));
-            spriteBatch.Draw(star3Texture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), new Color(255, 255, 255, star1Alpha));
+            spriteBatch.Draw(star1Texture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, star2Alpha));
+            spriteBatch.Draw(star2Texture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, star3Alpha));
+            spriteBatch.Draw(star3Texture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, star1Alpha));
 
-            spriteBatch.Draw(star1Texture, new Rectangle((int)(bg3.x * jukebox.widthFactor), (int)(bg3.y * jukebox.heightFactor), (int)((bg3.width + 1) * jukebox.widthFactor), (int)(bg3.height * jukebox.heightFactor)), new Color(255, 255, 255, star3Alpha));
-            spriteBatch.Draw(star2Texture, new Rectangle((int)(bg3.x * jukebox.widthFactor), (int)(bg3.y * jukebox.heightFactor), (int)((bg3.width + 1) * jukebox.widthFactor), (int)(bg3.height * jukebox.heightFactor)), new Color(255, 255, 255, star1Alpha));
-            spriteBatch.Draw(star3Texture, new Rectangle((int)(bg3.x * jukebox.widthFactor), (int)(bg3.y * jukebox.heightFactor), (int)((bg3.width + 1) * jukebox.widthFactor), (int)(bg3.height * jukebox.heightFactor)), new Color(255, 255, 255, star2Alpha));
+            spriteBatch.Draw(star1Texture, new Rectangle((int)(bg3.x * jukebox.widthFactor), (int)(bg3.y * jukebox.heightFactor), (int)((bg3.width + 1) * jukebox.widthFactor), (int)(bg3.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, star3Alpha));
+            spriteBatch.Draw(star2Texture, new Rectangle((int)(bg3.x * jukebox.widthFactor), (int)(bg3.y * jukebox.heightFactor), (int)((bg3.width + 1) * jukebox.widthFactor), (int)(bg3.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, star1Alpha));
+            spriteBatch.Draw(star3Texture, new Rectangle((int)(bg3.x * jukebox.widthFactor), (int)(bg3.y * jukebox.heightFactor), (int)((bg3.width + 1) * jukebox.widthFactor), (int)(bg3.height * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, star2Alpha));
 
             // The blue sky fades from opaque to clear over the song, uncovering the star layers
             // drawn beneath it.
             byte blueSkyAlpha = (byte)(255.0 * percent);
 
-            spriteBatch.Draw(blueSkyTexture, new Rectangle(0, 0, (int)(1280 * jukebox.widthFactor), (int)(960 * jukebox.heightFactor)), new Color(255, 255, 255, blueSkyAlpha));
+            spriteBatch.Draw(blueSkyTexture, new Rectangle(0, 0, (int)(1280 * jukebox.widthFactor), (int)(960 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, blueSkyAlpha));
 
             spriteBatch.Draw(castleTexture, new Rectangle((int)(bg1.x * jukebox.widthFactor), (int)(bg1.y * jukebox.heightFactor), (int)((bg1.width + 1) * jukebox.widthFactor), (int)(bg1.height * jukebox.heightFactor)), Color.White);
             spriteBatch.Draw(castleTexture, new Rectangle((int)(bg2.x * jukebox.widthFactor), (int)(bg2.y * jukebox.heightFactor), (int)((bg2.width + 1) * jukebox.widthFactor), (int)(bg2.height * jukebox.heightFactor)), Color.White);
@@ -1700,7 +1700,7 @@ namespace Jukebox
 
             // The cloud is centred horizontally over the avatar and sits 150 units above it. Both
             // scale with zoom so it stays attached while zoomed.
-            spriteBatch.Draw(scoreCloudTexture, new Rectangle((int)((baseX - 63 * zoomScale) * jukebox.widthFactor), (int)((baseY - (int)(150 * zoomScale)) * jukebox.heightFactor), (int)(125 * zoomScale * jukebox.widthFactor), (int)(90 * zoomScale * jukebox.heightFactor)), new Color(255, 255, 255, (byte)(255.0 * percent)));
+            spriteBatch.Draw(scoreCloudTexture, new Rectangle((int)((baseX - 63 * zoomScale) * jukebox.widthFactor), (int)((baseY - (int)(150 * zoomScale)) * jukebox.heightFactor), (int)(125 * zoomScale * jukebox.widthFactor), (int)(90 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255.0 * percent)));
 
             // Digit count used to centre the trick score; only reached for scores of at least 1.
             int size = (int)System.Math.Floor(System.Math.Log10(currentScore)) + 1;
@@ -1710,7 +1710,7 @@ namespace Jukebox
                 // The digit step is MAX_CLOVERS, which is 20. The digits span -10 * size to +10 *
                 // size around the avatar, which centres them. Example: three digits sit at offsets
                 // 10, -10 and -30, each 20 wide.
-                spriteBatch.Draw(scoreTexture[mod], new Rectangle((int)((baseX + (size * 10 - MAX_CLOVERS * count) * zoomScale) * jukebox.widthFactor), (int)((baseY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color(255, 255, 255, (byte)(255.0 * percent)));
+                spriteBatch.Draw(scoreTexture[mod], new Rectangle((int)((baseX + (size * 10 - MAX_CLOVERS * count) * zoomScale) * jukebox.widthFactor), (int)((baseY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255.0 * percent)));
                 count += 1;
                 currentScore /= 10;
             }

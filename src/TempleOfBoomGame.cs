@@ -1,0 +1,1 @@
+namespace Jukebox { public class TempleOfBoomGame { public TempleOfBoomGame(Launcher l){} public void Initialize(){} public void LoadGraphicsContent(Microsoft.Xna.Framework.Graphics.GraphicsDevice d){} public void Update(Microsoft.Xna.Framework.GameTime t){} public void Draw(Microsoft.Xna.Framework.GameTime t){} public void OnExiting(){} } }
