@@ -700,7 +700,7 @@ namespace Jukebox
 			NUM_BIG_BEATS=numBigBeats;
 			DIFFICULTY=difficulty;
 
-			if (fileName.EndsWith(".mp3"))
+			if (fileName.ToLower().EndsWith(".mp3"))
 			{
 				_stream = Bass.BASS_StreamCreateFile(fileName, 0, 0, BASSStream.BASS_SAMPLE_FLOAT);
 				// A separate decode-only stream is analysed, so reading ahead does not move

@@ -1,0 +1,78 @@
+using System.Diagnostics;
+using Xunit;
+
+namespace Jukebox.Tests
+{
+    public class AudioTests
+    {
+        private static readonly string Song = Path.Combine(AppContext.BaseDirectory, "data", "beat.mp3");
+
+        // Calls Update every frame with the elapsed time, as the games do, until done says stop.
+        private static void Play(Action<double> update, Func<bool> done)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            double last = 0;
+            while (!done() && watch.Elapsed.TotalSeconds < 14)
+            {
+                Thread.Sleep(16);
+                double now = watch.Elapsed.TotalSeconds;
+                update(now - last);
+                last = now;
+            }
+        }
+
+        // The song is played under an upper-case .MP3 name, which the file browsers list too.
+        [Fact]
+        public void SongGivesNotesAndEnds()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".MP3");
+            File.Copy(Song, file);
+            try
+            {
+                AudioData audio = new AudioData();
+                audio.Initialize();
+                audio.PlayFile(file, true, 3, 0);
+                List<int> notes = new List<int>();
+                Stopwatch watch = Stopwatch.StartNew();
+                Play(elapsed =>
+                {
+                    audio.Update(elapsed);
+                    int beat = audio.StaticGetBeat(0);
+                    if (beat != 0)
+                        notes.Add(beat);
+                    Assert.InRange(audio.GetNormalizedZScore(), 0, 1);
+                    Assert.InRange(audio.GetNormalizedHermite(), 0, 1);
+                    Assert.InRange(audio.GetChannelNormalizedZScore(128), 0, 1);
+                }, audio.SongIsOver);
+                Assert.True(audio.SongIsOver());
+                Assert.InRange(watch.Elapsed.TotalSeconds, audio.TotalTime(), audio.TotalTime() + 1);
+                Assert.InRange(notes.Count, 5, 20);
+                Assert.All(notes, note => Assert.InRange(note, 1, 3));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void LiveZScoresFollowTheRecording()
+        {
+            Environment.SetEnvironmentVariable("JUKEBOX_RECORD_MP3", Song);
+            AudioDataLive live = new AudioDataLive();
+            live.Initialize();
+            live.BeginStreaming();
+            Environment.SetEnvironmentVariable("JUKEBOX_RECORD_MP3", null);
+            List<double> scores = new List<double>();
+            Stopwatch watch = Stopwatch.StartNew();
+            Play(elapsed =>
+            {
+                live.Update(elapsed);
+                scores.Add(live.GetNormalizedZScore());
+            }, () => watch.Elapsed.TotalSeconds > 2);
+            live.EndStreaming();
+            Assert.All(scores, score => Assert.InRange(score, 0, 1));
+            Assert.True(scores.Max() - scores.Min() > 0.5, string.Join(" ", scores));
+        }
+    }
+}
