@@ -79,8 +79,8 @@ public sealed class GameSession : IDisposable
         string now;
         while ((now = Title) != title)
         {
-            if (clock.Elapsed.TotalSeconds > seconds)
-                Assert.Fail($"Title is \"{now}\", not \"{title}\", after {seconds} s. Game output:\n{output}");
+            if (game.HasExited || clock.Elapsed.TotalSeconds > seconds)
+                Assert.Fail($"Title is \"{now}\", not \"{title}\" (game exited: {game.HasExited}). Game output:\n{output}");
             Thread.Sleep(100);
         }
     }
