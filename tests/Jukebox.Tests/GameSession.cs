@@ -51,7 +51,7 @@ public sealed class GameSession : IDisposable
         game.BeginOutputReadLine();
         game.BeginErrorReadLine();
 
-        if (!padsReady.Task.Wait(TimeSpan.FromSeconds(60)))
+        if (Task.WaitAny(new[] { padsReady.Task, game.WaitForExitAsync() }, TimeSpan.FromSeconds(60)) != 0)
         {
             Dispose();
             Assert.Fail("The game did not open the pads:\n" + output);
