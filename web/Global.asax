@@ -1,0 +1,1 @@
+<%@ Application Inherits="Jukebox.MvcApplication" Language="C#" %>
