@@ -3,6 +3,9 @@ using System.Globalization;
 using System.Text;
 using Xunit;
 
+// The games and the web site are timed by the wall clock, so no two tests run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Jukebox.Tests;
 
 [CollectionDefinition("Game", DisableParallelization = true)]
