@@ -194,7 +194,7 @@ namespace Jukebox
                         fileList = ListFolder(currentDirectory);
                         currentFile = 0;
                     }
-                    else if (fileList[currentFile].EndsWith(".mp3"))
+                    else if (fileList[currentFile].ToLower().EndsWith(".mp3"))
                     {
                         // The song is started and paused at once. It stays silent on the
                         // GAME_START screen until A unpauses it.
