@@ -516,6 +516,7 @@ namespace Jukebox
                 gameMode = END_SCREEN;
 
                 jukebox.audioObjectLive.EndStreaming();
+                newHighScore = false;
                 // A score equal to the lowest table entry still qualifies.
                 if (score >= hiScores[SCORE_FRAMES - 1])
                 {
