@@ -9,7 +9,7 @@ namespace Jukebox
     public partial class RainbowSurferGame
     {
         /// <summary>
-        /// Shared by cloud placement and by Encrypt's random letter choice.
+        /// Shared by cloud placement, clover kinds and Encrypt's random letter choice.
         /// </summary>
         private System.Random RandomClass = new Random();
 
@@ -1307,6 +1307,7 @@ namespace Jukebox
                             // The score is truncated to an int for storage and display.
                             hiScores[index] = (int)score;
                             hiScoreList[index] = ((char)initials[0]) + "" + ((char)initials[1]) + "" + ((char)initials[2]) + "|" + fileName;
+                            newHighScore = false;
                         }
 
                         // Playing again returns to the browser in the same folder.

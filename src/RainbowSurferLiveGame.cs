@@ -12,7 +12,7 @@ namespace Jukebox
         private Launcher jukebox;
 
         /// <summary>
-        /// Shared by cloud placement and the Encrypt digit choice.
+        /// Shared by cloud placement, clover kinds and the Encrypt digit choice.
         /// </summary>
         private Random RandomClass = new Random();
 
