@@ -800,7 +800,7 @@ namespace Jukebox
                             // backslash, ignoring case. A drive root such as C:\ ends in a
                             // backslash, so the index equals the length and falls back to 0, the
                             // drive letter.
-                            int start = fileList1[currentFile[0]].LastIndexOf("\\") + 1;
+                            int start = fileList1[currentFile[0]].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                             if (start >= fileList1[currentFile[0]].Length)
                                 start = 0;
                             string currentChar = fileList1[currentFile[0]].Substring(start, 1).ToLower();
@@ -815,7 +815,7 @@ namespace Jukebox
                                 currentFile[0]--;
                                 if (currentFile[0] >= 0)
                                 {
-                                    start = fileList1[currentFile[0]].LastIndexOf("\\") + 1;
+                                    start = fileList1[currentFile[0]].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                                     if (start >= fileList1[currentFile[0]].Length)
                                         start = 0;
                                 }
@@ -830,7 +830,7 @@ namespace Jukebox
                     }
                     else if ((InputManager.ControllerRightShoulderBtnDown(PlayerIndex.One)) && (timeSinceLastScroll[0] > scrollLimitInner))
                     {
-                        int start = fileList1[currentFile[0]].LastIndexOf("\\") + 1;
+                        int start = fileList1[currentFile[0]].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                         if (start >= fileList1[currentFile[0]].Length)
                             start = 0;
                         string currentChar = fileList1[currentFile[0]].Substring(start, 1).ToLower();
@@ -843,7 +843,7 @@ namespace Jukebox
                             currentFile[0]++;
                             if (currentFile[0] < fileList1.Length)
                             {
-                                start = fileList1[currentFile[0]].LastIndexOf("\\") + 1;
+                                start = fileList1[currentFile[0]].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                                 if (start >= fileList1[currentFile[0]].Length)
                                     start = 0;
                             }
@@ -1163,7 +1163,7 @@ namespace Jukebox
                                 if (currentFile[1] == -1)
                                     currentFile[1]++;
 
-                                int start = fileList2[currentFile[1]].LastIndexOf("\\") + 1;
+                                int start = fileList2[currentFile[1]].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                                 if (start >= fileList2[currentFile[1]].Length)
                                     start = 0;
                                 string currentChar = fileList2[currentFile[1]].Substring(start, 1).ToLower();
@@ -1173,7 +1173,7 @@ namespace Jukebox
                                     currentFile[1]--;
                                     if (currentFile[1] >= 0)
                                     {
-                                        start = fileList2[currentFile[1]].LastIndexOf("\\") + 1;
+                                        start = fileList2[currentFile[1]].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                                         if (start >= fileList2[currentFile[1]].Length)
                                             start = 0;
                                     }
@@ -1187,7 +1187,7 @@ namespace Jukebox
                         }
                         else if ((InputManager.ControllerRightShoulderBtnDown(PlayerIndex.Two)) && (timeSinceLastScroll[1] > scrollLimitInner))
                         {
-                            int start = fileList2[currentFile[1]].LastIndexOf("\\") + 1;
+                            int start = fileList2[currentFile[1]].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                             if (start >= fileList2[currentFile[1]].Length)
                                 start = 0;
                             string currentChar = fileList2[currentFile[1]].Substring(start, 1).ToLower();
@@ -1197,7 +1197,7 @@ namespace Jukebox
                                 currentFile[1]++;
                                 if (currentFile[1] < fileList2.Length)
                                 {
-                                    start = fileList2[currentFile[1]].LastIndexOf("\\") + 1;
+                                    start = fileList2[currentFile[1]].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                                     if (start >= fileList2[currentFile[1]].Length)
                                         start = 0;
                                 }
@@ -2270,7 +2270,7 @@ namespace Jukebox
                     {
                         // inside a folder only the name after the last backslash is shown. With no
                         // backslash, LastIndexOf gives -1 and Substring(0) keeps the whole string.
-                        int dirStart = file.LastIndexOf("\\");
+                        int dirStart = file.LastIndexOf(Path.DirectorySeparatorChar);
                         if (dirStart < file.Length)
                             file = file.Substring(dirStart + 1);
                     }
@@ -2281,7 +2281,7 @@ namespace Jukebox
                         // red marks a confirmed file, green the highlighted entry.
                         if (fileSelected[0])
                         {
-                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[j], file, new Microsoft.Xna.Framework.Vector4(1.0f, 0f, 0f, 1.0f));
+                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Microsoft.Xna.Framework.Vector4(1.0f, 0f, 0f, 1.0f));
                             // turnedRed is set only after the confirmed name has been drawn in
                             // red. Update loads once both are set, and by then this Draw has shown
                             // the loading panel.
@@ -2289,24 +2289,24 @@ namespace Jukebox
                                 turnedRed[0] = true;
                         }
                         else
-                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[j], file, new Microsoft.Xna.Framework.Vector4(0f, 1.0f, 0f, 1.0f));
+                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Microsoft.Xna.Framework.Vector4(0f, 1.0f, 0f, 1.0f));
 
-                        if (fileScrollPauseTimerP1[j] > 0)
-                            fileScrollPauseTimerP1[j] -= gameTime.ElapsedGameTime.TotalSeconds;
-                        else if (pixelsNeeded > 0 && fileScrollingP1[j] == SCROLL_LEFT)
-                            fileScrollOffsetP1[j] += (SCROLL_CONSTANT) * gameTime.ElapsedGameTime.TotalSeconds;
-                        else if (pixelsNeeded <= 0 && fileScrollingP1[j] == SCROLL_LEFT)
+                        if (fileScrollPauseTimerP1[offset + j] > 0)
+                            fileScrollPauseTimerP1[offset + j] -= gameTime.ElapsedGameTime.TotalSeconds;
+                        else if (pixelsNeeded > 0 && fileScrollingP1[offset + j] == SCROLL_LEFT)
+                            fileScrollOffsetP1[offset + j] += (SCROLL_CONSTANT) * gameTime.ElapsedGameTime.TotalSeconds;
+                        else if (pixelsNeeded <= 0 && fileScrollingP1[offset + j] == SCROLL_LEFT)
                         {
-                            fileScrollPauseTimerP1[j] = SCROLL_PAUSE;
-                            fileScrollingP1[j] = SCROLL_RIGHT;
+                            fileScrollPauseTimerP1[offset + j] = SCROLL_PAUSE;
+                            fileScrollingP1[offset + j] = SCROLL_RIGHT;
                         }
-                        else if (fileScrollOffsetP1[j] > 0 && fileScrollingP1[j] == SCROLL_RIGHT)
-                            fileScrollOffsetP1[j] -= (SCROLL_CONSTANT) * gameTime.ElapsedGameTime.TotalSeconds;
-                        else if (fileScrollOffsetP1[j] <= 0 && fileScrollingP1[j] == SCROLL_RIGHT)
+                        else if (fileScrollOffsetP1[offset + j] > 0 && fileScrollingP1[offset + j] == SCROLL_RIGHT)
+                            fileScrollOffsetP1[offset + j] -= (SCROLL_CONSTANT) * gameTime.ElapsedGameTime.TotalSeconds;
+                        else if (fileScrollOffsetP1[offset + j] <= 0 && fileScrollingP1[offset + j] == SCROLL_RIGHT)
                         {
-                            fileScrollOffsetP1[j] = 0;
-                            fileScrollPauseTimerP1[j] = SCROLL_PAUSE;
-                            fileScrollingP1[j] = SCROLL_LEFT;
+                            fileScrollOffsetP1[offset + j] = 0;
+                            fileScrollPauseTimerP1[offset + j] = SCROLL_PAUSE;
+                            fileScrollingP1[offset + j] = SCROLL_LEFT;
                         }
                     }
                     else
@@ -2314,10 +2314,10 @@ namespace Jukebox
                         // rows not highlighted reset to offset 0 with SCROLL_RIGHT. When one
                         // becomes highlighted, its pause runs out, then the SCROLL_RIGHT branch at
                         // offset 0 starts a second pause before it scrolls left.
-                        Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[j], file, new Microsoft.Xna.Framework.Vector4(1.0f, 1.0f, 1.0f, 1.0f));
-                        fileScrollPauseTimerP1[j] = SCROLL_PAUSE;
-                        fileScrollingP1[j] = SCROLL_RIGHT;
-                        fileScrollOffsetP1[j] = 0;
+                        Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Microsoft.Xna.Framework.Vector4(1.0f, 1.0f, 1.0f, 1.0f));
+                        fileScrollPauseTimerP1[offset + j] = SCROLL_PAUSE;
+                        fileScrollingP1[offset + j] = SCROLL_RIGHT;
+                        fileScrollOffsetP1[offset + j] = 0;
                     }
                 }
                 Font.End();
@@ -2359,7 +2359,7 @@ namespace Jukebox
 
                     if (currentDirectory[1] != null)
                     {
-                        int dirStart = file.LastIndexOf("\\");
+                        int dirStart = file.LastIndexOf(Path.DirectorySeparatorChar);
                         if (dirStart < file.Length)
                             file = file.Substring(dirStart + 1);
                     }

@@ -718,15 +718,15 @@ namespace Jukebox
                             // The letter compared is the first character after the last backslash.
                             // Entries whose last backslash is their final character, such as drive
                             // roots, use their first character instead.
-                            int lastSlash = fileList[currentFile].LastIndexOf("\\") + 1;
-                            if (lastSlash < fileList[currentFile].Length) { lastSlash = fileList[currentFile].LastIndexOf("\\") + 1; } else { lastSlash = 0; }
+                            int lastSlash = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
+                            if (lastSlash < fileList[currentFile].Length) { lastSlash = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1; } else { lastSlash = 0; }
                             string lastChar = fileList[currentFile].Substring(lastSlash, 1).ToLower();
                             while (currentFile >= 0 && fileList[currentFile].Substring(lastSlash, 1).ToLower().CompareTo(lastChar) == 0)
                             {
                                 currentFile = currentFile - 1;
                                 if (currentFile >= 0)
                                 {
-                                    lastSlash = fileList[currentFile].LastIndexOf("\\") + 1;
+                                    lastSlash = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                                     if (lastSlash < fileList[currentFile].Length) { } else { lastSlash = 0; }
                                 }
                             }
@@ -740,7 +740,7 @@ namespace Jukebox
                         // first letter and stops on the first entry of the next group. If it runs
                         // past the end, the cursor stays on the last entry. Both jumps repeat at
                         // most every scrollLimitInner (0.8 s).
-                        int lastSlash = fileList[currentFile].LastIndexOf("\\") + 1;
+                        int lastSlash = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                         if (lastSlash < fileList[currentFile].Length) { } else { lastSlash = 0; }
                         string lastChar = fileList[currentFile].Substring(lastSlash, 1).ToLower();
                         while (currentFile < fileList.Length && fileList[currentFile].Substring(lastSlash, 1).ToLower().CompareTo(lastChar) == 0)
@@ -748,7 +748,7 @@ namespace Jukebox
                             currentFile = currentFile + 1;
                             if (currentFile < fileList.Length)
                             {
-                                lastSlash = fileList[currentFile].LastIndexOf("\\") + 1;
+                                lastSlash = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                                 if (lastSlash < fileList[currentFile].Length) { } else { lastSlash = 0; }
                             }
                         }
@@ -1356,7 +1356,7 @@ namespace Jukebox
                             string track = fileList[currentFile];
                             if (currentDirectory != null)
                             {
-                                int lastSlash = track.LastIndexOf("\\");
+                                int lastSlash = track.LastIndexOf(Path.DirectorySeparatorChar);
                                 // Strips the folder and the last four characters, which are the
                                 // ".mp3" extension, since only such files can be picked. Example:
                                 // a path ending "\Music\Song.mp3" gives "Song".
@@ -2031,7 +2031,7 @@ namespace Jukebox
                     {
                         // Inside a folder only the text after the last backslash is shown. The
                         // drive list shows full entries.
-                        int lastSlash = myStr.LastIndexOf("\\");
+                        int lastSlash = myStr.LastIndexOf(Path.DirectorySeparatorChar);
                         if (lastSlash < myStr.Length) myStr = myStr.Substring(lastSlash + 1);
                     }
 
@@ -2178,7 +2178,7 @@ namespace Jukebox
                     string str = fileList[currentFile];
                     if (currentDirectory != null)
                     {
-                        int lastSlash = str.LastIndexOf("\\");
+                        int lastSlash = str.LastIndexOf(Path.DirectorySeparatorChar);
                         if (lastSlash < str.Length) str = str.Substring(lastSlash + 1);
                     }
 

@@ -761,7 +761,7 @@ namespace Jukebox
 
                             // A drive root such as "C:\" ends with the backslash, so the letter is
                             // taken from the start of the string instead.
-                            int i = fileList[currentFile].LastIndexOf("\\") + 1;
+                            int i = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                             if (i >= fileList[currentFile].Length)
                                 i = 0;
                             string c = fileList[currentFile].Substring(i, 1).ToLower();
@@ -771,7 +771,7 @@ namespace Jukebox
                                 currentFile--;
                                 if (currentFile >= 0)
                                 {
-                                    i = fileList[currentFile].LastIndexOf("\\") + 1;
+                                    i = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                                     if (i >= fileList[currentFile].Length)
                                         i = 0;
                                 }
@@ -782,7 +782,7 @@ namespace Jukebox
                     }
                     else if (InputManager.ControllerRightShoulderBtnDown(PlayerIndex.One) && timeSinceLastScroll > scrollLimitInner && fileList.Length > 0)
                     {
-                        int i = fileList[currentFile].LastIndexOf("\\") + 1;
+                        int i = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                         if (i >= fileList[currentFile].Length)
                             i = 0;
                         string c = fileList[currentFile].Substring(i, 1).ToLower();
@@ -794,7 +794,7 @@ namespace Jukebox
                             currentFile++;
                             if (currentFile < fileList.Length)
                             {
-                                i = fileList[currentFile].LastIndexOf("\\") + 1;
+                                i = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                                 if (i >= fileList[currentFile].Length)
                                     i = 0;
                             }
@@ -1300,7 +1300,7 @@ namespace Jukebox
                             string fileName = fileList[currentFile];
                             if (currentDirectory != null)
                             {
-                                int i = fileName.LastIndexOf("\\");
+                                int i = fileName.LastIndexOf(Path.DirectorySeparatorChar);
                                 if (i < fileName.Length)
                                     fileName = fileName.Substring(i + 1, fileName.Length - i - 5);
                             }
@@ -1890,7 +1890,7 @@ namespace Jukebox
                     {
                         // Inside a folder only the name after the last backslash is shown; drive
                         // roots are shown whole.
-                        int fileIndex = file.LastIndexOf("\\");
+                        int fileIndex = file.LastIndexOf(Path.DirectorySeparatorChar);
                         if (fileIndex < file.Length)
                             file = file.Substring(fileIndex + 1);
                     }
@@ -2043,7 +2043,7 @@ namespace Jukebox
                 string file = fileList[currentFile];
                 if (currentDirectory != null)
                 {
-                    int fileIndex = file.LastIndexOf("\\");
+                    int fileIndex = file.LastIndexOf(Path.DirectorySeparatorChar);
                     if (fileIndex < file.Length)
                         file = file.Substring(fileIndex + 1);
                 }

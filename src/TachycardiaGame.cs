@@ -683,7 +683,7 @@ namespace Jukebox
                             // fileList[-1].
                             if (currentFile == -1)
                                 currentFile++;
-                            int index = fileList[currentFile].LastIndexOf("\\") + 1;
+                            int index = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                             if (index >= fileList[currentFile].Length)
                                 index = 0;
                             string character = fileList[currentFile].Substring(index, 1).ToLower();
@@ -695,7 +695,7 @@ namespace Jukebox
                                 currentFile--;
                                 if (currentFile >= 0)
                                 {
-                                    index = fileList[currentFile].LastIndexOf("\\") + 1;
+                                    index = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                                     if (index >= fileList[currentFile].Length)
                                         index = 0;
                                 }
@@ -706,7 +706,7 @@ namespace Jukebox
                     }
                     else if (fileList.Length > 0 && InputManager.ControllerRightShoulderBtnDown() && timeSinceLastScroll > scrollLimitInner)
                     {
-                        int index = fileList[currentFile].LastIndexOf("\\") + 1;
+                        int index = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                         if (index >= fileList[currentFile].Length)
                             index = 0;
 
@@ -716,7 +716,7 @@ namespace Jukebox
                             currentFile++;
                             if (currentFile < fileList.Length)
                             {
-                                index = fileList[currentFile].LastIndexOf("\\") + 1;
+                                index = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                                 if (index >= fileList[currentFile].Length)
                                     index = 0;
                             }
@@ -1704,7 +1704,7 @@ namespace Jukebox
                     string stringToWrite = fileList[directorySlot + index];
                     if (currentDirectory != null)
                     {
-                        int indexBegin = stringToWrite.LastIndexOf("\\");
+                        int indexBegin = stringToWrite.LastIndexOf(Path.DirectorySeparatorChar);
                         if (indexBegin < stringToWrite.Length)
                             stringToWrite = stringToWrite.Substring(indexBegin + 1);
                     }
@@ -1842,7 +1842,7 @@ namespace Jukebox
                 string lasSelectedFile = fileList[currentFile];
                 if (currentDirectory != null)
                 {
-                    int indexBegin = lasSelectedFile.LastIndexOf("\\");
+                    int indexBegin = lasSelectedFile.LastIndexOf(Path.DirectorySeparatorChar);
                     if (indexBegin < lasSelectedFile.Length)
                         lasSelectedFile = lasSelectedFile.Substring(indexBegin + 1);
                 }
