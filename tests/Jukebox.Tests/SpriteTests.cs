@@ -33,10 +33,8 @@ namespace Jukebox.Tests
         public void RotationPicksTheBoundingBox(double rotation, int left, int top, int right, int bottom)
         {
             Sprite s = new Sprite(100, 100) { width = 10, height = 20, rotation = rotation };
-            Assert.True(Hits(s, left, top));
-            Assert.True(Hits(s, right, bottom));
-            Assert.False(Hits(s, left - 1, top));
-            Assert.False(Hits(s, right, bottom + 1));
+            Assert.True(Hits(s, left, top) && Hits(s, right, bottom));
+            Assert.False(Hits(s, left - 1, top) || Hits(s, left, top - 1) || Hits(s, right + 1, bottom) || Hits(s, right, bottom + 1));
         }
 
         [Fact]
