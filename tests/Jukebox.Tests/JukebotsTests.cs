@@ -1,0 +1,57 @@
+using Xunit;
+
+namespace Jukebox.Tests;
+
+[Collection("Game")]
+public class JukebotsTests
+{
+    [Fact]
+    public void RoundPlaysToTheEndAndBack()
+    {
+        string song = FileBrowser.PlaceSong();
+        try
+        {
+            using var game = new GameSession();
+            game.WaitForTitle("Jukebox");
+            // The menu takes no step in its first 0.2 s of game time.
+            Thread.Sleep(1000);
+            game.Stick("right");
+            game.Stick("down");
+            game.Press("a");
+            game.WaitForTitle("Jukebots");
+
+            // Play opens both players' file browsers; each player picks the song with their own
+            // pad, and the round loads once both have.
+            game.Press("a");
+            FileBrowser.Pick(game, song, 0, 1);
+            // Both press A to start once the songs have loaded (the game stalls meanwhile); A
+            // only shoots in play. The round ends with the 8 s song, and the end screen then waits 2 s.
+            for (int i = 0; i < 6; i++)
+                FileBrowser.Press(game, "a", new[] { 0, 1 });
+            Thread.Sleep(12000);
+
+            // End screen (input waits 2 s): down to Exit, A; start screen: down to Exit, Yes.
+            game.Stick("down");
+            game.Press("a");
+            for (int i = 0; i < 3; i++)
+                game.Stick("down");
+            game.Press("a");
+            game.Stick("up");
+            game.Press("a");
+            game.WaitForTitle("Jukebox");
+
+            // The menu is still on Jukebots (4): down to Exit (10), Yes.
+            for (int i = 0; i < 3; i++)
+                game.Stick("down");
+            game.Press("a");
+            game.Stick("up");
+            game.Press("a");
+            Assert.True(game.WaitForExit(30));
+            Assert.Equal(0, game.ExitCode);
+        }
+        finally
+        {
+            Directory.Delete(Path.GetDirectoryName(song), true);
+        }
+    }
+}

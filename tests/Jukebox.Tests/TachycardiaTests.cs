@@ -1,0 +1,56 @@
+using Xunit;
+
+namespace Jukebox.Tests;
+
+[Collection("Game")]
+public class TachycardiaTests
+{
+    [Fact]
+    public void SongPlaysToTheEndAndBack()
+    {
+        string song = FileBrowser.PlaceSong();
+        try
+        {
+            using var game = new GameSession();
+            game.WaitForTitle("Jukebox");
+            // The menu takes no step in its first 0.2 s of game time.
+            Thread.Sleep(1000);
+            game.Stick("down");
+            game.Press("a");
+            game.WaitForTitle("Tachycardia");
+
+            // Play, then the difficulty screen's A opens the file browser.
+            game.Press("a");
+            game.Press("a");
+            FileBrowser.Pick(game, song, 0);
+            // The game stalls while the song loads; the first A after that starts it, and A does
+            // nothing in play. beat.mp3 lasts about 8 s.
+            for (int i = 0; i < 6; i++)
+                game.Press("a");
+            Thread.Sleep(10000);
+
+            // End screen: down to Return, A; start screen: down to Exit, Yes.
+            game.Stick("down");
+            game.Press("a");
+            for (int i = 0; i < 3; i++)
+                game.Stick("down");
+            game.Press("a");
+            game.Stick("up");
+            game.Press("a");
+            game.WaitForTitle("Jukebox");
+
+            // The menu is still on Tachycardia (3): down to Exit (9), Yes.
+            for (int i = 0; i < 3; i++)
+                game.Stick("down");
+            game.Press("a");
+            game.Stick("up");
+            game.Press("a");
+            Assert.True(game.WaitForExit(30));
+            Assert.Equal(0, game.ExitCode);
+        }
+        finally
+        {
+            Directory.Delete(Path.GetDirectoryName(song), true);
+        }
+    }
+}
