@@ -51,7 +51,7 @@ public sealed class GameSession : IDisposable
         game.BeginOutputReadLine();
         game.BeginErrorReadLine();
 
-        if (!padsReady.Task.Wait(TimeSpan.FromSeconds(60)))
+        if (Task.WaitAny(new[] { padsReady.Task, game.WaitForExitAsync() }, TimeSpan.FromSeconds(60)) != 0)
         {
             Dispose();
             Assert.Fail("The game did not open the pads:\n" + output);
@@ -79,8 +79,8 @@ public sealed class GameSession : IDisposable
         string now;
         while ((now = Title) != title)
         {
-            if (clock.Elapsed.TotalSeconds > seconds)
-                Assert.Fail($"Title is \"{now}\", not \"{title}\", after {seconds} s. Game output:\n{output}");
+            if (game.HasExited || clock.Elapsed.TotalSeconds > seconds)
+                Assert.Fail($"Title is \"{now}\", not \"{title}\" (game exited: {game.HasExited}). Game output:\n{output}");
             Thread.Sleep(100);
         }
     }
