@@ -24,9 +24,10 @@ public class JukebotsTests
             // pad, and the round loads once both have.
             game.Press("a");
             FileBrowser.Pick(game, song, 0, 1);
-            // Both press A to start once the songs have loaded (the game stalls meanwhile); A
-            // only shoots in play. The round ends with the 8 s song, and the end screen then waits 2 s.
-            for (int i = 0; i < 6; i++)
+            // Both press A, again and again, to start once the songs have loaded (the game stalls
+            // meanwhile); A only shoots in play. The round ends with the 8 s song, and the end
+            // screen then ignores input for 2 s.
+            for (int i = 0; i < 12; i++)
                 FileBrowser.Press(game, "a", new[] { 0, 1 });
             Thread.Sleep(12000);
 

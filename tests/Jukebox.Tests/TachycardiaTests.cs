@@ -25,7 +25,7 @@ public class TachycardiaTests
             FileBrowser.Pick(game, song, 0);
             // The game stalls while the song loads; the first A after that starts it, and A does
             // nothing in play. beat.mp3 lasts about 8 s.
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < 12; i++)
                 game.Press("a");
             Thread.Sleep(10000);
 
