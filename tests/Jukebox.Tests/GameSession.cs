@@ -59,6 +59,18 @@ public sealed class GameSession : IDisposable
             Dispose();
             Assert.Fail("The game did not open the pads:\n" + output);
         }
+        // The launcher's title is set before its first (slow) frames, and its menu takes no step
+        // in its first 0.2 s of game time.
+        try
+        {
+            WaitForTitle("Jukebox");
+        }
+        catch
+        {
+            Dispose();
+            throw;
+        }
+        Thread.Sleep(1000);
     }
 
     public string WorkDir { get; }

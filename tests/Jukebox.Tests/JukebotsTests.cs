@@ -12,9 +12,6 @@ public class JukebotsTests
         try
         {
             using var game = new GameSession();
-            game.WaitForTitle("Jukebox");
-            // The menu takes no step in its first 0.2 s of game time.
-            Thread.Sleep(1000);
             game.Stick("right");
             game.Stick("down");
             game.Press("a");

@@ -9,8 +9,6 @@ public class LauncherTests
     public void MenuStartsGamesAndExits()
     {
         using var game = new GameSession();
-        game.WaitForTitle("Jukebox");
-
         // Down to slot 7, right to Credits (8): A there starts nothing.
         for (int i = 0; i < 3; i++)
             game.Stick("down");

@@ -31,9 +31,6 @@ public class MrHandsTests
         File.Copy(Song, song);
         try
         {
-            game.WaitForTitle("Jukebox");
-            // The title is set before the first frame, which a press can beat.
-            Thread.Sleep(1000);
             game.Press("a");
             game.WaitForTitle("Mr Hands");
             game.Press("a");
@@ -79,9 +76,6 @@ public class MrHandsTests
     public void LiveEarthBombBroughtHomeScores()
     {
         using var game = new GameSession(recordMp3: Song);
-        game.WaitForTitle("Jukebox");
-        // The title is set before the first frame, which a push can beat.
-        Thread.Sleep(1000);
         game.Stick("down");
         game.Stick("down");
         game.Stick("right");

@@ -91,8 +91,6 @@ public class RainbowSurferTests
         try
         {
             using var game = new GameSession();
-            game.WaitForTitle("Jukebox");
-            Thread.Sleep(1000);
             game.Stick("right");
             game.Press("a");
             game.WaitForTitle("Rainbow Surfer");
@@ -126,8 +124,6 @@ public class RainbowSurferTests
     public void LiveCloverAndTrickScoreIsStored()
     {
         using var game = new GameSession(recordMp3: Beat);
-        game.WaitForTitle("Jukebox");
-        Thread.Sleep(1000);
         for (int i = 0; i < 3; i++)
             game.Stick("down");
         game.Press("a");

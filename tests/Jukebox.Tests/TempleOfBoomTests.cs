@@ -39,7 +39,6 @@ public class TempleOfBoomTests
         try
         {
             using var game = new GameSession();
-            game.WaitForTitle("Jukebox");
             game.Stick("down");
             game.Stick("down");
             game.Press("a");
