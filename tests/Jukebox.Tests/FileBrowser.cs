@@ -1,26 +1,34 @@
+using Xunit;
+
 namespace Jukebox.Tests;
 
 /// <summary>
 /// Walks the games' file browsers from the drive list to a song, listing each folder as the games
-/// do: folders whose files can be listed, then *.mp3 files, each sorted by lower-cased path.
+/// do: folders whose files can be listed, then *.mp3 files, each sorted by lower-cased path
+/// (Temple of Boom ignores case ordinally).
 /// </summary>
 public static class FileBrowser
 {
+    private static readonly IComparer<string> ByLower = Comparer<string>.Create((a, b) => a.ToLower().CompareTo(b.ToLower()));
+
     /// <summary>
-    /// A copy of the test song in a fresh folder of its own under the temp folder; the "!" puts it
-    /// near the top of the temp folder's listing, so few steps reach it.
+    /// A copy of the test song in a fresh folder of its own on the tmpfs drive, which is a few
+    /// steps into the drive list, or else under the temp folder, deep in its drive's listing; the
+    /// "!" puts it near the top of its folder's listing, so few steps reach it.
     /// </summary>
-    public static string PlaceSong()
+    public static string PlaceSong(string name = "beat.mp3")
     {
-        string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "!jukebox-" + Guid.NewGuid())).FullName;
-        string song = Path.Combine(folder, "beat.mp3");
+        string parent = Directory.GetLogicalDrives().Contains("/dev/shm") ? "/dev/shm" : Path.GetTempPath();
+        string folder = Directory.CreateDirectory(Path.Combine(parent, "!jukebox-" + Guid.NewGuid())).FullName;
+        string song = Path.Combine(folder, name);
         File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "beat.mp3"), song);
         return song;
     }
 
-    /// <summary>Steps down to each entry on the way to song and presses A, on every pad at once.</summary>
-    public static void Pick(GameSession game, string song, params int[] pads)
+    /// <summary>Steps down to each entry on the way to song and presses A, on pads 0 to pads - 1 at once.</summary>
+    public static void Pick(GameSession game, string song, int pads = 1, IComparer<string> order = null)
     {
+        int[] all = Enumerable.Range(0, pads).ToArray();
         string[] list = Directory.GetLogicalDrives();
         string drive = list.Where(d => song.StartsWith(d.TrimEnd('/') + "/")).MaxBy(d => d.Length);
         var way = new Stack<string>();
@@ -29,15 +37,17 @@ public static class FileBrowser
         way.Push(drive);
         foreach (string entry in way)
         {
-            for (int i = Array.IndexOf(list, entry); i > 0; i--)
-                Press(game, "down", pads);
+            int index = Array.IndexOf(list, entry);
+            Assert.True(index >= 0, entry + " is not listed");
+            for (int i = index; i > 0; i--)
+                Press(game, "down", all);
             if (Directory.Exists(entry))
-                list = Listing(entry);
-            Press(game, "a", pads);
+                list = Listing(entry, order ?? ByLower);
+            Press(game, "a", all);
         }
     }
 
-    private static string[] Listing(string folder)
+    private static string[] Listing(string folder, IComparer<string> order)
     {
         string[] folders = Directory.GetDirectories(folder).Where(d =>
         {
@@ -45,9 +55,8 @@ public static class FileBrowser
             catch { return false; }
         }).ToArray();
         string[] songs = Directory.GetFiles(folder, "*.mp3");
-        Comparison<string> byLower = (a, b) => a.ToLower().CompareTo(b.ToLower());
-        Array.Sort(folders, byLower);
-        Array.Sort(songs, byLower);
+        Array.Sort(folders, order);
+        Array.Sort(songs, order);
         return folders.Concat(songs).ToArray();
     }
 

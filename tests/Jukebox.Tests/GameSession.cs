@@ -123,6 +123,27 @@ public sealed class GameSession : IDisposable
 
     public void Axis(string axis, double value, int pad = 0) => Send(pad, axis, value);
 
+    /// <summary>
+    /// Down the given rows to a menu's Exit, A, then up to Yes on its prompt, A: a game returns to
+    /// the launcher; the launcher ends, with exit code 0.
+    /// </summary>
+    public void Exit(int rows)
+    {
+        bool launcher = Title == "Jukebox";
+        for (int i = 0; i < rows; i++)
+            Stick("down");
+        Press("a");
+        Stick("up");
+        Press("a");
+        if (launcher)
+        {
+            Assert.True(WaitForExit(30));
+            Assert.Equal(0, ExitCode);
+        }
+        else
+            WaitForTitle("Jukebox");
+    }
+
     public bool WaitForExit(double seconds) => game.WaitForExit(TimeSpan.FromSeconds(seconds));
 
     public string Screenshot(string name)

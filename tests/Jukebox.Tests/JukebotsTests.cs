@@ -20,7 +20,7 @@ public class JukebotsTests
             // Play opens both players' file browsers; each player picks the song with their own
             // pad, and the round loads once both have.
             game.Press("a");
-            FileBrowser.Pick(game, song, 0, 1);
+            FileBrowser.Pick(game, song, pads: 2);
             // Both press A, again and again, to start once the songs have loaded (the game stalls
             // meanwhile); A only shoots in play. The round ends with the 8 s song, and the end
             // screen then ignores input for 2 s.
@@ -31,21 +31,10 @@ public class JukebotsTests
             // End screen (input waits 2 s): down to Exit, A; start screen: down to Exit, Yes.
             game.Stick("down");
             game.Press("a");
-            for (int i = 0; i < 3; i++)
-                game.Stick("down");
-            game.Press("a");
-            game.Stick("up");
-            game.Press("a");
-            game.WaitForTitle("Jukebox");
+            game.Exit(3);
 
             // The menu is still on Jukebots (4): down to Exit (10), Yes.
-            for (int i = 0; i < 3; i++)
-                game.Stick("down");
-            game.Press("a");
-            game.Stick("up");
-            game.Press("a");
-            Assert.True(game.WaitForExit(30));
-            Assert.Equal(0, game.ExitCode);
+            game.Exit(3);
         }
         finally
         {

@@ -25,20 +25,9 @@ public class LauncherTests
         game.WaitForTitle("Jukebots");
 
         // Jukebots' start menu: its last entry opens its exit prompt; Yes returns to the menu.
-        for (int i = 0; i < 3; i++)
-            game.Stick("down");
-        game.Press("a");
-        game.Stick("up");
-        game.Press("a");
-        game.WaitForTitle("Jukebox");
+        game.Exit(3);
 
         // The menu is still on Jukebots: down to Exit, Yes ends the program.
-        for (int i = 0; i < 3; i++)
-            game.Stick("down");
-        game.Press("a");
-        game.Stick("up");
-        game.Press("a");
-        Assert.True(game.WaitForExit(30));
-        Assert.Equal(0, game.ExitCode);
+        game.Exit(3);
     }
 }

@@ -24,22 +24,14 @@ public class MrHandsTests
     [Fact]
     public void EarthBombBroughtHomeMakesTheTable()
     {
-        using var game = new GameSession();
-        // A tmpfs drive is a few steps into the browser, the temp folder can be hundreds.
-        string folder = Directory.GetLogicalDrives().Contains("/dev/shm") ? "/dev/shm" : game.WorkDir;
-        string song = Path.Combine(folder, "jukebox-" + Guid.NewGuid() + ".mp3");
-        File.Copy(Song, song);
+        string song = FileBrowser.PlaceSong();
         try
         {
+            using var game = new GameSession();
             game.Press("a");
             game.WaitForTitle("Mr Hands");
             game.Press("a");
-            foreach (int steps in Route(song))
-            {
-                for (int i = 0; i < steps; i++)
-                    game.Stick("down");
-                game.Press("a");
-            }
+            FileBrowser.Pick(game, song);
             // The last A above loads the song: play starts once the load is done. The top bar
             // stays the same colour until the end screen.
             BringEarthBombHome(game, () =>
@@ -50,23 +42,18 @@ public class MrHandsTests
             int[] playing = Pixel(Shot(game), 20, 70);
             WaitUntil(() => !Pixel(Shot(game), 20, 70).SequenceEqual(playing), "The song did not end");
 
-            // Initials AAA, the end menu's Return, the start menu's Exit and Yes.
+            // Initials AAA, the end menu's Return, the start menu's Exit and Yes, the launcher's.
             for (int i = 0; i < 3; i++)
                 game.Press("a");
             game.Stick("down");
             game.Press("a");
-            for (int i = 0; i < 4; i++)
-                game.Stick("down");
-            game.Press("a");
-            game.Stick("up");
-            game.Press("a");
-            game.WaitForTitle("Jukebox", 10);
-            Exit(game, 4);
+            game.Exit(4);
+            game.Exit(4);
             Assert.Equal(20, File.ReadAllLines(Path.Combine(game.WorkDir, "RepositoryMH.xml")).Length);
         }
         finally
         {
-            File.Delete(song);
+            Directory.Delete(Path.GetDirectoryName(song), true);
         }
     }
 
@@ -98,20 +85,8 @@ public class MrHandsTests
         game.Stick("up");
         game.Press("a");
         game.WaitForTitle("Jukebox", 10);
-        Exit(game, 2);
+        game.Exit(2);
         Assert.Equal(20, File.ReadAllLines(Path.Combine(game.WorkDir, "RepositoryMHL.xml")).Length);
-    }
-
-    // The launcher's Exit and Yes, the given number of rows down from the cursor.
-    private static void Exit(GameSession game, int rows)
-    {
-        for (int i = 0; i < rows; i++)
-            game.Stick("down");
-        game.Press("a");
-        game.Stick("up");
-        game.Press("a");
-        Assert.True(game.WaitForExit(30));
-        Assert.Equal(0, game.ExitCode);
     }
 
     // Pause, Load New Song: Mr Hands Live then waits to start, Mr Hands waits in its browser,
@@ -208,34 +183,6 @@ public class MrHandsTests
         convert.StandardOutput.BaseStream.CopyTo(pixels);
         convert.WaitForExit();
         return pixels.ToArray();
-    }
-
-    // How far the stick goes down each list the browser shows, from its drives to file.
-    private static IEnumerable<int> Route(string file)
-    {
-        string[] drives = Directory.GetLogicalDrives();
-        string folder = drives.Where(drive => file.StartsWith(drive.TrimEnd('/') + "/")).MaxBy(drive => drive.Length);
-        yield return Array.IndexOf(drives, folder);
-        while (folder != file)
-        {
-            string next = file;
-            while (Path.GetDirectoryName(next) != folder)
-                next = Path.GetDirectoryName(next);
-            yield return Listing(folder).IndexOf(next);
-            folder = next;
-        }
-    }
-
-    // A folder as the browser lists it: the folders it may read, then the mp3 files, each
-    // sorted by lower-case path.
-    private static List<string> Listing(string folder)
-    {
-        Comparison<string> byName = (a, b) => a.ToLower().CompareTo(b.ToLower());
-        List<string> folders = Directory.GetDirectories(folder).Where(sub => { try { Directory.GetFiles(sub); return true; } catch (Exception) { return false; } }).ToList();
-        List<string> songs = Directory.GetFiles(folder, "*.mp3").ToList();
-        folders.Sort(byName);
-        songs.Sort(byName);
-        return folders.Concat(songs).ToList();
     }
 }
 

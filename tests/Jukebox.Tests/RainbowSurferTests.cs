@@ -30,64 +30,15 @@ public class RainbowSurferTests
             game.Press("a");
         game.Stick("down");
         game.Press("a");
-        for (int i = 0; i < 4; i++)
-            game.Stick("down");
-        game.Press("a");
-        game.Stick("up");
-        game.Press("a");
-        game.WaitForTitle("Jukebox");
-        for (int i = 0; i < launcherStepsToExit; i++)
-            game.Stick("down");
-        game.Press("a");
-        game.Stick("up");
-        game.Press("a");
-        Assert.True(game.WaitForExit(30));
-        Assert.Equal(0, game.ExitCode);
-    }
-
-    // The file browser's listing: readable folders, then mp3 files, each sorted as the game sorts.
-    private static string[] Listing(string folder)
-    {
-        var folders = Directory.GetDirectories(folder).Where(d =>
-        {
-            try { Directory.GetFiles(d); return true; }
-            catch (Exception) { return false; }
-        });
-        return Sorted(folders).Concat(Sorted(Directory.GetFiles(folder, "*.mp3"))).ToArray();
-    }
-
-    private static IEnumerable<string> Sorted(IEnumerable<string> names)
-    {
-        var list = names.ToList();
-        list.Sort((a, b) => a.ToLower().CompareTo(b.ToLower()));
-        return list;
-    }
-
-    // From the drive list down to the song, with A on each step.
-    private static void PickSong(GameSession game, string song)
-    {
-        string[] list = Directory.GetLogicalDrives();
-        string current = list.Where(d => song.StartsWith(d)).OrderBy(d => d.Length).Last();
-        while (true)
-        {
-            for (int i = Array.IndexOf(list, current); i > 0; i--)
-                game.Stick("down");
-            game.Press("a");
-            if (current == song)
-                return;
-            list = Listing(current);
-            current = list.First(p => p == song || song.StartsWith(p + "/"));
-        }
+        game.Exit(4);
+        game.Exit(launcherStepsToExit);
     }
 
     [Fact]
     public void CloverAndTrickScoreIsStored()
     {
-        // A folder named to sort first in the temp folder keeps the walk short; the long song
-        // name makes its entry longer than any default one.
-        string folder = Directory.CreateTempSubdirectory("!surfer-").FullName;
-        string song = Path.Combine(folder, "rainbow-surfer-clover-and-trick-test.mp3");
-        File.Copy(Beat, song);
+        // The long song name makes its entry longer than any default one.
+        string song = FileBrowser.PlaceSong("rainbow-surfer-clover-and-trick-test.mp3");
         try
         {
             using var game = new GameSession();
@@ -97,7 +48,7 @@ public class RainbowSurferTests
             // A press while the game's art loads is lost.
             Thread.Sleep(1000);
             game.Press("a");
-            PickSong(game, song);
+            FileBrowser.Pick(game, song);
             // The song loads, then A on the ready screen starts it.
             Thread.Sleep(3000);
             game.Press("a");
@@ -116,7 +67,7 @@ public class RainbowSurferTests
         }
         finally
         {
-            Directory.Delete(folder, true);
+            Directory.Delete(Path.GetDirectoryName(song), true);
         }
     }
 

@@ -19,7 +19,7 @@ public class TachycardiaTests
             // Play, then the difficulty screen's A opens the file browser.
             game.Press("a");
             game.Press("a");
-            FileBrowser.Pick(game, song, 0);
+            FileBrowser.Pick(game, song);
             // The game stalls while the song loads; the first A after that starts it, and A does
             // nothing in play. beat.mp3 lasts about 8 s.
             for (int i = 0; i < 12; i++)
@@ -29,21 +29,10 @@ public class TachycardiaTests
             // End screen: down to Return, A; start screen: down to Exit, Yes.
             game.Stick("down");
             game.Press("a");
-            for (int i = 0; i < 3; i++)
-                game.Stick("down");
-            game.Press("a");
-            game.Stick("up");
-            game.Press("a");
-            game.WaitForTitle("Jukebox");
+            game.Exit(3);
 
             // The menu is still on Tachycardia (3): down to Exit (9), Yes.
-            for (int i = 0; i < 3; i++)
-                game.Stick("down");
-            game.Press("a");
-            game.Stick("up");
-            game.Press("a");
-            Assert.True(game.WaitForExit(30));
-            Assert.Equal(0, game.ExitCode);
+            game.Exit(3);
         }
         finally
         {
