@@ -38,7 +38,7 @@ public class RainbowSurferTests
     public void CloverAndTrickScoreIsStored()
     {
         // The long song name makes its entry longer than any default one.
-        string song = FileBrowser.PlaceSong("rainbow-surfer-clover-and-trick-test.mp3");
+        string song = FileBrowser.PlaceSong("rainbow-surfer-clover-and-trick-test-song-stored.mp3");
         try
         {
             using var game = new GameSession();
@@ -59,11 +59,11 @@ public class RainbowSurferTests
             Thread.Sleep(7000);
             StoreAndExit(game, 4);
 
-            // Each character is stored as four: the new entry "AAA|<song without .mp3>" (the
-            // game keeps the whole path here) shows as one line of that length.
+            // Each character is stored as four: the new entry "AAA|<song's file name without
+            // .mp3>" shows as one line of that length.
             string[] lines = File.ReadAllLines(Path.Combine(game.WorkDir, "RepositoryRS.xml"));
             Assert.Equal(20, lines.Length);
-            Assert.Single(lines, l => l.Length == 4 * ("AAA|" + song[..^4]).Length);
+            Assert.Single(lines, l => l.Length == 4 * ("AAA|" + Path.GetFileNameWithoutExtension(song)).Length);
         }
         finally
         {
