@@ -59,6 +59,18 @@ public sealed class GameSession : IDisposable
             Dispose();
             Assert.Fail("The game did not open the pads:\n" + output);
         }
+        // The launcher's title is set before its first (slow) frames, and its menu takes no step
+        // in its first 0.2 s of game time.
+        try
+        {
+            WaitForTitle("Jukebox");
+        }
+        catch
+        {
+            Dispose();
+            throw;
+        }
+        Thread.Sleep(1000);
     }
 
     public string WorkDir { get; }
@@ -110,6 +122,27 @@ public sealed class GameSession : IDisposable
     }
 
     public void Axis(string axis, double value, int pad = 0) => Send(pad, axis, value);
+
+    /// <summary>
+    /// Down the given rows to a menu's Exit, A, then up to Yes on its prompt, A: a game returns to
+    /// the launcher; the launcher ends, with exit code 0.
+    /// </summary>
+    public void Exit(int rows)
+    {
+        bool launcher = Title == "Jukebox";
+        for (int i = 0; i < rows; i++)
+            Stick("down");
+        Press("a");
+        Stick("up");
+        Press("a");
+        if (launcher)
+        {
+            Assert.True(WaitForExit(30));
+            Assert.Equal(0, ExitCode);
+        }
+        else
+            WaitForTitle("Jukebox");
+    }
 
     public bool WaitForExit(double seconds) => game.WaitForExit(TimeSpan.FromSeconds(seconds));
 

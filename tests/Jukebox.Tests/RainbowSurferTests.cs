@@ -30,76 +30,25 @@ public class RainbowSurferTests
             game.Press("a");
         game.Stick("down");
         game.Press("a");
-        for (int i = 0; i < 4; i++)
-            game.Stick("down");
-        game.Press("a");
-        game.Stick("up");
-        game.Press("a");
-        game.WaitForTitle("Jukebox");
-        for (int i = 0; i < launcherStepsToExit; i++)
-            game.Stick("down");
-        game.Press("a");
-        game.Stick("up");
-        game.Press("a");
-        Assert.True(game.WaitForExit(30));
-        Assert.Equal(0, game.ExitCode);
-    }
-
-    // The file browser's listing: readable folders, then mp3 files, each sorted as the game sorts.
-    private static string[] Listing(string folder)
-    {
-        var folders = Directory.GetDirectories(folder).Where(d =>
-        {
-            try { Directory.GetFiles(d); return true; }
-            catch (Exception) { return false; }
-        });
-        return Sorted(folders).Concat(Sorted(Directory.GetFiles(folder, "*.mp3"))).ToArray();
-    }
-
-    private static IEnumerable<string> Sorted(IEnumerable<string> names)
-    {
-        var list = names.ToList();
-        list.Sort((a, b) => a.ToLower().CompareTo(b.ToLower()));
-        return list;
-    }
-
-    // From the drive list down to the song, with A on each step.
-    private static void PickSong(GameSession game, string song)
-    {
-        string[] list = Directory.GetLogicalDrives();
-        string current = list.Where(d => song.StartsWith(d)).OrderBy(d => d.Length).Last();
-        while (true)
-        {
-            for (int i = Array.IndexOf(list, current); i > 0; i--)
-                game.Stick("down");
-            game.Press("a");
-            if (current == song)
-                return;
-            list = Listing(current);
-            current = list.First(p => p == song || song.StartsWith(p + "/"));
-        }
+        game.Exit(4);
+        game.Exit(launcherStepsToExit);
     }
 
     [Fact]
     public void CloverAndTrickScoreIsStored()
     {
-        // A folder named to sort first in the temp folder keeps the walk short; the long song
-        // name makes its entry longer than any default one.
-        string folder = Directory.CreateTempSubdirectory("!surfer-").FullName;
-        string song = Path.Combine(folder, "rainbow-surfer-clover-and-trick-test.mp3");
-        File.Copy(Beat, song);
+        // The long song name makes its entry longer than any default one.
+        string song = FileBrowser.PlaceSong("rainbow-surfer-clover-and-trick-test-song-stored.mp3");
         try
         {
             using var game = new GameSession();
-            game.WaitForTitle("Jukebox");
-            Thread.Sleep(1000);
             game.Stick("right");
             game.Press("a");
             game.WaitForTitle("Rainbow Surfer");
             // A press while the game's art loads is lost.
             Thread.Sleep(1000);
             game.Press("a");
-            PickSong(game, song);
+            FileBrowser.Pick(game, song);
             // The song loads, then A on the ready screen starts it.
             Thread.Sleep(3000);
             game.Press("a");
@@ -110,15 +59,15 @@ public class RainbowSurferTests
             Thread.Sleep(7000);
             StoreAndExit(game, 4);
 
-            // Each character is stored as four: the new entry "AAA|<song without .mp3>" (the
-            // game keeps the whole path here) shows as one line of that length.
+            // Each character is stored as four: the new entry "AAA|<song's file name without
+            // .mp3>" shows as one line of that length.
             string[] lines = File.ReadAllLines(Path.Combine(game.WorkDir, "RepositoryRS.xml"));
             Assert.Equal(20, lines.Length);
-            Assert.Single(lines, l => l.Length == 4 * ("AAA|" + song[..^4]).Length);
+            Assert.Single(lines, l => l.Length == 4 * ("AAA|" + Path.GetFileNameWithoutExtension(song)).Length);
         }
         finally
         {
-            Directory.Delete(folder, true);
+            Directory.Delete(Path.GetDirectoryName(song), true);
         }
     }
 
@@ -126,8 +75,6 @@ public class RainbowSurferTests
     public void LiveCloverAndTrickScoreIsStored()
     {
         using var game = new GameSession(recordMp3: Beat);
-        game.WaitForTitle("Jukebox");
-        Thread.Sleep(1000);
         for (int i = 0; i < 3; i++)
             game.Stick("down");
         game.Press("a");
