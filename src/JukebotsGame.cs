@@ -783,7 +783,7 @@ namespace Jukebox
                     }
 
                     // shoulder jumps use the slower 0.8 s limit (scrollLimitInner) between steps.
-                    if ((InputManager.ControllerLeftShoulderBtnDown(PlayerIndex.One)) && (timeSinceLastScroll[0] > scrollLimitInner))
+                    if ((InputManager.ControllerLeftShoulderBtnDown(PlayerIndex.One)) && (timeSinceLastScroll[0] > scrollLimitInner) && (fileList1.Length > 0))
                     {
                         //this double loop is so we're guaranteed to sort to the end of the folder. 
                         //Some files may not include valid ID3 headers, so we have to do this twice
@@ -828,7 +828,7 @@ namespace Jukebox
                         timeSinceLastScroll[0] = 0.0;
 
                     }
-                    else if ((InputManager.ControllerRightShoulderBtnDown(PlayerIndex.One)) && (timeSinceLastScroll[0] > scrollLimitInner))
+                    else if ((InputManager.ControllerRightShoulderBtnDown(PlayerIndex.One)) && (timeSinceLastScroll[0] > scrollLimitInner) && (fileList1.Length > 0))
                     {
                         int start = fileList1[currentFile[0]].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                         if (start >= fileList1[currentFile[0]].Length)
@@ -856,7 +856,7 @@ namespace Jukebox
                     }
 
                     //"A" Button: Open Item
-                    if (InputManager.ControllerABtnDown(PlayerIndex.One, false))
+                    if (InputManager.ControllerABtnDown(PlayerIndex.One, false) && (fileList1.Length > 0))
                     {
                         // Directory.Exists is true for a drive root or a folder, so A opens it;
                         // otherwise only an .mp3 name can be confirmed.
@@ -1152,7 +1152,7 @@ namespace Jukebox
                     {
                         // same browsing controls as player one's, on fileList2, currentFile[1] and
                         // timeSinceLastScroll[1].
-                        if ((InputManager.ControllerLeftShoulderBtnDown(PlayerIndex.Two)) && (timeSinceLastScroll[1] > scrollLimitInner))
+                        if ((InputManager.ControllerLeftShoulderBtnDown(PlayerIndex.Two)) && (timeSinceLastScroll[1] > scrollLimitInner) && (fileList2.Length > 0))
                         {
                             //this double loop is so we're guaranteed to sort to the end of the folder. 
                             //Some files may not include valid ID3 headers, so we have to do this twice
@@ -1185,7 +1185,7 @@ namespace Jukebox
                             timeSinceLastScroll[1] = 0.0;
 
                         }
-                        else if ((InputManager.ControllerRightShoulderBtnDown(PlayerIndex.Two)) && (timeSinceLastScroll[1] > scrollLimitInner))
+                        else if ((InputManager.ControllerRightShoulderBtnDown(PlayerIndex.Two)) && (timeSinceLastScroll[1] > scrollLimitInner) && (fileList2.Length > 0))
                         {
                             int start = fileList2[currentFile[1]].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                             if (start >= fileList2[currentFile[1]].Length)
@@ -1210,7 +1210,7 @@ namespace Jukebox
                         }
 
                         //"A" Button: Open Item
-                        if (InputManager.ControllerABtnDown(PlayerIndex.Two, false))
+                        if (InputManager.ControllerABtnDown(PlayerIndex.Two, false) && (fileList2.Length > 0))
                         {
                             if (Directory.Exists(fileList2[currentFile[1]]))
                             {

@@ -255,6 +255,14 @@ namespace Jukebox {
 			if(unloadAllContent) {
 				content.Unload();
 			}
+			// LoadGraphicsContent makes new textures and a new sprite batch for the next mode, so
+			// the ones made for the last mode are released here.
+			foreach(Texture2D texture in new Texture2D[] { gui_baseTexture, gui_MH_highlightTexture, gui_RS_highlightTexture, gui_TC_highlightTexture, gui_JB_highlightTexture, gui_TB_highlightTexture, gui_MHL_highlightTexture, gui_RSL_highlightTexture, gui_creditsHighlightTexture, gui_exitHighlightTexture, gui_exitSelectedTexture, gui_yesNormalTexture, gui_yesHighlightTexture, gui_noNormalTexture, gui_noHighlightTexture, blackOutTexture }) {
+				if(texture != null) {
+					texture.Dispose();
+				}
+			}
+			spriteBatch.Dispose();
 		}
 		
 		protected override void Update(GameTime gameTime) {

@@ -702,7 +702,7 @@ namespace Jukebox
                     timeSinceLastScroll += elapsed;
 
                     // Change directories an alphabet at a time
-                    if (InputManager.ControllerLeftShoulderBtnDown(PlayerIndex.One) && timeSinceLastScroll > scrollLimitInner)
+                    if (InputManager.ControllerLeftShoulderBtnDown(PlayerIndex.One) && timeSinceLastScroll > scrollLimitInner && fileList.Length > 0)
                     {
                         // The loop makes two passes. The first walks back over the entries sharing
                         // the current entry's first letter, the second over the group before that,
@@ -734,7 +734,7 @@ namespace Jukebox
                         currentFile = currentFile + 1;
                         timeSinceLastScroll = 0;
                     }
-                    else if (InputManager.ControllerRightShoulderBtnDown(PlayerIndex.One) && timeSinceLastScroll > scrollLimitInner)
+                    else if (InputManager.ControllerRightShoulderBtnDown(PlayerIndex.One) && timeSinceLastScroll > scrollLimitInner && fileList.Length > 0)
                     {
                         // The right shoulder walks forward past every entry sharing the current
                         // first letter and stops on the first entry of the next group. If it runs
@@ -769,7 +769,7 @@ namespace Jukebox
                     }
                     else
                     {
-                        if (InputManager.ControllerABtnDown(PlayerIndex.One, false))
+                        if (InputManager.ControllerABtnDown(PlayerIndex.One, false) && fileList.Length > 0)
                         {
                             // A on an entry that is neither a directory nor an mp3 does nothing.
                             if (Directory.Exists(fileList[currentFile])) // Selected a directory

@@ -1633,7 +1633,7 @@ namespace Jukebox
             {
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
                 spriteBatch.Draw(gui_PB_base2Texture, new Rectangle((int)((533 - 300 * breathFactor) * jukebox.widthFactor), (int)((400 - 400 * breathFactor) * jukebox.heightFactor), (int)(600 * breathFactor * jukebox.widthFactor), (int)(800 * breathFactor * jukebox.heightFactor)), Color.White);
-                spriteBatch.Draw(gui_DS_baseTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(3 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(gui_DS_baseTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(3 * jukebox.heightFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
                 if (difficulty == EASY)
                 {
                     spriteBatch.Draw(gui_DS_easyHighlightTexture, new Rectangle((int)(451 * jukebox.widthFactor), (int)(234 * jukebox.heightFactor), (int)(166 * jukebox.widthFactor), (int)(103 * jukebox.heightFactor)), Color.White);

@@ -47,6 +47,17 @@ public static class FileBrowser
         }
     }
 
+    /// <summary>
+    /// Opens an empty folder made beside song, where A and both shoulders find no entry, then goes
+    /// back up with B, which leaves the cursor on the folder, and steps down to the song.
+    /// </summary>
+    public static void PickPastEmptyFolder(GameSession game, string song, int pads = 1)
+    {
+        Pick(game, Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(song), "empty")).FullName, pads);
+        foreach (string what in new[] { "a", "leftshoulder", "rightshoulder", "b", "down", "a" })
+            Press(game, what, Enumerable.Range(0, pads).ToArray());
+    }
+
     private static string[] Listing(string folder, IComparer<string> order)
     {
         string[] folders = Directory.GetDirectories(folder).Where(d =>

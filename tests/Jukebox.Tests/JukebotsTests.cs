@@ -20,7 +20,7 @@ public class JukebotsTests
             // Play opens both players' file browsers; each player picks the song with their own
             // pad, and the round loads once both have.
             game.Press("a");
-            FileBrowser.Pick(game, song, pads: 2);
+            FileBrowser.PickPastEmptyFolder(game, song, pads: 2);
             // Both press A, again and again, to start once the songs have loaded (the game stalls
             // meanwhile); A only shoots in play. The round ends with the 8 s song, and the end
             // screen then ignores input for 2 s.

@@ -31,7 +31,7 @@ public class MrHandsTests
             game.Press("a");
             game.WaitForTitle("Mr Hands");
             game.Press("a");
-            FileBrowser.Pick(game, song);
+            FileBrowser.PickPastEmptyFolder(game, song);
             // The last A above loads the song: play starts once the load is done. The top bar
             // stays the same colour until the end screen.
             BringEarthBombHome(game, () =>
@@ -58,7 +58,8 @@ public class MrHandsTests
     }
 
     // Mr Hands Live from the launcher with the recording stand-in: an earth bomb brought home
-    // shows in the score. A round lasts 300 s, so the test leaves through the pause menu.
+    // shows in the score and makes the table when the 300 s round ends. The next round, with
+    // nothing brought home, scores 0 and takes no entry.
     [Fact]
     public void LiveEarthBombBroughtHomeScores()
     {
@@ -76,17 +77,23 @@ public class MrHandsTests
             byte[] shot = Shot(game);
             return Pixel(shot, 518 - 233 + 15, 15).SequenceEqual(Pixel(shot, 493 - 233 + 15, 15));
         }, "The score did not rise");
+        // The round started with the last A that BringEarthBombHome pressed.
+        Thread.Sleep(302000);
 
-        // Pause, Exit (up wraps to it), Yes.
-        game.Press("start");
-        Thread.Sleep(300);
-        game.Stick("up");
+        // Initials AAA, the end menu's Play again (a new recording), A on the ready screen.
+        for (int i = 0; i < 5; i++)
+            game.Press("a");
+        Thread.Sleep(302000);
+
+        // The end menu's Return, the start menu's Exit and Yes, the launcher's. Each character is
+        // stored as four; a score of 0 would show as a line of four.
+        game.Stick("down");
         game.Press("a");
-        game.Stick("up");
-        game.Press("a");
-        game.WaitForTitle("Jukebox", 10);
+        game.Exit(4);
         game.Exit(2);
-        Assert.Equal(20, File.ReadAllLines(Path.Combine(game.WorkDir, "RepositoryMHL.xml")).Length);
+        string[] lines = File.ReadAllLines(Path.Combine(game.WorkDir, "RepositoryMHL.xml"));
+        Assert.Equal(20, lines.Length);
+        Assert.DoesNotContain(lines, line => line.Length == 4);
     }
 
     // Pause, Load New Song: Mr Hands Live then waits to start, Mr Hands waits in its browser,

@@ -21,13 +21,11 @@ public class RainbowSurferTests
         game.Axis("righttrigger", 0);
     }
 
-    // The end screen after a qualifying round: initials AAA, then Quit and A store the entry and
-    // open the title screen; its Exit and Yes lead back to the launcher, whose Exit (down steps
-    // from the game's slot) and Yes end the program.
+    // The end screen: Quit and A (storing the entry after a qualifying round) open the title
+    // screen; its Exit and Yes lead back to the launcher, whose Exit (down steps from the game's
+    // slot) and Yes end the program.
     private static void StoreAndExit(GameSession game, int launcherStepsToExit)
     {
-        for (int i = 0; i < 3; i++)
-            game.Press("a");
         game.Stick("down");
         game.Press("a");
         game.Exit(4);
@@ -57,13 +55,24 @@ public class RainbowSurferTests
             // at the song's end once the rider is down, even after the highest jump (about 7.5 s).
             GrabCloversThenLandATrick(game, 6500);
             Thread.Sleep(7000);
+
+            // Initials AAA; Play again stores the entry and opens the browser, still on the song,
+            // and A there and on the ready screen starts it. With no landing this round scores
+            // nothing, which takes no entry.
+            for (int i = 0; i < 5; i++)
+                game.Press("a");
+            Thread.Sleep(3000);
+            game.Press("a");
+            Thread.Sleep(10000);
             StoreAndExit(game, 4);
 
             // Each character is stored as four: the new entry "AAA|<song's file name without
-            // .mp3>" shows as one line of that length.
+            // .mp3>" shows as one line of that length, and a score of 0 would show as a line of
+            // four.
             string[] lines = File.ReadAllLines(Path.Combine(game.WorkDir, "RepositoryRS.xml"));
             Assert.Equal(20, lines.Length);
             Assert.Single(lines, l => l.Length == 4 * ("AAA|" + Path.GetFileNameWithoutExtension(song)).Length);
+            Assert.DoesNotContain(lines, l => l.Length == 4);
         }
         finally
         {
@@ -89,6 +98,9 @@ public class RainbowSurferTests
         // clover passes the rider. The round ends at 300 s once the rider is down.
         GrabCloversThenLandATrick(game, 294000);
         Thread.Sleep(7000);
+        // Initials AAA.
+        for (int i = 0; i < 3; i++)
+            game.Press("a");
         StoreAndExit(game, 1);
 
         // Each character is stored as four. Besides the eight default scores of four digits or
