@@ -302,7 +302,7 @@ namespace Jukebox
 			
 			for(int i=0;i<numSegments;i++)
 			{
-				int result=Bass.BASS_ChannelGetData(_preProcessStream, ref newFFT[0], unchecked((int)BASSData.BASS_DATA_FFT512));
+				int result=Bass.BASS_ChannelGetData(_preProcessStream, ref newFFT[0], unchecked((int)(BASSData.BASS_DATA_FFT512|BASSData.BASS_DATA_FFT_INDIVIDUAL)));
 				// The FFT read consumes some bytes. The rest of the segment's bytes are read into
 				// temp and discarded, so that each FFT starts incrementFFT after the previous one.
 				moveAhead=temp2-result;

@@ -110,7 +110,7 @@ namespace Jukebox
             // Starts at -1, so the first snapshot fills slot 0. The ring wraps after numSegments
             // snapshots.
             fftArchiveIndex = (fftArchiveIndex + 1) % numSegments;
-            Bass.BASS_ChannelGetData(_stream, ref newFFT[0], (int)BASSData.BASS_DATA_FFT256); // all data we'll need for FFT
+            Bass.BASS_ChannelGetData(_stream, ref newFFT[0], (int)(BASSData.BASS_DATA_FFT256 | BASSData.BASS_DATA_FFT_INDIVIDUAL)); // all data we'll need for FFT
             for (int i = 0; i < numFFTs; i++)
                 fftArchiveData[fftArchiveIndex, i] = newFFT[i];
             numTimesCalled ++;

@@ -15,7 +15,7 @@ namespace Un4seen.Bass
 {
     public enum BASSInit { BASS_DEVICE_DEFAULT = 0, BASS_DEVICE_LATENCY = 256 }
     [Flags] public enum BASSStream { BASS_DEFAULT = 0, BASS_SAMPLE_FLOAT = 256, BASS_STREAM_AUTOFREE = 0x40000, BASS_STREAM_DECODE = 0x200000 }
-    public enum BASSData { BASS_DATA_FFT256 = unchecked((int)0x80000000), BASS_DATA_FFT512 = unchecked((int)0x80000001) }
+    public enum BASSData { BASS_DATA_FFT256 = unchecked((int)0x80000000), BASS_DATA_FFT512 = unchecked((int)0x80000001), BASS_DATA_FFT_INDIVIDUAL = 0x10 }
     public enum BASSActive { BASS_ACTIVE_STOPPED = 0, BASS_ACTIVE_PLAYING = 1, BASS_ACTIVE_STALLED = 2, BASS_ACTIVE_PAUSED = 3 }
     public enum BASSErrorCode { BASS_OK = 0, BASS_ERROR_FILEOPEN = 2, BASS_ERROR_HANDLE = 5 }
     public delegate void DSPPROC(int handle, int channel, IntPtr buffer, int length, int user);
@@ -167,9 +167,10 @@ namespace Un4seen.Bass
             }
         }
 
-        // FFT512 / FFT256: the magnitudes of 512 / 256 frames, n/2 bins for each of two channels
-        // (a mono channel counts twice), interleaved. A decode stream reads the frames at its
-        // position and moves on; a playing or recording one takes the frames it played last.
+        // FFT512 / FFT256: the magnitudes of 512 / 256 frames, n/2 bins of the channels mixed, or
+        // with FFT_INDIVIDUAL n/2 bins for each channel, interleaved. A decode stream reads the
+        // frames at its position and moves on; a playing or recording one takes the frames it
+        // played last.
         public static int BASS_ChannelGetData(int handle, ref float buffer, int length)
         {
             lock (channels)
@@ -177,25 +178,34 @@ namespace Un4seen.Bass
                 Channel ch = Find(handle);
                 if (ch == null)
                     return -1;
-                int n = length == (int)BASSData.BASS_DATA_FFT512 ? 512 : 256;
+                int individual = length & (int)BASSData.BASS_DATA_FFT_INDIVIDUAL;
+                int n = (length ^ individual) == (int)BASSData.BASS_DATA_FFT512 ? 512 : 256;
                 float[] frames = new float[n * ch.Chans];
                 int got = n;
                 if (ch.Decode)
                     ch.Frames += got = Read(ch, frames);
                 else
                     Array.Copy(ch.Tail, ch.Tail.Length - frames.Length, frames, 0, frames.Length);
-                Span<float> output = MemoryMarshal.CreateSpan(ref buffer, n);
+                int chans = individual != 0 ? ch.Chans : 1;
+                for (int i = 0; chans == 1 && i < n; i++) // mixes the channels into frames[0..n)
+                {
+                    float sum = 0;
+                    for (int c = 0; c < ch.Chans; c++)
+                        sum += frames[i * ch.Chans + c];
+                    frames[i] = sum / ch.Chans;
+                }
+                Span<float> output = MemoryMarshal.CreateSpan(ref buffer, n / 2 * chans);
                 double[] re = new double[n], im = new double[n];
-                for (int c = 0; c < 2; c++)
+                for (int c = 0; c < chans; c++)
                 {
                     for (int i = 0; i < n; i++)
                     {
-                        re[i] = frames[i * ch.Chans + c % ch.Chans] * (0.5 - 0.5 * Math.Cos(2 * Math.PI * i / n)); // Hann window
+                        re[i] = frames[i * chans + c] * (0.5 - 0.5 * Math.Cos(2 * Math.PI * i / n)); // Hann window
                         im[i] = 0;
                     }
                     Fft(re, im);
                     for (int k = 0; k < n / 2; k++)
-                        output[2 * k + c] = (float)(Math.Sqrt(re[k] * re[k] + im[k] * im[k]) * 2 / n);
+                        output[chans * k + c] = (float)(Math.Sqrt(re[k] * re[k] + im[k] * im[k]) * 2 / n);
                 }
                 return got * ch.Chans * 4;
             }

@@ -43,6 +43,7 @@ namespace Jukebox.Tests
                     Assert.InRange(audio.GetNormalizedZScore(), 0, 1);
                     Assert.InRange(audio.GetNormalizedHermite(), 0, 1);
                     Assert.InRange(audio.GetChannelNormalizedZScore(128), 0, 1);
+                    Assert.InRange(audio.GetChannelNormalizedZScore(384), 0, 1);
                 }, audio.SongIsOver);
                 Assert.True(audio.SongIsOver());
                 Assert.InRange(watch.Elapsed.TotalSeconds, audio.TotalTime(), audio.TotalTime() + 1);
@@ -63,16 +64,18 @@ namespace Jukebox.Tests
             live.Initialize();
             live.BeginStreaming();
             Environment.SetEnvironmentVariable("JUKEBOX_RECORD_MP3", null);
-            List<double> scores = new List<double>();
+            List<double> scores = new List<double>(), band = new List<double>();
             Stopwatch watch = Stopwatch.StartNew();
             Play(elapsed =>
             {
                 live.Update(elapsed);
                 scores.Add(live.GetNormalizedZScore());
+                band.Add(live.GetChannelNormalizedZScore(192));
             }, () => watch.Elapsed.TotalSeconds > 2);
             live.EndStreaming();
             Assert.All(scores, score => Assert.InRange(score, 0, 1));
             Assert.True(scores.Max() - scores.Min() > 0.5, string.Join(" ", scores));
+            Assert.True(band.Max() - band.Min() > 0.5, string.Join(" ", band));
         }
     }
 }
