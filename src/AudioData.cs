@@ -619,7 +619,7 @@ namespace Jukebox
 								continue;
 							if(k!=largestIndex)
 							{
-								somethingClose=(beatScore[k]==1 || beatScore[k]==2 || beatScore[k]==3);
+								somethingClose=(0<beatScore[k] && (beatScore[k]<=MAX_COLORS || beatScore[k]==BIG_BEAT));
 							}
 						}
 						if(somethingClose)
@@ -653,9 +653,9 @@ namespace Jukebox
 				}
 
 				int frameHop=2;
-				note=1;
-				// Turns note marks into runs. Slots 0 and 1 and each note's own slot become
-				// padding (MAX_COLORS+1), and the slots after a note repeat its value.
+				note=MAX_COLORS+1;
+				// Turns note marks into runs. The slots before the first note and each note's own
+				// slot become padding (MAX_COLORS+1), and the slots after a note repeat its value.
 				// StaticGetBeat relies on this padding-to-value edge.
 				for(int i=0;i<numSegments*PIXEL_SPEED;i++)
 				{

@@ -56,6 +56,33 @@ namespace Jukebox.Tests
             }
         }
 
+        // Steps the paused song's beats one slot (1/240 s) at a time, so StaticGetBeat reports each
+        // note where it starts. From the song's start on, notes of every color stand at least the
+        // difficulty's gap apart: .5, .25 or .125 s, which is 120, 60 or 30 slots.
+        [Theory]
+        [InlineData("beat.mp3", 3, 1)]
+        [InlineData("beat.mp3", 4, 2)]
+        public void NotesStandApart(string song, int colors, int difficulty)
+        {
+            AudioData audio = new AudioData();
+            audio.Initialize();
+            audio.PlayFile(Path.Combine(AppContext.BaseDirectory, "data", song), true, colors, 0, difficulty);
+            audio.PauseSong();
+            List<int> starts = new List<int>();
+            for (int slot = 1; slot < audio.TotalTime() * 240; slot++)
+            {
+                int note = audio.StaticGetBeat(slot / 240.0);
+                if (note != 0)
+                {
+                    Assert.InRange(note, 1, colors);
+                    starts.Add(slot);
+                }
+            }
+            Assert.True(starts.Count >= 5, string.Join(" ", starts));
+            for (int i = 1; i < starts.Count; i++)
+                Assert.True(starts[i] - starts[i - 1] >= 120 >> difficulty, string.Join(" ", starts));
+        }
+
         [Fact]
         public void LiveZScoresFollowTheRecording()
         {
