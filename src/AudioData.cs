@@ -350,7 +350,7 @@ namespace Jukebox
 			{
 				for(int j=0;j<numFFTs;j++)
 				{
-					zScoreArchive[i,j]=(fftArchiveData[i,j]-mean[j])/stanDev[j];
+					zScoreArchive[i,j]=stanDev[j]==0?0:(fftArchiveData[i,j]-mean[j])/stanDev[j];
 					zScoreBySegment[i]+=zScoreArchive[i,j];
 
 					if(zScoreArchive[i,j]>maxZScoreByChannel[j])

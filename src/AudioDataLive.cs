@@ -134,7 +134,7 @@ namespace Jukebox
             zScoreBySegment[fftArchiveIndex] = 0.0;
             for (int i = 0; i < numFFTs; i++)
             {
-                zScoreArchive[fftArchiveIndex, i] = (fftArchiveData[fftArchiveIndex, i] - mean[i]) / stanDev[i];
+                zScoreArchive[fftArchiveIndex, i] = stanDev[i] == 0 ? 0 : (fftArchiveData[fftArchiveIndex, i] - mean[i]) / stanDev[i];
                 zScoreBySegment[fftArchiveIndex] += zScoreArchive[fftArchiveIndex, i];
 
                 if (zScoreArchive[fftArchiveIndex, i] < minZScoreByChannel[i])
