@@ -700,6 +700,10 @@ namespace Jukebox
 			NUM_BIG_BEATS=numBigBeats;
 			DIFFICULTY=difficulty;
 
+			// Stops and frees the previous song. Its decode stream was freed when PreProcessStream
+			// stopped it, so both handles are cleared and a name that is not an .mp3 plays nothing.
+			Bass.BASS_StreamFree(_stream);
+			_stream=_preProcessStream=0;
 			if (fileName.ToLower().EndsWith(".mp3"))
 			{
 				_stream = Bass.BASS_StreamCreateFile(fileName, 0, 0, BASSStream.BASS_SAMPLE_FLOAT);

@@ -128,6 +128,18 @@ namespace Un4seen.Bass
             }
         }
 
+        public static bool BASS_StreamFree(int handle)
+        {
+            lock (channels)
+            {
+                Channel ch = Find(handle);
+                if (ch == null)
+                    return false;
+                Free(ch);
+                return true;
+            }
+        }
+
         public static BASSActive BASS_ChannelIsActive(int handle)
         {
             lock (channels)

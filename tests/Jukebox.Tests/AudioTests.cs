@@ -1,4 +1,6 @@
 using System.Diagnostics;
+using System.Reflection;
+using Un4seen.Bass;
 using Xunit;
 
 namespace Jukebox.Tests
@@ -120,6 +122,20 @@ namespace Jukebox.Tests
             Assert.True(starts.Count >= 5, string.Join(" ", starts));
             for (int i = 1; i < starts.Count; i++)
                 Assert.True(starts[i] - starts[i - 1] >= 120 >> difficulty, string.Join(" ", starts));
+        }
+
+        // The next PlayFile stops and frees the song before; a name that is not an .mp3 plays
+        // nothing rather than the song before again.
+        [Fact]
+        public void NextSongReplacesTheLast()
+        {
+            AudioData audio = new AudioData();
+            audio.Initialize();
+            audio.PlayFile(Song);
+            int first = (int)typeof(AudioData).GetField("_stream", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(audio);
+            audio.PlayFile(Path.ChangeExtension(Song, ".wav"));
+            Assert.Equal(BASSActive.BASS_ACTIVE_STOPPED, Bass.BASS_ChannelIsActive(first));
+            Assert.True(audio.SongIsOver());
         }
 
         [Fact]
