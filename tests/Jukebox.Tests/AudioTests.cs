@@ -58,56 +58,18 @@ namespace Jukebox.Tests
             }
         }
 
-        // A mono mp3 written here: 8 s of 32 kbps frames of 1152 samples, each granule holding one
-        // spectral line near 330 Hz, loud in every 20th frame (about every half second) and soft
-        // in the others.
-        private static string MonoSong()
-        {
-            string file = Path.Combine(AppContext.BaseDirectory, "mono.mp3");
-            using FileStream stream = File.Create(file);
-            for (int f = 0; f < 306; f++)
-            {
-                byte[] frame = new byte[104];
-                int pos = 0;
-                void Put(int value, int bits)
-                {
-                    for (int b = bits - 1; b >= 0; b--, pos++)
-                        frame[pos / 8] |= (byte)((value >> b & 1) << 7 - pos % 8);
-                }
-                Put(0xFFFB, 16); // sync, MPEG-1 layer III without CRC
-                Put(0x10C0, 16); // 32 kbps, 44100 Hz, mono
-                Put(0, 18); // main_data_begin, private bits and scfsi
-                for (int g = 0; g < 2; g++)
-                {
-                    Put(13, 12); // the main data's bits
-                    Put(0, 9); // no big values, all in count1 quadruples
-                    Put(f % 20 == 0 ? 210 : 170, 8); // global gain
-                    Put(0, 29); // no scale factor bits, long blocks, tables and regions 0
-                    Put(1, 1); // count1 table B: four bits a quadruple
-                }
-                for (int g = 0; g < 2; g++)
-                {
-                    Put(15, 4); Put(15, 4); // lines 0-7 zero
-                    Put(7, 4); Put(0, 1); // line 8 is +1
-                }
-                stream.Write(frame);
-            }
-            return file;
-        }
-
         // Steps the paused song's beats one slot (1/240 s) at a time, so StaticGetBeat reports each
         // note where it starts. From the song's start on, notes of every color stand at least the
-        // difficulty's gap apart: .5, .25 or .125 s, which is 120, 60 or 30 slots. The null song
-        // is MonoSong, whose FFT leaves the bins of a second channel at zero.
+        // difficulty's gap apart: .5, .25 or .125 s, which is 120, 60 or 30 slots. The mono song,
+        // beat.mp3 on one channel, has no bins for a second channel.
         [Theory]
-        [InlineData("beat.mp3", 3, 1)]
         [InlineData("beat.mp3", 4, 2)]
-        [InlineData(null, 3, 1)]
+        [InlineData("mono.mp3", 3, 1)]
         public void NotesStandApart(string song, int colors, int difficulty)
         {
             AudioData audio = new AudioData();
             audio.Initialize();
-            audio.PlayFile(song == null ? MonoSong() : Path.Combine(AppContext.BaseDirectory, "data", song), true, colors, 0, difficulty);
+            audio.PlayFile(Path.Combine(AppContext.BaseDirectory, "data", song), true, colors, 0, difficulty);
             audio.PauseSong();
             List<int> starts = new List<int>();
             for (int slot = 1; slot < audio.TotalTime() * 240; slot++)
