@@ -302,7 +302,7 @@ namespace Jukebox
 			
 			for(int i=0;i<numSegments;i++)
 			{
-				int result=Bass.BASS_ChannelGetData(_preProcessStream, ref newFFT[0], unchecked((int)BASSData.BASS_DATA_FFT512));
+				int result=Bass.BASS_ChannelGetData(_preProcessStream, ref newFFT[0], unchecked((int)(BASSData.BASS_DATA_FFT512|BASSData.BASS_DATA_FFT_INDIVIDUAL)));
 				// The FFT read consumes some bytes. The rest of the segment's bytes are read into
 				// temp and discarded, so that each FFT starts incrementFFT after the previous one.
 				moveAhead=temp2-result;
@@ -350,7 +350,7 @@ namespace Jukebox
 			{
 				for(int j=0;j<numFFTs;j++)
 				{
-					zScoreArchive[i,j]=(fftArchiveData[i,j]-mean[j])/stanDev[j];
+					zScoreArchive[i,j]=stanDev[j]==0?0:(fftArchiveData[i,j]-mean[j])/stanDev[j];
 					zScoreBySegment[i]+=zScoreArchive[i,j];
 
 					if(zScoreArchive[i,j]>maxZScoreByChannel[j])
@@ -619,7 +619,7 @@ namespace Jukebox
 								continue;
 							if(k!=largestIndex)
 							{
-								somethingClose=(beatScore[k]==1 || beatScore[k]==2 || beatScore[k]==3);
+								somethingClose=(0<beatScore[k] && (beatScore[k]<=MAX_COLORS || beatScore[k]==BIG_BEAT));
 							}
 						}
 						if(somethingClose)
@@ -653,9 +653,9 @@ namespace Jukebox
 				}
 
 				int frameHop=2;
-				note=1;
-				// Turns note marks into runs. Slots 0 and 1 and each note's own slot become
-				// padding (MAX_COLORS+1), and the slots after a note repeat its value.
+				note=MAX_COLORS+1;
+				// Turns note marks into runs. The slots before the first note and each note's own
+				// slot become padding (MAX_COLORS+1), and the slots after a note repeat its value.
 				// StaticGetBeat relies on this padding-to-value edge.
 				for(int i=0;i<numSegments*PIXEL_SPEED;i++)
 				{
@@ -700,6 +700,10 @@ namespace Jukebox
 			NUM_BIG_BEATS=numBigBeats;
 			DIFFICULTY=difficulty;
 
+			// Stops and frees the previous song. Its decode stream was freed when PreProcessStream
+			// stopped it, so both handles are cleared and a name that is not an .mp3 plays nothing.
+			Bass.BASS_StreamFree(_stream);
+			_stream=_preProcessStream=0;
 			if (fileName.ToLower().EndsWith(".mp3"))
 			{
 				_stream = Bass.BASS_StreamCreateFile(fileName, 0, 0, BASSStream.BASS_SAMPLE_FLOAT);
