@@ -28,20 +28,20 @@ namespace Jukebox.Controllers
         {
             var request = (HttpWebRequest)WebRequest.Create(String.Format("http://ws.audioscrobbler.com/2.0/?method=track.getInfo&artist={0}&track={1}&api_key={2}", Uri.EscapeDataString(id ?? String.Empty), Uri.EscapeDataString(track ?? String.Empty), key));
 
-            var response = (HttpWebResponse)request.GetResponse();
-
-            var stream = response.GetResponseStream();
-
-            var doc = XDocument.Load(stream);
-            // Single throws unless the reply holds exactly one track element.
-            var result = doc.XPathSelectElements("//track").Single();
-            SongData data = default(SongData);
-            data.Title = result.Element("name").Value;
-            Debug.Write(track.ToString());
-            // The service gives the duration in milliseconds; integer division drops the
-            // remainder, so 215999 becomes 215 seconds.
-            data.Duration = new TimeSpan(0, 0, Int32.Parse(result.Element("duration").Value)/1000);
-            JukeboxInstance.Instance.AddSong(data);
+            using (var response = (HttpWebResponse)request.GetResponse())
+            using (var stream = response.GetResponseStream())
+            {
+                var doc = XDocument.Load(stream);
+                // Single throws unless the reply holds exactly one track element.
+                var result = doc.XPathSelectElements("//track").Single();
+                SongData data = default(SongData);
+                data.Title = result.Element("name").Value;
+                Debug.Write(track.ToString());
+                // The service gives the duration in milliseconds; integer division drops the
+                // remainder, so 215999 becomes 215 seconds.
+                data.Duration = new TimeSpan(0, 0, Int32.Parse(result.Element("duration").Value)/1000);
+                JukeboxInstance.Instance.AddSong(data);
+            }
 
         }
 

@@ -26,21 +26,21 @@ namespace Jukebox.Controllers
         {
             var request = (HttpWebRequest) WebRequest.Create("http://ws.audioscrobbler.com/2.0/?method=tag.getTopTags&api_key=" + key);
 
-            var response = (HttpWebResponse) request.GetResponse(); 
-            
-            var stream = response.GetResponseStream();
-
-            var doc = XDocument.Load(stream);
-            var result = new XElement("result");
-            foreach (XElement element in doc.XPathSelectElements("//tag"))
+            using (var response = (HttpWebResponse) request.GetResponse())
+            using (var stream = response.GetResponseStream())
             {
-                result.Add(new XElement("category", element.Element("name").Value));
-            }
-            // The caller reads this result as XML, so the content type is set before the element
-            // is returned.
-            Response.ContentType = "text/xml";
+                var doc = XDocument.Load(stream);
+                var result = new XElement("result");
+                foreach (XElement element in doc.XPathSelectElements("//tag"))
+                {
+                    result.Add(new XElement("category", element.Element("name").Value));
+                }
+                // The caller reads this result as XML, so the content type is set before the element
+                // is returned.
+                Response.ContentType = "text/xml";
 
-            return result;
+                return result;
+            }
         }
 
         public XElement Artists(string id)
@@ -50,19 +50,19 @@ namespace Jukebox.Controllers
             // id is sent as an empty tag.
             var request = (HttpWebRequest)WebRequest.Create(String.Format("http://ws.audioscrobbler.com/2.0/?method=tag.getTopArtists&tag={0}&api_key={1}", Uri.EscapeDataString(id ?? String.Empty), key));
 
-            var response = (HttpWebResponse)request.GetResponse();
-
-            var stream = response.GetResponseStream();
-
-            var doc = XDocument.Load(stream);
-            
-            foreach (XElement element in doc.XPathSelectElements("//artist"))
+            using (var response = (HttpWebResponse)request.GetResponse())
+            using (var stream = response.GetResponseStream())
             {
-                result.Add(new XElement("artist", element.Element("name").Value));
-            }
-            Response.ContentType = "text/xml";
+                var doc = XDocument.Load(stream);
+            
+                foreach (XElement element in doc.XPathSelectElements("//artist"))
+                {
+                    result.Add(new XElement("artist", element.Element("name").Value));
+                }
+                Response.ContentType = "text/xml";
 
-            return result;
+                return result;
+            }
         }
 
         /// <summary>
@@ -74,21 +74,21 @@ namespace Jukebox.Controllers
             var result = new XElement("result");
             var request = (HttpWebRequest)WebRequest.Create(String.Format("http://ws.audioscrobbler.com/2.0/?method=artist.getTopTracks&artist={0}&api_key={1}", Uri.EscapeDataString(id ?? String.Empty), key));
 
-            var response = (HttpWebResponse)request.GetResponse();
-
-            var stream = response.GetResponseStream();
-
-            var doc = XDocument.Load(stream);
-
-            foreach (XElement element in doc.XPathSelectElements("//track"))
+            using (var response = (HttpWebResponse)request.GetResponse())
+            using (var stream = response.GetResponseStream())
             {
-                // The artist part is not encoded here, while the track name is URL-encoded so the
-                // query string stays intact.
-                result.Add(new XElement("track", new XAttribute("id", String.Format("{0}?track={1}", id,Server.UrlEncode(element.Element("name").Value))), element.Element("name").Value));
-            }
-            Response.ContentType = "text/xml";
+                var doc = XDocument.Load(stream);
 
-            return result;
+                foreach (XElement element in doc.XPathSelectElements("//track"))
+                {
+                    // The artist part is not encoded here, while the track name is URL-encoded so the
+                    // query string stays intact.
+                    result.Add(new XElement("track", new XAttribute("id", String.Format("{0}?track={1}", id,Server.UrlEncode(element.Element("name").Value))), element.Element("name").Value));
+                }
+                Response.ContentType = "text/xml";
+
+                return result;
+            }
         }
 
     }

@@ -112,6 +112,20 @@ public class WebTests : IClassFixture<WebSite>
     }
 
     [Fact]
+    public async Task LastFmCallsLeaveNoConnectionOpen()
+    {
+        // Mono opens at most two connections to the service at a time, and a reply left open may
+        // keep one of them: ten rounds of the four calls must each answer within the timeout.
+        for (var i = 0; i < 10; i++)
+        {
+            await Get("Music/Categories");
+            await Get("Music/Artists/jazz");
+            await Get("Music/Tracks/Blue Lantern Trio");
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("Jukebox/Add/Blue Lantern Trio?track=Late Tram")).StatusCode);
+        }
+    }
+
+    [Fact]
     public async Task QueuedSongShowsInPlaylistWithDuration()
     {
         Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("Jukebox/Add/The Loose Bolts?track=Rattle")).StatusCode);
