@@ -81,9 +81,9 @@ namespace Jukebox.Controllers
 
                 foreach (XElement element in doc.XPathSelectElements("//track"))
                 {
-                    // The artist part is not encoded here, while the track name is URL-encoded so the
-                    // query string stays intact.
-                    result.Add(new XElement("track", new XAttribute("id", String.Format("{0}?track={1}", id,Server.UrlEncode(element.Element("name").Value))), element.Element("name").Value));
+                    // The artist is escaped for the path of the add action, which gets it back decoded
+                    // as its id, and the track name is URL-encoded so the query string stays intact.
+                    result.Add(new XElement("track", new XAttribute("id", String.Format("{0}?track={1}", Uri.EscapeDataString(id),Server.UrlEncode(element.Element("name").Value))), element.Element("name").Value));
                 }
                 Response.ContentType = "text/xml";
 

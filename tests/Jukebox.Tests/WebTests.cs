@@ -108,7 +108,7 @@ public class WebTests : IClassFixture<WebSite>
         Assert.Equal(new[] { "Granite Hill", "The Loose Bolts" }, (await Get("Music/Artists/rock")).Elements("artist").Select(a => a.Value));
         var tracks = (await Get("Music/Tracks/Granite Hill")).Elements("track");
         Assert.Equal(new[] { "Rain & Shine", "Stone Road" }, tracks.Select(t => t.Value));
-        Assert.Equal("Granite Hill?track=Rain+%26+Shine", (string)tracks.First().Attribute("id"));
+        Assert.Equal("Granite%20Hill?track=Rain+%26+Shine", (string)tracks.First().Attribute("id"));
     }
 
     [Fact]
