@@ -108,7 +108,21 @@ public class WebTests : IClassFixture<WebSite>
         Assert.Equal(new[] { "Granite Hill", "The Loose Bolts" }, (await Get("Music/Artists/rock")).Elements("artist").Select(a => a.Value));
         var tracks = (await Get("Music/Tracks/Granite Hill")).Elements("track");
         Assert.Equal(new[] { "Rain & Shine", "Stone Road" }, tracks.Select(t => t.Value));
-        Assert.Equal("Granite Hill?track=Rain+%26+Shine", (string)tracks.First().Attribute("id"));
+        Assert.Equal("Granite%20Hill?track=Rain+%26+Shine", (string)tracks.First().Attribute("id"));
+    }
+
+    [Fact]
+    public async Task LastFmCallsLeaveNoConnectionOpen()
+    {
+        // Mono opens at most two connections to the service at a time, and a reply left open may
+        // keep one of them: ten rounds of the four calls must each answer within the timeout.
+        for (var i = 0; i < 10; i++)
+        {
+            await Get("Music/Categories");
+            await Get("Music/Artists/jazz");
+            await Get("Music/Tracks/Blue Lantern Trio");
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("Jukebox/Add/Blue Lantern Trio?track=Late Tram")).StatusCode);
+        }
     }
 
     [Fact]
