@@ -72,7 +72,8 @@ namespace Jukebox.Controllers
         public XElement Tracks(string id)
         {
             var result = new XElement("result");
-            var request = (HttpWebRequest)WebRequest.Create(String.Format("http://ws.audioscrobbler.com/2.0/?method=artist.getTopTracks&artist={0}&api_key={1}", Uri.EscapeDataString(id ?? String.Empty), key));
+            var artist = Uri.EscapeDataString(id ?? String.Empty);
+            var request = (HttpWebRequest)WebRequest.Create(String.Format("http://ws.audioscrobbler.com/2.0/?method=artist.getTopTracks&artist={0}&api_key={1}", artist, key));
 
             using (var response = (HttpWebResponse)request.GetResponse())
             using (var stream = response.GetResponseStream())
@@ -83,7 +84,7 @@ namespace Jukebox.Controllers
                 {
                     // The artist is escaped for the path of the add action, which gets it back decoded
                     // as its id, and the track name is URL-encoded so the query string stays intact.
-                    result.Add(new XElement("track", new XAttribute("id", String.Format("{0}?track={1}", Uri.EscapeDataString(id),Server.UrlEncode(element.Element("name").Value))), element.Element("name").Value));
+                    result.Add(new XElement("track", new XAttribute("id", String.Format("{0}?track={1}", artist,Server.UrlEncode(element.Element("name").Value))), element.Element("name").Value));
                 }
                 Response.ContentType = "text/xml";
 
