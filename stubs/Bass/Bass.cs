@@ -199,13 +199,14 @@ namespace Un4seen.Bass
                 else
                     Array.Copy(ch.Tail, ch.Tail.Length - frames.Length, frames, 0, frames.Length);
                 int chans = individual != 0 ? ch.Chans : 1;
-                for (int i = 0; chans == 1 && i < n; i++) // mixes the channels into frames[0..n)
-                {
-                    float sum = 0;
-                    for (int c = 0; c < ch.Chans; c++)
-                        sum += frames[i * ch.Chans + c];
-                    frames[i] = sum / ch.Chans;
-                }
+                if (chans == 1) // mixes the channels into frames[0..n)
+                    for (int i = 0; i < n; i++)
+                    {
+                        float sum = 0;
+                        for (int c = 0; c < ch.Chans; c++)
+                            sum += frames[i * ch.Chans + c];
+                        frames[i] = sum / ch.Chans;
+                    }
                 Span<float> output = MemoryMarshal.CreateSpan(ref buffer, n / 2 * chans);
                 double[] re = new double[n], im = new double[n];
                 for (int c = 0; c < chans; c++)
