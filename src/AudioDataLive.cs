@@ -183,8 +183,8 @@ namespace Jukebox
             double t;
             int index_p = 0;
             int index_q = 0;
-            int leftext_index = (fftArchiveIndex * PIXEL_SPEED) % (numSegments * PIXEL_SPEED);
-            int rightext_index = (fftArchiveIndex * PIXEL_SPEED) % (numSegments * PIXEL_SPEED);
+            int leftKnotIndex = (fftArchiveIndex * PIXEL_SPEED) % (numSegments * PIXEL_SPEED);
+            int rightKnotIndex = (fftArchiveIndex * PIXEL_SPEED) % (numSegments * PIXEL_SPEED);
 
             // The walk starts at the newest knot, which was always set above, so index_p and
             // index_q start on a real knot.
@@ -194,17 +194,17 @@ namespace Jukebox
                 if (hermite[index_j] != -100.0)
                 {
                     index_p = index_q;
-                    leftext_index = ((fftArchiveIndex * PIXEL_SPEED) + index_p) % (numSegments * PIXEL_SPEED);
+                    leftKnotIndex = ((fftArchiveIndex * PIXEL_SPEED) + index_p) % (numSegments * PIXEL_SPEED);
                     index_q += 1;
-                    rightext_index = ((fftArchiveIndex * PIXEL_SPEED) + index_q) % (numSegments * PIXEL_SPEED);
+                    rightKnotIndex = ((fftArchiveIndex * PIXEL_SPEED) + index_q) % (numSegments * PIXEL_SPEED);
 
                     // Each knot is joined to the next one found scanning forward; if none remains,
-                    // index_q stops at numSegments * PIXEL_SPEED and rightext_index wraps back to
+                    // index_q stops at numSegments * PIXEL_SPEED and rightKnotIndex wraps back to
                     // the newest knot.
-                    while (index_q < (numSegments * PIXEL_SPEED) && hermite[rightext_index] == -100.0)
+                    while (index_q < (numSegments * PIXEL_SPEED) && hermite[rightKnotIndex] == -100.0)
                     {
                         index_q += 1;
-                        rightext_index = ((fftArchiveIndex * PIXEL_SPEED) + index_q) % (numSegments * PIXEL_SPEED);
+                        rightKnotIndex = ((fftArchiveIndex * PIXEL_SPEED) + index_q) % (numSegments * PIXEL_SPEED);
                     }
                 }
                 else
@@ -212,8 +212,8 @@ namespace Jukebox
                     // Cubic Hermite blend with zero tangents, so the curve flattens at every knot.
                     // At t = 0.5 both weights are 0.5, giving the average of the two knots.
                     t = ((double)(i - index_p)) / ((double)(index_q - index_p));
-                    hermite[index_j] = hermite[leftext_index] * ((2 * Math.Pow(t, 3)) - (3 * Math.Pow(t, 2)) + 1);
-                    hermite[index_j] += hermite[rightext_index] * ((3 * Math.Pow(t, 2)) - (2 * Math.Pow(t, 3)));
+                    hermite[index_j] = hermite[leftKnotIndex] * ((2 * Math.Pow(t, 3)) - (3 * Math.Pow(t, 2)) + 1);
+                    hermite[index_j] += hermite[rightKnotIndex] * ((3 * Math.Pow(t, 2)) - (2 * Math.Pow(t, 3)));
                 }
             }
         }
