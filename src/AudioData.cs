@@ -183,11 +183,11 @@ namespace Jukebox
 		public int StaticGetBeat(double offsetTime, int offsetIndex)
 		{
 			long position=Bass.BASS_ChannelGetPosition(_stream);
-			int newfftArchiveIndex=(int)((numSegments*position)/byteLength);
+			int segmentIndex=(int)((numSegments*position)/byteLength);
 
 			// The result is clamped to 1..numSegments*PIXEL_SPEED, which keeps i-1 and i inside
 			// beatScore.
-			int newOffset=newfftArchiveIndex*PIXEL_SPEED+(int)(Math.Round(offsetTime*PIXEL_SPEED/incrementFFT));
+			int newOffset=segmentIndex*PIXEL_SPEED+(int)(Math.Round(offsetTime*PIXEL_SPEED/incrementFFT));
 
 			if(newOffset<1)
 				newOffset=1;
