@@ -297,7 +297,7 @@ namespace Jukebox
 			
 			byte[] temp=new byte[Bass.BASS_ChannelSeconds2Bytes(_preProcessStream, (float)incrementFFT)];
 			
-			int temp2=(int)Bass.BASS_ChannelSeconds2Bytes(_preProcessStream, (float)incrementFFT);
+			int segmentBytes=(int)Bass.BASS_ChannelSeconds2Bytes(_preProcessStream, (float)incrementFFT);
 			int moveAhead;
 			
 			for(int i=0;i<numSegments;i++)
@@ -305,7 +305,7 @@ namespace Jukebox
 				int result=Bass.BASS_ChannelGetData(_preProcessStream, ref newFFT[0], unchecked((int)(BASSData.BASS_DATA_FFT512|BASSData.BASS_DATA_FFT_INDIVIDUAL)));
 				// The FFT read consumes some bytes. The rest of the segment's bytes are read into
 				// temp and discarded, so that each FFT starts incrementFFT after the previous one.
-				moveAhead=temp2-result;
+				moveAhead=segmentBytes-result;
 				
 				for(int j=0;j<numFFTs;j++)
 				{
