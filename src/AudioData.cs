@@ -149,9 +149,9 @@ namespace Jukebox
 	
 		public bool SongIsOver()
 		{
-			int active=(int)Bass.BASS_ChannelIsActive(_stream);
+			BASSActive active=Bass.BASS_ChannelIsActive(_stream);
 
-			if(active==(int)BASSActive.BASS_ACTIVE_STALLED || active==(int)BASSActive.BASS_ACTIVE_STOPPED)
+			if(active==BASSActive.BASS_ACTIVE_STALLED || active==BASSActive.BASS_ACTIVE_STOPPED)
 				return true;
 			return false;
 		}
@@ -302,7 +302,7 @@ namespace Jukebox
 			
 			for(int i=0;i<numSegments;i++)
 			{
-				int result=Bass.BASS_ChannelGetData(_preProcessStream, ref newFFT[0], unchecked((int)(BASSData.BASS_DATA_FFT512|BASSData.BASS_DATA_FFT_INDIVIDUAL)));
+				int result=Bass.BASS_ChannelGetData(_preProcessStream, ref newFFT[0], (int)(BASSData.BASS_DATA_FFT512|BASSData.BASS_DATA_FFT_INDIVIDUAL));
 				// The FFT read consumes some bytes. The rest of the segment's bytes are read into
 				// temp and discarded, so that each FFT starts incrementFFT after the previous one.
 				moveAhead=segmentBytes-result;
