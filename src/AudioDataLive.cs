@@ -51,7 +51,7 @@ namespace Jukebox
 
             // 2 / 0.025 = 80 slots, about two seconds of snapshots. The hermite curve has 80 * 6 =
             // 480 pixels.
-            numSegments = (int)Math.Round((float)HISTORY_SECONDS / incrementFFT);
+            numSegments = (int)Math.Round(HISTORY_SECONDS / incrementFFT);
             mean = new float[numFFTs];
             stanDev = new float[numFFTs];
             fftArchiveData = new float[numSegments, numFFTs];
