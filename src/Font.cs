@@ -200,8 +200,6 @@ namespace Jukebox
                     if (font_digit == -1)
                         font_digit = f.Characters.IndexOf('?');
 
-                    IGraphicsDeviceService graphicsService = (IGraphicsDeviceService)thisGame.Services.GetService(typeof(IGraphicsDeviceService));
-
                     double clipleft = 0d;
                     double clipwidth = f.CharacterWidth[font_digit] * Scale;
 
