@@ -184,7 +184,7 @@ namespace Jukebox
             // Setup scale
             FontInfo f = _fontInfo[(int)fontStyle];
             // Maps sheet pixels to screen pixels. A box 84 pixels tall gives 84 / 42 = 2.0.
-            double Scale = (double)rect.Height / (double)f.CharacterHeight;
+            double Scale = (double)rect.Height / f.CharacterHeight;
 
             for (int digitPos = 0; digitPos < digits.Length; digitPos++)
             {
@@ -226,7 +226,7 @@ namespace Jukebox
                                     (int)(startX + clipleft),
                                     rect.Top,
                                       (int)clipwidth,
-                                      (int)((double)f.CharacterHeight * Scale)
+                                      (int)(f.CharacterHeight * Scale)
                                       ),
 
                          new Rectangle((int)(f.CharacterOffset[font_digit] + clipleft / Scale),
@@ -257,7 +257,7 @@ namespace Jukebox
             FontInfo f = _fontInfo[0];
             
             // Setup scale
-            double Scale = (double)height / (double)f.CharacterHeight;
+            double Scale = height / f.CharacterHeight;
 
             int font_digit = f.Characters.IndexOf(thisChar);
 
