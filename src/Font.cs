@@ -190,18 +190,18 @@ namespace Jukebox
             {
                 // Starts at 0 so a space, which is not looked up, still advances by the width of
                 // index 0. At a 21-pixel box that is (int)(19 * 0.5) = 9 pixels.
-                int font_digit = 0;
+                int glyphIndex = 0;
 
                 if (digits[digitPos] != ' ')
                 {
-                    font_digit = f.Characters.IndexOf(digits[digitPos]);
+                    glyphIndex = f.Characters.IndexOf(digits[digitPos]);
 
                     // Characters missing from the sheet are drawn as '?'.
-                    if (font_digit == -1)
-                        font_digit = f.Characters.IndexOf('?');
+                    if (glyphIndex == -1)
+                        glyphIndex = f.Characters.IndexOf('?');
 
                     double clipleft = 0d;
-                    double clipwidth = f.CharacterWidth[font_digit] * Scale;
+                    double clipwidth = f.CharacterWidth[glyphIndex] * Scale;
 
                     // see if we are clipped on the left
                     if (startX < rect.Left)
@@ -229,7 +229,7 @@ namespace Jukebox
                                       (int)(f.CharacterHeight * Scale)
                                       ),
 
-                         new Rectangle((int)(f.CharacterOffset[font_digit] + clipleft / Scale),
+                         new Rectangle((int)(f.CharacterOffset[glyphIndex] + clipleft / Scale),
                                                 0,
                                     (int)(clipwidth / Scale),
                                     f.CharacterHeight),
@@ -241,7 +241,7 @@ namespace Jukebox
 
                 // The advance is truncated to whole pixels for each glyph, so a long string can be
                 // a few pixels shorter than the sum of its scaled widths.
-                startX += (int)(f.CharacterWidth[font_digit] * Scale);
+                startX += (int)(f.CharacterWidth[glyphIndex] * Scale);
             }
 
             // return the number of pixels that we go off right of the rect
@@ -259,10 +259,10 @@ namespace Jukebox
             // Setup scale
             double Scale = height / f.CharacterHeight;
 
-            int font_digit = f.Characters.IndexOf(thisChar);
+            int glyphIndex = f.Characters.IndexOf(thisChar);
 
-            if (font_digit != -1)
-                return f.CharacterWidth[font_digit] * Scale;
+            if (glyphIndex != -1)
+                return f.CharacterWidth[glyphIndex] * Scale;
             else
                 return 0;
         }
