@@ -52,7 +52,7 @@ namespace Jukebox
         // Info for the different fonts
         private static FontInfo[] _fontInfo = new FontInfo[]{
         //  filename                offset stuff/size
-        new FontInfo("Jukebox.superFont.png",      // FontStyle.Small
+        new FontInfo("Jukebox.superFont.png",      // FontStyle.Text
             "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789" +
             "-_=+`~[{]}\\|;:'\",<.>/?!@#$%^&*()",
                 new int[] {                 0,
