@@ -156,12 +156,12 @@ namespace Jukebox {
 			// always drives. The 4:3 here is fixed rather than taken from the mode's row. Integer
 			// division truncates first: a width of 1001 gives 3*250 = 750.
 			if(widthFactor != (Window.ClientBounds.Width / STANDARD_SIZE[gameMode, 0])) {
-				graphics.PreferredBackBufferHeight = (int)(3 * (Window.ClientBounds.Width / 4));
-				graphics.PreferredBackBufferWidth = (int)Window.ClientBounds.Width;
+				graphics.PreferredBackBufferHeight = 3 * (Window.ClientBounds.Width / 4);
+				graphics.PreferredBackBufferWidth = Window.ClientBounds.Width;
 			}
 			else if(heightFactor != (Window.ClientBounds.Height / STANDARD_SIZE[gameMode, 1])) {
-				graphics.PreferredBackBufferHeight = (int)Window.ClientBounds.Height;
-				graphics.PreferredBackBufferWidth = (int)(4 * (Window.ClientBounds.Height / 3));
+				graphics.PreferredBackBufferHeight = Window.ClientBounds.Height;
+				graphics.PreferredBackBufferWidth = 4 * (Window.ClientBounds.Height / 3);
 			}
 
 			// Clamping both sides to the capped size keeps the mode's ratio when the request is
