@@ -114,15 +114,13 @@ namespace Jukebox {
         /// </summary>
         public static bool WasKeyDown(Keys CheckKey) //determines if a specific key is pressed in the last frame
         {
-            bool RetVal = false;
-
             foreach (Keys k in KeysPressedLastFrame)
             {
                 if (CheckKey == k)
                     return true;
             }
 
-            return RetVal;
+            return false;
         }
 
         /// <summary>
