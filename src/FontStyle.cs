@@ -1,5 +1,3 @@
-using XnaFont = Microsoft.Xna.Framework.Graphics.SpriteFont;
-
 namespace Jukebox
 {
     public enum FontStyle
