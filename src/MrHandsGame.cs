@@ -2420,11 +2420,11 @@ namespace Jukebox
                 // Alpha is the remaining time / 2, capped at 1. With DISPLAY_LAST_SCORE_TIME at 4,
                 // the bubble is solid for 2 s and then fades linearly. Example: 1 s left gives
                 // alpha 127.
-                double scoreTransparancy = timeToDisplayLastScore / START_LAST_SCORE_FADE_TIME;
-                if (scoreTransparancy > 1) scoreTransparancy = 1;
+                double scoreOpacity = timeToDisplayLastScore / START_LAST_SCORE_FADE_TIME;
+                if (scoreOpacity > 1) scoreOpacity = 1;
                 if (num > 0)
                 {
-                    spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreTransparancy)));
+                    spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreOpacity)));
                     // The rightmost digit sits at 523 + 12.5 * digits so the number is centred in
                     // the bubble. Example: 1800 puts its rightmost digit at 573 and its leftmost
                     // at 498.
@@ -2432,7 +2432,7 @@ namespace Jukebox
                     while (num >= 1)
                     {
                         int remainder = num % 10;
-                        spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((digits - 25 * place) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreTransparancy)));
+                        spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((digits - 25 * place) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreOpacity)));
                         place++;
                         num = num / 10;
 
@@ -2440,8 +2440,8 @@ namespace Jukebox
                 }
                 else if (num < 0)
                 {
-                    spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreTransparancy)));
-                    spriteBatch.Draw(lose1000Texture, new Rectangle((int)(468 * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreTransparancy)));
+                    spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreOpacity)));
+                    spriteBatch.Draw(lose1000Texture, new Rectangle((int)(468 * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreOpacity)));
                 }
             }
         }

@@ -1787,13 +1787,13 @@ namespace Jukebox
 
             // Opacity stays full while more than START_LAST_SCORE_FADE_TIME (2 s) of the 4 s
             // display remains, then falls linearly. With 1 s left the alpha is 127.
-            double whitePerc = timeToDisplayLastScore / START_LAST_SCORE_FADE_TIME;
-            if (whitePerc > 1)
-                whitePerc = 1;
+            double scoreOpacity = timeToDisplayLastScore / START_LAST_SCORE_FADE_TIME;
+            if (scoreOpacity > 1)
+                scoreOpacity = 1;
 
             if (temp > 0)
             {
-                spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * whitePerc)));
+                spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
 
                 // Centres the digits by placing the last one 12.5 px per digit right of 523. For
                 // 1200 the last digit sits at 573 and the first at 498.
@@ -1801,15 +1801,15 @@ namespace Jukebox
                 while (temp >= 1)
                 {
                     int def = temp % 10;
-                    spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((baseX - 25 * i) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * whitePerc)));
+                    spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((baseX - 25 * i) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
                     i++;
                     temp /= 10;
                 }
             }
             else if (temp < 0)
             {
-                spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * whitePerc)));
-                spriteBatch.Draw(lose1000Texture, new Rectangle((int)(468 * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * whitePerc)));
+                spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
+                spriteBatch.Draw(lose1000Texture, new Rectangle((int)(468 * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
             }
         }
     }
