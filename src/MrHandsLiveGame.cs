@@ -629,12 +629,12 @@ namespace Jukebox
                 if (timeToDisplayLastScore > 0)
                     timeToDisplayLastScore -= elapsed;
 
-                double temp = jukebox.audioObjectLive.GetNormalizedZScore();
+                double zScore = jukebox.audioObjectLive.GetNormalizedZScore();
                 // energyTotal rises a quarter as fast as timer falls (z/2 against 2z). Example: a
                 // steady z of 0.5 adds 0.25 energy and takes 1 off timer per update. After 412
                 // updates energy reaches 103 with timer at -309, and both reset.
-                energyTotal += temp / 2;
-                timer -= temp * 2;
+                energyTotal += zScore / 2;
+                timer -= zScore * 2;
                 // Each 103 of energy moves the colour EARTH → FIRE → WATER → EARTH. Only empty
                 // bomb slots are refilled, so bombs still on the board keep their colour.
                 if (energyTotal >= 103)
@@ -1203,7 +1203,7 @@ namespace Jukebox
                                 // bombs near its base anchor are scored.
                                 if (retractionBall[side] <= 0)
                                 {
-                                    int temp = 0;
+                                    int scoreForThis = 0;
                                     isRetracting[side] = false;
                                     numArmBalls[side] = 0;
                                     numAnchors[side] = 2;
@@ -1226,7 +1226,7 @@ namespace Jukebox
                                                 if (bomb[i].type == armColor)
                                                 {
                                                     numPopped++;
-                                                    temp += 200;
+                                                    scoreForThis += 200;
                                                 }
                                                 else
                                                 {
@@ -1239,13 +1239,14 @@ namespace Jukebox
                                     // Each match is worth 200, and a positive net count multiplies
                                     // the sum. Example: 3 matches and 1 miss give 600 × 2 = 1200,
                                     // while 1 match and 2 misses give a net of -1 and stay at 200.
-                                    // temp is never negative, so this step never lowers the score.
-                                    if (numPopped > 0) temp *= numPopped;
-                                    score += temp;
+                                    // scoreForThis is never negative, so this step never lowers the
+                                    // score.
+                                    if (numPopped > 0) scoreForThis *= numPopped;
+                                    score += scoreForThis;
                                     // The score bubble is only set for gains.
-                                    if (temp > 0)
+                                    if (scoreForThis > 0)
                                     {
-                                        lastScore = temp;
+                                        lastScore = scoreForThis;
                                         timeToDisplayLastScore = DISPLAY_LAST_SCORE_TIME;
                                     }
                                 }
@@ -1259,15 +1260,15 @@ namespace Jukebox
                 }
                 else
                 {
-                    double numPerc = jukebox.audioObjectLive.GetNormalizedZScore();
+                    double zScore = jukebox.audioObjectLive.GetNormalizedZScore();
                     // Chain subdivision falls as energy builds: energyTotal 0 gives 7 points per
                     // anchor segment, 50 gives 4 and 100 gives 2. logicalAnchorPoint holds
                     // MAX_DEGREE points per segment, which covers this while energyTotal stays
                     // between 0 and 103.
-                    int numDegree = (int)((103 - energyTotal) / 20) + 2;
+                    int pointsBetweenAnchors = (int)((103 - energyTotal) / 20) + 2;
                     // The right arm's bend is negated so the two arms bow in mirror image.
                     if (side == RIGHT)
-                        numPerc *= -1;
+                        zScore *= -1;
 
                     // The chain is rebuilt from scratch on every update where the arm is neither
                     // retracting nor exploding. Logical point 0 is always the fixed base anchor.
@@ -1293,17 +1294,17 @@ namespace Jukebox
                             double mySin = yChange / mag;
                             double myCos = xChange / mag;
 
-                            for (int j = 0; j < numDegree; j++)
+                            for (int j = 0; j < pointsBetweenAnchors; j++)
                             {
-                                double tempMag = mag * (j + 1) / numDegree;
+                                double tempMag = mag * (j + 1) / pointsBetweenAnchors;
                                 // Points step out from the previous logical point, which is anchor
                                 // i-1, at equal fractions of the segment. With mag 60 and
-                                // numDegree 3 they fall 20, 40 and 60 px along, and the last one
-                                // lands on anchor i.
+                                // pointsBetweenAnchors 3 they fall 20, 40 and 60 px along, and the
+                                // last one lands on anchor i.
                                 logicalAnchorPoint[side, numLogicalAnchors[side] + j].X = (float)(logicalAnchorPoint[side, numLogicalAnchors[side] - 1].X + tempMag * myCos);
                                 logicalAnchorPoint[side, numLogicalAnchors[side] + j].Y = (float)(logicalAnchorPoint[side, numLogicalAnchors[side] - 1].Y + tempMag * mySin);
                             }
-                            numLogicalAnchors[side] += numDegree;
+                            numLogicalAnchors[side] += pointsBetweenAnchors;
                         }
                     }
 
@@ -1331,9 +1332,9 @@ namespace Jukebox
                             double myCos = yChange / mag;
 
                             // Peak sideways offset of this segment, reached at its midpoint. A 40
-                            // px segment with numPerc 0.5 bows out 10 px, and the sign of numPerc
+                            // px segment with zScore 0.5 bows out 10 px, and the sign of zScore
                             // picks the side.
-                            double maxBend = mag * numPerc / 2;
+                            double maxBend = mag * zScore / 2;
                             double length = mag;
                             // Parameter step per ball. A parameter of 1 equals half the segment,
                             // so each step moves ARM_WIDTH/2 = 11 px along the segment whatever
