@@ -1503,20 +1503,20 @@ namespace Jukebox
             { if (bomb[i].type == 3) numMines++; }
 
             // Generate a few more mines if we don't have enough
-            int ct = 0;
+            int tries = 0;
             // Tops up to 5 mines in random slots. The 1000-try cap ends the loop when no slot
             // qualifies, such as when every slot holds a bomb and overrideType is false.
-            while (numMines < 5 && ct < 1000)
+            while (numMines < 5 && tries < 1000)
             {
-                int t = RandomClass.Next(MAX_BOMBS);
+                int slot = RandomClass.Next(MAX_BOMBS);
 
-                if (bomb[t].type == NONE || (overrideType && bomb[t].type != MINE))
+                if (bomb[slot].type == NONE || (overrideType && bomb[slot].type != MINE))
                 {
-                    bomb[t].type = MINE;
-                    bomb[t].currentFrame = 0;
+                    bomb[slot].type = MINE;
+                    bomb[slot].currentFrame = 0;
                     numMines++;
                 }
-                ct++;
+                tries++;
             }
 
             // Set up the bombs

@@ -1046,25 +1046,25 @@ namespace Jukebox
             int y = 500;
 
             int bombNum = 0;
-            int ticker = 0;
+            int numMines = 0;
             for (int i = 0; i < MAX_BOMBS; i++)
             {
                 if (bomb[i].type == MINE)
-                    ticker++;
+                    numMines++;
             }
-            int smallCtr = 0;
-            // smallCtr caps the random tries at 1000, so the loop ends even when no slot can take
+            int tries = 0;
+            // tries caps the random picks at 1000, so the loop ends even when no slot can take
             // a mine.
-            while (ticker < 5 && smallCtr < 1000)
+            while (numMines < 5 && tries < 1000)
             {
-                int val = RandomClass.Next(MAX_BOMBS);
-                if (bomb[val].type == NONE || (overrideType && bomb[val].type != MINE))
+                int slot = RandomClass.Next(MAX_BOMBS);
+                if (bomb[slot].type == NONE || (overrideType && bomb[slot].type != MINE))
                 {
-                    bomb[val].type = MINE;
-                    bomb[val].currentFrame = 0;
-                    ticker++;
+                    bomb[slot].type = MINE;
+                    bomb[slot].currentFrame = 0;
+                    numMines++;
                 }
-                smallCtr++;
+                tries++;
             }
 
             for (int i = 0; i < 6; i++)
