@@ -1458,11 +1458,11 @@ namespace Jukebox
             double transX = -1 * ARM_WIDTH / 2 * avatar[side].scale;
             double transY = -23 * avatar[side].scale;
 
-            double tempconst1 = Math.Sin(avatar[side].rotation);
-            double tempconst2 = Math.Cos(avatar[side].rotation);
+            double sin = Math.Sin(avatar[side].rotation);
+            double cos = Math.Cos(avatar[side].rotation);
 
-            avatar[side].x = (int)(avatar[side].baseX + (transX * tempconst2 - transY * tempconst1));
-            avatar[side].y = (int)(avatar[side].baseY + (transY * tempconst2 + transX * tempconst1));
+            avatar[side].x = (int)(avatar[side].baseX + (transX * cos - transY * sin));
+            avatar[side].y = (int)(avatar[side].baseY + (transY * cos + transX * sin));
 
             // If they move to the screen edge, clamp it
             if (avatar[side].baseX < avatar[side].width / 2) avatar[side].baseX = avatar[side].width / 2;
@@ -1582,19 +1582,19 @@ namespace Jukebox
                     // Spread out
                     for (int i = 0; i < numArmBalls[side]; i++)
                     {
-                        double xComponent = Math.Sin(armBalls[side, i].rotation);
-                        double yComponent = Math.Cos(armBalls[side, i].rotation);
+                        double sin = Math.Sin(armBalls[side, i].rotation);
+                        double cos = Math.Cos(armBalls[side, i].rotation);
 
                         double transX = -1 * ARM_HEIGHT / 2 * armBalls[side, i].scale;
 
                         // Balls and the claw move EXPLODE_SPEED px per frame along their rotation.
                         // This is not scaled by elapsed, so the spread distance depends on frame
                         // rate.
-                        armBalls[side, i].baseX += EXPLODE_SPEED * yComponent;
-                        armBalls[side, i].baseY += EXPLODE_SPEED * xComponent;
+                        armBalls[side, i].baseX += EXPLODE_SPEED * cos;
+                        armBalls[side, i].baseY += EXPLODE_SPEED * sin;
 
-                        armBalls[side, i].x = (int)(armBalls[side, i].baseX + (transX * yComponent - transX * xComponent));
-                        armBalls[side, i].y = (int)(armBalls[side, i].baseY + (transX * yComponent + transX * xComponent));
+                        armBalls[side, i].x = (int)(armBalls[side, i].baseX + (transX * cos - transX * sin));
+                        armBalls[side, i].y = (int)(armBalls[side, i].baseY + (transX * cos + transX * sin));
                     }
 
                     // Spread out the claw
@@ -1602,14 +1602,14 @@ namespace Jukebox
                         double transX = -1 * ARM_WIDTH / 2 * avatar[side].scale;
                         double transY = -23 * avatar[side].scale;
 
-                        double tempconst1 = Math.Sin(avatar[side].rotation);
-                        double tempconst2 = Math.Cos(avatar[side].rotation);
+                        double sin = Math.Sin(avatar[side].rotation);
+                        double cos = Math.Cos(avatar[side].rotation);
 
-                        avatar[side].baseX += EXPLODE_SPEED * tempconst2;
-                        avatar[side].baseY += EXPLODE_SPEED * tempconst1;
+                        avatar[side].baseX += EXPLODE_SPEED * cos;
+                        avatar[side].baseY += EXPLODE_SPEED * sin;
 
-                        avatar[side].x = (int)(avatar[side].baseX + (transX * tempconst2 - transY * tempconst1));
-                        avatar[side].y = (int)(avatar[side].baseY + (transY * tempconst2 + transX * tempconst1));
+                        avatar[side].x = (int)(avatar[side].baseX + (transX * cos - transY * sin));
+                        avatar[side].y = (int)(avatar[side].baseY + (transY * cos + transX * sin));
                     }
                 }
             }
@@ -1649,11 +1649,11 @@ namespace Jukebox
                                 double transX = -1 * ARM_WIDTH / 2 * avatar[side].scale;
                                 double transY = -23 * avatar[side].scale;
 
-                                double tempconst1 = Math.Sin(avatar[side].rotation);
-                                double tempconst2 = Math.Cos(avatar[side].rotation);
+                                double sin = Math.Sin(avatar[side].rotation);
+                                double cos = Math.Cos(avatar[side].rotation);
 
-                                avatar[side].x = (int)(avatar[side].baseX + (transX * tempconst2 - transY * tempconst1));
-                                avatar[side].y = (int)(avatar[side].baseY + (transY * tempconst2 + transX * tempconst1));
+                                avatar[side].x = (int)(avatar[side].baseX + (transX * cos - transY * sin));
+                                avatar[side].y = (int)(avatar[side].baseY + (transY * cos + transX * sin));
                             }
 
                             // Processing removing them, ugly logic
