@@ -438,13 +438,13 @@ namespace Jukebox
 
             avatar[0].baseX = (int)anchorPoint[0,0].X;
             avatar[0].baseY = (int)anchorPoint[0,0].Y;
-            avatar[0].height = 51;
-            avatar[0].width = 51;
+            avatar[0].height = CLAW_HEIGHT;
+            avatar[0].width = CLAW_WIDTH;
 
             avatar[1].baseX = (int)anchorPoint[1,0].X;
             avatar[1].baseY = (int)anchorPoint[1,0].Y;
-            avatar[1].height = 51;
-            avatar[1].width = 51;
+            avatar[1].height = CLAW_HEIGHT;
+            avatar[1].width = CLAW_WIDTH;
 
             GenerateBombs(true);
 
@@ -505,7 +505,7 @@ namespace Jukebox
             // Loading font for the scoring system
             scoreTexture = new Texture2D[SCORE_FRAMES];
             // scoreTexture is indexed by digit value, 0 to 9, everywhere it is used.
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < SCORE_FRAMES; i++)
             {
                 scoreTexture[i] = Texture.FromFile(device, theAssembly.GetManifestResourceStream("Jukebox.MrHands.font." + i + ".png")) as Texture2D;
             }
@@ -1498,9 +1498,8 @@ namespace Jukebox
 
             // see how many Mines we have
             int numMines = 0;
-            // The literal 3 equals MINE.
             for (int i = 0; i < MAX_BOMBS; i++)
-            { if (bomb[i].type == 3) numMines++; }
+            { if (bomb[i].type == MINE) numMines++; }
 
             // Generate a few more mines if we don't have enough
             int tries = 0;
@@ -1536,8 +1535,8 @@ namespace Jukebox
                     bomb[currentBomb].baseX = curX;
                     bomb[currentBomb].baseY = curY;
                     bomb[currentBomb].scale = 1;
-                    bomb[currentBomb].height = 50;
-                    bomb[currentBomb].width = 50;
+                    bomb[currentBomb].height = BOMB_HEIGHT;
+                    bomb[currentBomb].width = BOMB_WIDTH;
 
                     currentBomb++;
                     curX += 75;
@@ -1854,8 +1853,8 @@ namespace Jukebox
                             armBalls[side, numArmBalls[side]].rotation = 0;
                             // x, y is the top-left corner used for drawing. It is 11 px (half of
                             // ARM_WIDTH and ARM_HEIGHT) up and left of the centre baseX, baseY.
-                            armBalls[side, numArmBalls[side]].x = (int)(armBalls[side, numArmBalls[side]].baseX - 11);
-                            armBalls[side, numArmBalls[side]].y = (int)(armBalls[side, numArmBalls[side]].baseY - 11);
+                            armBalls[side, numArmBalls[side]].x = (int)(armBalls[side, numArmBalls[side]].baseX - ARM_WIDTH / 2);
+                            armBalls[side, numArmBalls[side]].y = (int)(armBalls[side, numArmBalls[side]].baseY - ARM_HEIGHT / 2);
                             prevBallVector.X = (float)offsetFromLineX;
                             prevBallVector.Y = (float)offsetFromLineY;
                             // Once numArmBalls reaches MAX_ARM_BALLS - 1 it stops growing. Later
@@ -1885,8 +1884,8 @@ namespace Jukebox
                             armBalls[side, numArmBalls[side]].height = ARM_HEIGHT;
                             armBalls[side, numArmBalls[side]].scale = 1;
                             armBalls[side, numArmBalls[side]].rotation = 0;
-                            armBalls[side, numArmBalls[side]].x = (int)(armBalls[side, numArmBalls[side]].baseX - 11);
-                            armBalls[side, numArmBalls[side]].y = (int)(armBalls[side, numArmBalls[side]].baseY - 11);
+                            armBalls[side, numArmBalls[side]].x = (int)(armBalls[side, numArmBalls[side]].baseX - ARM_WIDTH / 2);
+                            armBalls[side, numArmBalls[side]].y = (int)(armBalls[side, numArmBalls[side]].baseY - ARM_HEIGHT / 2);
                             prevBallVector.X = (float)offsetFromLineX;
                             prevBallVector.Y = (float)offsetFromLineY;
                             if (numArmBalls[side] + 1 < MAX_ARM_BALLS) numArmBalls[side] = numArmBalls[side] + 1;
@@ -2353,7 +2352,7 @@ namespace Jukebox
         {
             // The ship is fixed at (225, 651), so its 149 px bottom edge meets the bottom of the
             // field.
-            spriteBatch.Draw(shipTexture[armColor, ship.currentFrame], new Rectangle((int)((233 + 225) * jukebox.widthFactor), (int)((800 - 149) * jukebox.heightFactor), (int)(SHIP_WIDTH * jukebox.widthFactor), (int)(SHIP_HEIGHT * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(shipTexture[armColor, ship.currentFrame], new Rectangle((int)((233 + 225) * jukebox.widthFactor), (int)((800 - SHIP_HEIGHT) * jukebox.heightFactor), (int)(SHIP_WIDTH * jukebox.widthFactor), (int)(SHIP_HEIGHT * jukebox.heightFactor)), Color.White);
         }
 
         protected void DrawBombs()

@@ -456,8 +456,8 @@ namespace Jukebox
 
             gui_CS_creditTexture = (Texture2D)Texture.FromFile(device, myAssembly.GetManifestResourceStream("Jukebox.MrHands.GUI.Credits.credits.png"));
 
-            scoreTexture = new Texture2D[10];
-            for (int i = 0; i < 10; i++)
+            scoreTexture = new Texture2D[SCORE_FRAMES];
+            for (int i = 0; i < SCORE_FRAMES; i++)
                 scoreTexture[i] = (Texture2D)Texture.FromFile(device, myAssembly.GetManifestResourceStream("Jukebox.MrHands.font." + i + ".png"));
 
             scoreTextTexture[0] = (Texture2D)Texture.FromFile(device, myAssembly.GetManifestResourceStream("Jukebox.MrHands.font.score.png"));
@@ -712,8 +712,8 @@ namespace Jukebox
                         // x/y hold the top-left draw corner (centre minus ARM_WIDTH/2). Shifting
                         // baseX/baseY by 11 puts them in that same space, which the retraction
                         // step needs when it copies baseX into x.
-                        armBalls[LEFT, i].baseX -= 11;
-                        armBalls[LEFT, i].baseY -= 11;
+                        armBalls[LEFT, i].baseX -= ARM_WIDTH / 2;
+                        armBalls[LEFT, i].baseY -= ARM_HEIGHT / 2;
                     }
                     isRetracting[LEFT] = true;
                     // The chain is consumed from the base end (last index). Balls past
@@ -731,8 +731,8 @@ namespace Jukebox
                             armBalls[RIGHT, i].x = (armBalls[RIGHT, i].x + armBalls[RIGHT, i + 1].x) / 2;
                             armBalls[RIGHT, i].y = (armBalls[RIGHT, i].y + armBalls[RIGHT, i + 1].y) / 2;
                         }
-                        armBalls[RIGHT, i].baseX -= 11;
-                        armBalls[RIGHT, i].baseY -= 11;
+                        armBalls[RIGHT, i].baseX -= ARM_WIDTH / 2;
+                        armBalls[RIGHT, i].baseY -= ARM_HEIGHT / 2;
                     }
                     isRetracting[RIGHT] = true;
                     retractionBall[RIGHT] = numArmBalls[RIGHT] - 1;
@@ -1005,7 +1005,7 @@ namespace Jukebox
             // The draw call rotates about the texture's top-left corner. Rotating this fixed
             // offset and adding it to baseX/baseY keeps the pivot at baseX/baseY whatever the
             // rotation.
-            double tempX = -11 * avatar[side].scale;
+            double tempX = -ARM_WIDTH / 2 * avatar[side].scale;
             double tempY = -23 * avatar[side].scale;
             double sin = Math.Sin(avatar[side].rotation);
             double cos = Math.Cos(avatar[side].rotation);
@@ -1146,7 +1146,7 @@ namespace Jukebox
                         armBalls[side, i].x = (int)(armBalls[side, i].baseX + (tempX * cos - tempY * sin));
                         armBalls[side, i].y = (int)(armBalls[side, i].baseY + (tempY * cos + tempX * sin));
                     }
-                    double tempX2 = -11 * avatar[side].scale;
+                    double tempX2 = -ARM_WIDTH / 2 * avatar[side].scale;
                     double tempY2 = -23 * avatar[side].scale;
                     double sin2 = Math.Sin(avatar[side].rotation);
                     double cos2 = Math.Cos(avatar[side].rotation);
@@ -1179,12 +1179,12 @@ namespace Jukebox
                             }
                             if (numArmBalls[side] > 0)
                             {
-                                // The claw moves halfway toward ball 0 on each step. The +11 turns
-                                // ball 0's top-left corner back into a centre.
-                                avatar[side].baseX = (avatar[side].baseX + armBalls[side, 0].x + 11) / 2;
-                                avatar[side].baseY = (avatar[side].baseY + armBalls[side, 0].y + 11) / 2;
+                                // The claw moves halfway toward ball 0 on each step. Adding half a
+                                // ball turns ball 0's top-left corner back into a centre.
+                                avatar[side].baseX = (avatar[side].baseX + armBalls[side, 0].x + ARM_WIDTH / 2) / 2;
+                                avatar[side].baseY = (avatar[side].baseY + armBalls[side, 0].y + ARM_HEIGHT / 2) / 2;
 
-                                double tempX = -11 * avatar[side].scale;
+                                double tempX = -ARM_WIDTH / 2 * avatar[side].scale;
                                 double tempY = -23 * avatar[side].scale;
                                 double sin = Math.Sin(avatar[side].rotation);
                                 double cos = Math.Cos(avatar[side].rotation);
@@ -1712,7 +1712,7 @@ namespace Jukebox
 
         protected void DrawShip()
         {
-            spriteBatch.Draw(shipTexture[armColor, ship.currentFrame], new Rectangle((int)(458 * jukebox.widthFactor), (int)(651 * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(149 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(shipTexture[armColor, ship.currentFrame], new Rectangle((int)(458 * jukebox.widthFactor), (int)(651 * jukebox.heightFactor), (int)(SHIP_WIDTH * jukebox.widthFactor), (int)(SHIP_HEIGHT * jukebox.heightFactor)), Color.White);
         }
 
         protected void DrawBombs()
