@@ -1082,8 +1082,8 @@ namespace Jukebox
                     bomb[bombNum].baseX = x;
                     bomb[bombNum].baseY = y;
                     bomb[bombNum].scale = 1;
-                    bomb[bombNum].height = BOMB_WIDTH;
-                    bomb[bombNum].width = BOMB_HEIGHT;
+                    bomb[bombNum].height = BOMB_HEIGHT;
+                    bomb[bombNum].width = BOMB_WIDTH;
 
                     bombNum++;
                     // The grid steps by 1.5 bomb widths: columns at x 100, 175 … 475 and rows at y
