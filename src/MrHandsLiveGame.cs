@@ -1431,8 +1431,8 @@ namespace Jukebox
                     spriteBatch.Draw(gui_SS_exitHighlightTexture, new Rectangle((int)(429 * jukebox.widthFactor), (int)(575 * jukebox.heightFactor), (int)(185 * jukebox.widthFactor), (int)(72 * jukebox.heightFactor)), Color.White);
 
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(427 * jukebox.widthFactor), (int)(665 * jukebox.heightFactor), (int)(212 * jukebox.widthFactor), (int)(124 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_noNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(742 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_yesHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(707 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_noNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(742 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_yesHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(707 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (exitSelection == EXIT_NO)
                 {
@@ -1443,8 +1443,8 @@ namespace Jukebox
                     spriteBatch.Draw(gui_SS_exitHighlightTexture, new Rectangle((int)(429 * jukebox.widthFactor), (int)(575 * jukebox.heightFactor), (int)(185 * jukebox.widthFactor), (int)(72 * jukebox.heightFactor)), Color.White);
 
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(427 * jukebox.widthFactor), (int)(665 * jukebox.heightFactor), (int)(212 * jukebox.widthFactor), (int)(124 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_noHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(742 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_yesNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(707 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_noHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(742 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_yesNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(707 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (startSelection == START_PLAY)
                 {
@@ -1623,9 +1623,9 @@ namespace Jukebox
                 Font.Begin();
                 for (int i = 0; i < SCORE_FRAMES; i++)
                 {
-                    Font.Draw(FontStyle.Text, new Rectangle((int)(370 * jukebox.widthFactor), (int)((297 + 35 * i) * jukebox.heightFactor), (int)(140 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), 0, hiScores[i]);
+                    Font.Draw(FontStyle.Text, new Rectangle((int)(370 * jukebox.widthFactor), (int)((297 + 35 * i) * jukebox.heightFactor), (int)(140 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), 0, hiScores[i]);
                     // Every name must be at least three characters long.
-                    Font.Draw(FontStyle.Text, new Rectangle((int)(605 * jukebox.widthFactor), (int)((297 + 35 * i) * jukebox.heightFactor), (int)(76 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), 0, hiScoreList[i].Substring(0, 3));
+                    Font.Draw(FontStyle.Text, new Rectangle((int)(605 * jukebox.widthFactor), (int)((297 + 35 * i) * jukebox.heightFactor), (int)(76 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), 0, hiScoreList[i].Substring(0, 3));
                 }
                 Font.End();
             }
@@ -1642,8 +1642,8 @@ namespace Jukebox
                     spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
 
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(427 * jukebox.widthFactor), (int)(581 * jukebox.heightFactor), (int)(212 * jukebox.widthFactor), (int)(124 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_noNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(658 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_yesHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(623 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_noNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(658 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_yesHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(623 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (exitSelection == EXIT_NO)
                 {
@@ -1653,8 +1653,8 @@ namespace Jukebox
                     spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
 
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(427 * jukebox.widthFactor), (int)(581 * jukebox.heightFactor), (int)(212 * jukebox.widthFactor), (int)(124 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_noHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(658 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_yesNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(623 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_noHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(658 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_yesNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(623 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_PLAY)
                 {
@@ -1738,15 +1738,15 @@ namespace Jukebox
             int temp = score;
             int i = 0;
 
-            spriteBatch.Draw(scoreTextTexture[0], new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(139 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTextTexture[0], new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             if (temp < 1)
-                spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(518 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(518 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             else
             {
                 while (temp >= 1)
                 {
                     int def = temp % 10;
-                    spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((518 - 25 * i) * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((518 - 25 * i) * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                     i++;
                     temp /= 10;
                 }
@@ -1770,12 +1770,12 @@ namespace Jukebox
 
             if (num / 10 > 0)
             {
-                spriteBatch.Draw(scoreTexture[num / 10], new Rectangle((int)(713 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(scoreTexture[num / 10], new Rectangle((int)(713 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             }
-            spriteBatch.Draw(scoreTexture[num % 10], new Rectangle((int)(738 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(colonTexture, new Rectangle((int)(758 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTexture[temp / 10], new Rectangle((int)(778 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTexture[temp % 10], new Rectangle((int)(803 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[num % 10], new Rectangle((int)(738 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(colonTexture, new Rectangle((int)(758 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[temp / 10], new Rectangle((int)(778 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[temp % 10], new Rectangle((int)(803 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
         }
 
         protected void DrawLastScore()
@@ -1802,7 +1802,7 @@ namespace Jukebox
                 while (temp >= 1)
                 {
                     int def = temp % 10;
-                    spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((baseX - 25 * i) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
+                    spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((baseX - 25 * i) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
                     i++;
                     temp /= 10;
                 }
@@ -1810,7 +1810,7 @@ namespace Jukebox
             else if (temp < 0)
             {
                 spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
-                spriteBatch.Draw(lose1000Texture, new Rectangle((int)(468 * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
+                spriteBatch.Draw(lose1000Texture, new Rectangle((int)(468 * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
             }
         }
     }
