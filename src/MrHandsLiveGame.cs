@@ -157,12 +157,12 @@ namespace Jukebox
 
         private double timeSinceLastScroll = 0;
 
-        private int[] hiScoreScrolling = new int[SCORE_FRAMES];
-        private double[] hiScoreScrollOffset = new double[SCORE_FRAMES];
-        private double[] hiScoreScrollPauseTimer = new double[SCORE_FRAMES];
+        private int[] hiScoreScrolling = new int[10];
+        private double[] hiScoreScrollOffset = new double[10];
+        private double[] hiScoreScrollPauseTimer = new double[10];
 
-        private string[] hiScoreList = new string[SCORE_FRAMES];
-        private int[] hiScores = new int[SCORE_FRAMES];
+        private string[] hiScoreList = new string[10];
+        private int[] hiScores = new int[10];
 
         private string currentDirectory;
         private const double FPS = 12;
@@ -245,7 +245,7 @@ namespace Jukebox
             {
                 StreamReader sr = File.OpenText("RepositoryMHL.xml");
                 byte[] fromFileBuffer = new byte[100];
-                for (int i = 0; i < SCORE_FRAMES; i++)
+                for (int i = 0; i < 10; i++)
                 {
                     try
                     {
@@ -354,7 +354,7 @@ namespace Jukebox
         {
             File.Delete("RepositoryMHL.xml");
             StreamWriter sw = File.AppendText("RepositoryMHL.xml");
-            for (int i = 0; i < SCORE_FRAMES; i++)
+            for (int i = 0; i < 10; i++)
             {
                 sw.WriteLine(Encrypt(hiScores[i].ToString()));
                 sw.WriteLine(Encrypt(hiScoreList[i]));
@@ -518,7 +518,7 @@ namespace Jukebox
                 jukebox.audioObjectLive.EndStreaming();
                 newHighScore = false;
                 // A score equal to the lowest table entry still qualifies.
-                if (score >= hiScores[SCORE_FRAMES - 1])
+                if (score >= hiScores[9])
                 {
                     newHighScore = true;
                     currentInitial = 0;
@@ -588,7 +588,7 @@ namespace Jukebox
                     }
                     else if (startSelection == START_HI_SCORES)
                     {
-                        for (int i = 0; i < SCORE_FRAMES; i++)
+                        for (int i = 0; i < 10; i++)
                         {
                             hiScoreScrolling[i] = 0;
                             hiScoreScrollOffset[i] = 0;
@@ -917,7 +917,7 @@ namespace Jukebox
                             // score shift down one place and the last falls off, so on a tie the
                             // older entry stays above. Example: with 500 in slot 8 and 100 in slot
                             // 9, a new 500 lands in slot 9.
-                            int i = SCORE_FRAMES - 1;
+                            int i = 9;
                             while (i > 0 && hiScores[i - 1] < score)
                             {
                                 hiScores[i] = hiScores[i - 1];
@@ -1621,7 +1621,7 @@ namespace Jukebox
                 spriteBatch.Draw(gui_HSS_baseTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
                 spriteBatch.End();
                 Font.Begin();
-                for (int i = 0; i < SCORE_FRAMES; i++)
+                for (int i = 0; i < 10; i++)
                 {
                     Font.Draw(FontStyle.Text, new Rectangle((int)(370 * jukebox.widthFactor), (int)((297 + 35 * i) * jukebox.heightFactor), (int)(140 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), 0, hiScores[i]);
                     // Every name must be at least three characters long.
