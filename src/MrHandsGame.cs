@@ -2279,8 +2279,8 @@ namespace Jukebox
                 {
                     spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(338 * jukebox.widthFactor), (int)(238 * jukebox.heightFactor), (int)(390 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(349 * jukebox.widthFactor), (int)(327 * jukebox.heightFactor), (int)(367 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)((int)(416) * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)((int)(505) * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)(416 * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(427 * jukebox.widthFactor), (int)(581 * jukebox.heightFactor), (int)(212 * jukebox.widthFactor), (int)(124 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_noNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(658 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_yesHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(623 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
@@ -2289,8 +2289,8 @@ namespace Jukebox
                 {
                     spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(338 * jukebox.widthFactor), (int)(238 * jukebox.heightFactor), (int)(390 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(349 * jukebox.widthFactor), (int)(327 * jukebox.heightFactor), (int)(367 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)((int)(416) * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)((int)(505) * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)(416 * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(427 * jukebox.widthFactor), (int)(581 * jukebox.heightFactor), (int)(212 * jukebox.widthFactor), (int)(124 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_noHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(658 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_yesNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(623 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
@@ -2299,29 +2299,29 @@ namespace Jukebox
                 {
                     spriteBatch.Draw(gui_PS_resumeHighlightTexture, new Rectangle((int)(338 * jukebox.widthFactor), (int)(238 * jukebox.heightFactor), (int)(390 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(349 * jukebox.widthFactor), (int)(327 * jukebox.heightFactor), (int)(367 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)((int)(416) * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)((int)(505) * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)(416 * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_HELP)
                 {
                     spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(338 * jukebox.widthFactor), (int)(238 * jukebox.heightFactor), (int)(390 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_instructionsHighlightTexture, new Rectangle((int)(349 * jukebox.widthFactor), (int)(327 * jukebox.heightFactor), (int)(367 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)((int)(416) * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)((int)(505) * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)(416 * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_LOAD)
                 {
                     spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(338 * jukebox.widthFactor), (int)(238 * jukebox.heightFactor), (int)(390 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(349 * jukebox.widthFactor), (int)(327 * jukebox.heightFactor), (int)(367 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadHighlightTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)((int)(416) * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)((int)(505) * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadHighlightTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)(416 * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_EXIT)
                 {
                     spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(338 * jukebox.widthFactor), (int)(238 * jukebox.heightFactor), (int)(390 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(349 * jukebox.widthFactor), (int)(327 * jukebox.heightFactor), (int)(367 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)((int)(416) * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)((int)(505) * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)(416 * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                 }
 
                 spriteBatch.End();

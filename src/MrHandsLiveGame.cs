@@ -977,7 +977,7 @@ namespace Jukebox
                 // MOVE_SPEED is applied per update, not per second.
                 avatar[side].baseY -= y * MOVE_SPEED;
             }
-            Vector2 vect = new Vector2((float)x, (float)y);
+            Vector2 vect = new Vector2(x, y);
             // A centred stick keeps the previous rotation.
             if (vect != new Vector2(0, 0))
             {
@@ -1700,14 +1700,14 @@ namespace Jukebox
                 { }
                 else
                 {
-                    spriteBatch.Draw(armTexture[armColor], new Vector2((float)((233 + (armBalls[side, i].x)) * jukebox.widthFactor), (float)((int)(armBalls[side, i].y) * jukebox.heightFactor)), null, Color.White, (float)armBalls[side, i].rotation, new Vector2(), (float)(armBalls[side, i].scale * jukebox.widthFactor), SpriteEffects.None, 0);
+                    spriteBatch.Draw(armTexture[armColor], new Vector2((float)((233 + armBalls[side, i].x) * jukebox.widthFactor), (float)(armBalls[side, i].y * jukebox.heightFactor)), null, Color.White, (float)armBalls[side, i].rotation, new Vector2(), (float)(armBalls[side, i].scale * jukebox.widthFactor), SpriteEffects.None, 0);
                 }
             }
         }
 
         protected void DrawAvatar(int side)
         {
-            spriteBatch.Draw(clawTexture[armColor], new Vector2((float)((233 + (avatar[side].x)) * jukebox.widthFactor), (float)((int)(avatar[side].y) * jukebox.heightFactor)), null, Color.White, (float)avatar[side].rotation, new Vector2(), (float)(avatar[side].scale * jukebox.widthFactor), SpriteEffects.None, 0);
+            spriteBatch.Draw(clawTexture[armColor], new Vector2((float)((233 + avatar[side].x) * jukebox.widthFactor), (float)(avatar[side].y * jukebox.heightFactor)), null, Color.White, (float)avatar[side].rotation, new Vector2(), (float)(avatar[side].scale * jukebox.widthFactor), SpriteEffects.None, 0);
         }
 
         protected void DrawShip()
@@ -1722,7 +1722,7 @@ namespace Jukebox
                 if (bomb[i].type == NONE)
                 { }
                 else
-                    spriteBatch.Draw(bombTexture[bomb[i].type, bomb[i].currentFrame], new Vector2((float)((233 + (bomb[i].x)) * jukebox.widthFactor), (float)((int)(bomb[i].y) * jukebox.heightFactor)), null, Color.White, (float)bomb[i].rotation, new Vector2(), (float)(bomb[i].scale * jukebox.widthFactor), SpriteEffects.None, 0);
+                    spriteBatch.Draw(bombTexture[bomb[i].type, bomb[i].currentFrame], new Vector2((float)((233 + bomb[i].x) * jukebox.widthFactor), (float)(bomb[i].y * jukebox.heightFactor)), null, Color.White, (float)bomb[i].rotation, new Vector2(), (float)(bomb[i].scale * jukebox.widthFactor), SpriteEffects.None, 0);
             }
         }
 
