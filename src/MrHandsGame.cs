@@ -2371,16 +2371,16 @@ namespace Jukebox
             int num = score;
             int place = 0;
 
-            spriteBatch.Draw(scoreTextTexture[0], new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTextTexture[0], new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             
-            if (num < 1) spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(518 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            if (num < 1) spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(518 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
 
             while (num >= 1)
             {
                 int remainder = num % 10;
                 // Right-aligned: the ones digit is at 518 and each higher digit 25 px further
                 // left. Example: 12345 is drawn at 418, 443, 468, 493 and 518.
-                spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((518 - 25 * place) * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((518 - 25 * place) * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 place++;
                 num = num / 10;
 
@@ -2401,12 +2401,12 @@ namespace Jukebox
 
             if(place/10 > 0)
             {
-                spriteBatch.Draw(scoreTexture[place/10], new Rectangle((int)(713 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(scoreTexture[place/10], new Rectangle((int)(713 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             }
-            spriteBatch.Draw(scoreTexture[place % 10], new Rectangle((int)(738 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(colonTexture, new Rectangle((int)(758 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTexture[seconds / 10], new Rectangle((int)(778 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTexture[seconds % 10], new Rectangle((int)(803 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[place % 10], new Rectangle((int)(738 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(colonTexture, new Rectangle((int)(758 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[seconds / 10], new Rectangle((int)(778 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[seconds % 10], new Rectangle((int)(803 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
         }
 
         protected void DrawLastScore()

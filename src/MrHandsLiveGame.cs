@@ -1492,7 +1492,7 @@ namespace Jukebox
             else if (gameMode == GAME_START)
             {
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
-                spriteBatch.Draw(gui_SS_startGameTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(gui_SS_startGameTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
                 spriteBatch.End();
             }
             else if (gameMode == GAME_PLAY || gameMode == PAUSE_SCREEN)
@@ -1500,7 +1500,7 @@ namespace Jukebox
                 // The pause screen draws the frozen round underneath, and the pause overlay is
                 // added after this if-chain.
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
-                spriteBatch.Draw(BackgroundTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(BackgroundTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
 
                 DrawLastScore();
                 DrawShip();
@@ -1515,7 +1515,7 @@ namespace Jukebox
                 // The colour strip slides with timer (x = 315 + timer) beneath the top-bar frame
                 // drawn next.
                 spriteBatch.Draw(TopBarScrollTexture[armColor], new Rectangle((int)((315 + (int)timer) * jukebox.widthFactor), (int)(34 * jukebox.heightFactor), (int)(412 * jukebox.widthFactor), (int)(28 * jukebox.heightFactor)), Color.White);
-                spriteBatch.Draw(TopBarTexture[armColor], new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(84 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(TopBarTexture[armColor], new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(84 * jukebox.heightFactor)), Color.White);
 
                 DrawScore();
                 DrawTime();
@@ -1524,7 +1524,7 @@ namespace Jukebox
             else if (gameMode == END_SCREEN)
             {
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
-                spriteBatch.Draw(gui_ES_baseTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(gui_ES_baseTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
                 if (newHighScore && !checkedIn)
                 {
                     spriteBatch.Draw(gui_ES_playNormalTexture, new Rectangle((int)(322 * jukebox.widthFactor), (int)(685 * jukebox.heightFactor), (int)(422 * jukebox.widthFactor), (int)(45 * jukebox.heightFactor)), Color.White);
@@ -1603,22 +1603,22 @@ namespace Jukebox
             {
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
                 if(lastMode == PAUSE_SCREEN)
-                    spriteBatch.Draw(gui_HS_helpPauseTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_HS_helpPauseTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
                 else if (lastMode == START_SCREEN)
-                    spriteBatch.Draw(gui_HS_helpTitleTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_HS_helpTitleTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
 
                 spriteBatch.End();
             }
             else if (gameMode == CREDIT_SCREEN)
             {
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
-                spriteBatch.Draw(gui_CS_creditTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(gui_CS_creditTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
                 spriteBatch.End();
             }
             else if (gameMode == HI_SCORE_SCREEN)
             {
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
-                spriteBatch.Draw(gui_HSS_baseTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(gui_HSS_baseTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
                 spriteBatch.End();
                 Font.Begin();
                 for (int i = 0; i < 10; i++)
@@ -1738,15 +1738,15 @@ namespace Jukebox
             int temp = score;
             int i = 0;
 
-            spriteBatch.Draw(scoreTextTexture[0], new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTextTexture[0], new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             if (temp < 1)
-                spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(518 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(518 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             else
             {
                 while (temp >= 1)
                 {
                     int def = temp % 10;
-                    spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((518 - 25 * i) * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((518 - 25 * i) * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                     i++;
                     temp /= 10;
                 }
@@ -1770,12 +1770,12 @@ namespace Jukebox
 
             if (num / 10 > 0)
             {
-                spriteBatch.Draw(scoreTexture[num / 10], new Rectangle((int)(713 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(scoreTexture[num / 10], new Rectangle((int)(713 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             }
-            spriteBatch.Draw(scoreTexture[num % 10], new Rectangle((int)(738 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(colonTexture, new Rectangle((int)(758 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTexture[temp / 10], new Rectangle((int)(778 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTexture[temp % 10], new Rectangle((int)(803 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[num % 10], new Rectangle((int)(738 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(colonTexture, new Rectangle((int)(758 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[temp / 10], new Rectangle((int)(778 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[temp % 10], new Rectangle((int)(803 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
         }
 
         protected void DrawLastScore()
