@@ -289,7 +289,6 @@ namespace Jukebox
             if (File.Exists("RepositoryMH.xml"))
             {
                 StreamReader sr = File.OpenText("RepositoryMH.xml");
-                byte[] b = new Byte[100];
                 
                 for (int i = 0; i < 10; i++)
                 {
@@ -1449,8 +1448,7 @@ namespace Jukebox
             }
 
             // Calculate the transformed position
-            double scale = 1;
-            avatar[side].scale = scale;
+            avatar[side].scale = 1;
 
             // The claw is drawn with a top-left origin. The offset (-11, -23) is rotated and added
             // to baseX, baseY so the sprite pivots around the base point. ARM_WIDTH / 2 is integer

@@ -244,7 +244,6 @@ namespace Jukebox
             if (File.Exists("RepositoryMHL.xml"))
             {
                 StreamReader sr = File.OpenText("RepositoryMHL.xml");
-                byte[] fromFileBuffer = new byte[100];
                 for (int i = 0; i < 10; i++)
                 {
                     try
@@ -999,8 +998,7 @@ namespace Jukebox
                 }
             }
 
-            double scale = 1;
-            avatar[side].scale = scale;
+            avatar[side].scale = 1;
 
             // The draw call rotates about the texture's top-left corner. Rotating this fixed
             // offset and adding it to baseX/baseY keeps the pivot at baseX/baseY whatever the
