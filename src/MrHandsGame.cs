@@ -2394,14 +2394,14 @@ namespace Jukebox
             {
                 seconds = 0;
             }
-            int place = seconds / 60;
+            int minutes = seconds / 60;
             seconds = seconds % 60;
 
-            if(place/10 > 0)
+            if(minutes/10 > 0)
             {
-                spriteBatch.Draw(scoreTexture[place/10], new Rectangle((int)(713 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(scoreTexture[minutes/10], new Rectangle((int)(713 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             }
-            spriteBatch.Draw(scoreTexture[place % 10], new Rectangle((int)(738 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[minutes % 10], new Rectangle((int)(738 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             spriteBatch.Draw(colonTexture, new Rectangle((int)(758 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             spriteBatch.Draw(scoreTexture[seconds / 10], new Rectangle((int)(778 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             spriteBatch.Draw(scoreTexture[seconds % 10], new Rectangle((int)(803 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);

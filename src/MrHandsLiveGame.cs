@@ -1758,22 +1758,22 @@ namespace Jukebox
         /// </summary>
         protected void DrawTime()
         {
-            int temp = (int)streamTimer;
-            if (temp < 0)
+            int seconds = (int)streamTimer;
+            if (seconds < 0)
             {
-                temp = 0;
+                seconds = 0;
             }
-            int num = temp / 60;
-            temp %= 60;
+            int minutes = seconds / 60;
+            seconds %= 60;
 
-            if (num / 10 > 0)
+            if (minutes / 10 > 0)
             {
-                spriteBatch.Draw(scoreTexture[num / 10], new Rectangle((int)(713 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(scoreTexture[minutes / 10], new Rectangle((int)(713 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             }
-            spriteBatch.Draw(scoreTexture[num % 10], new Rectangle((int)(738 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[minutes % 10], new Rectangle((int)(738 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             spriteBatch.Draw(colonTexture, new Rectangle((int)(758 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTexture[temp / 10], new Rectangle((int)(778 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTexture[temp % 10], new Rectangle((int)(803 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[seconds / 10], new Rectangle((int)(778 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[seconds % 10], new Rectangle((int)(803 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
         }
 
         protected void DrawLastScore()
