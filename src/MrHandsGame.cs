@@ -2141,17 +2141,17 @@ namespace Jukebox
                 int num = score;
                 int place = 0;
 
-                // Digits are centred: the rightmost sits at 483 + 25 * digit and each earlier
+                // Digits are centred: the rightmost sits at 483 + 25 * numDigits and each earlier
                 // digit 50 px further left. Example: 1800 has 4 digits, drawn at 433, 483, 533 and
-                // 583. When score is 0, digit goes unused and a single 0 is drawn at 508.
-                int digit = (int)(Math.Floor(Math.Log10(score))+1);
+                // 583. When score is 0, numDigits goes unused and a single 0 is drawn at 508.
+                int numDigits = (int)(Math.Floor(Math.Log10(score))+1);
                 
                 if(num < 1) spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(508 * jukebox.widthFactor), (int)(350 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
 
                 while (num >= 1)
                 {
                     int remainder = num % 10;
-                    spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((483 + 25*digit - place*50) * jukebox.widthFactor), (int)(350 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((483 + 25*numDigits - place*50) * jukebox.widthFactor), (int)(350 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
                     place++;
                     num = num / 10;
 
@@ -2425,11 +2425,11 @@ namespace Jukebox
                     // The rightmost digit sits at 523 + 12.5 * digits so the number is centred in
                     // the bubble. Example: 1800 puts its rightmost digit at 573 and its leftmost
                     // at 498.
-                    int digits = (int)(523 + 12.5*(1 + Math.Floor(Math.Log10(num))));
+                    int rightmostX = (int)(523 + 12.5*(1 + Math.Floor(Math.Log10(num))));
                     while (num >= 1)
                     {
                         int remainder = num % 10;
-                        spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((digits - 25 * place) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreOpacity)));
+                        spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((rightmostX - 25 * place) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreOpacity)));
                         place++;
                         num = num / 10;
 

@@ -1545,10 +1545,10 @@ namespace Jukebox
                 int temp = score;
                 int i = 0;
 
-                // numChars centres the digits: the rightmost sits at 483 + 25 × numChars and each
+                // numDigits centres the digits: the rightmost sits at 483 + 25 × numDigits and each
                 // further digit 50 px left, so 1200 draws at 583, 533, 483 and 433. Log10(0) is
                 // negative infinity, and the temp < 1 branch keeps that from being used.
-                int numChars = (int)(Math.Floor(Math.Log10(score)) + 1);
+                int numDigits = (int)(Math.Floor(Math.Log10(score)) + 1);
 
                 if (temp < 1)
                     spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(508 * jukebox.widthFactor), (int)(350 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
@@ -1556,8 +1556,8 @@ namespace Jukebox
                 {
                     while (temp >= 1)
                     {
-                        int def = temp % 10;
-                        spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((483 + 25 * numChars - i * 50) * jukebox.widthFactor), (int)(350 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
+                        int remainder = temp % 10;
+                        spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((483 + 25 * numDigits - i * 50) * jukebox.widthFactor), (int)(350 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
                         i++;
                         temp /= 10;
                     }
@@ -1743,8 +1743,8 @@ namespace Jukebox
             {
                 while (temp >= 1)
                 {
-                    int def = temp % 10;
-                    spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((518 - 25 * i) * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    int remainder = temp % 10;
+                    spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((518 - 25 * i) * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                     i++;
                     temp /= 10;
                 }
@@ -1796,11 +1796,11 @@ namespace Jukebox
 
                 // Centres the digits by placing the last one 12.5 px per digit right of 523. For
                 // 1200 the last digit sits at 573 and the first at 498.
-                int baseX = (int)(523 + 12.5 * (1 + Math.Floor(Math.Log10(temp))));
+                int rightmostX = (int)(523 + 12.5 * (1 + Math.Floor(Math.Log10(temp))));
                 while (temp >= 1)
                 {
-                    int def = temp % 10;
-                    spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((baseX - 25 * i) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
+                    int remainder = temp % 10;
+                    spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((rightmostX - 25 * i) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
                     i++;
                     temp /= 10;
                 }
