@@ -778,52 +778,52 @@ namespace Jukebox
 
                                 folderScrollPauseTimer = SCROLL_PAUSE; folderScrollOffset = 0; folderScrolling = 0;
 
-                                string[] pdiList = Directory.GetDirectories(currentDirectory);
+                                string[] dirList = Directory.GetDirectories(currentDirectory);
                                 // i only advances when the directory can be listed. On failure the
                                 // entry is removed and the next one shifts into slot i, so that
                                 // slot must be checked again rather than skipped.
-                                for (int i = 0; i < pdiList.Length; )
+                                for (int i = 0; i < dirList.Length; )
                                 {
                                     try
                                     {
                                         // See if we are allowed to go into the directory
-                                        string[] verify = Directory.GetFiles(pdiList[i]);
+                                        string[] verify = Directory.GetFiles(dirList[i]);
                                         i++;
                                     }
                                     catch (Exception ne)
                                     {
                                         // Access denied to that directory in combination with which user we are using
-                                        string[] tempList = new string[pdiList.Length - 1];
+                                        string[] tempList = new string[dirList.Length - 1];
 
                                         for (int j = 0; j < i; j++)
                                         {
-                                            tempList[j] = pdiList[j];
+                                            tempList[j] = dirList[j];
                                         }
 
-                                        for (int j = i + 1; j < pdiList.Length; j++)
+                                        for (int j = i + 1; j < dirList.Length; j++)
                                         {
-                                            tempList[j - 1] = pdiList[j];
+                                            tempList[j - 1] = dirList[j];
                                         }
 
-                                        pdiList = new string[tempList.Length];
-                                        tempList.CopyTo(pdiList, 0);
+                                        dirList = new string[tempList.Length];
+                                        tempList.CopyTo(dirList, 0);
                                     }
                                 }
 
                                 // Concerning the directories, sort so that we can find it easier
-                                for (int i = 0; i < pdiList.Length; i++)
+                                for (int i = 0; i < dirList.Length; i++)
                                 {
                                     // Selection sort, case-insensitive on the full path. All
                                     // entries share one parent, so this orders them by name.
                                     int lowIndex = i;
-                                    for (int j = i + 1; j < pdiList.Length; j++)
+                                    for (int j = i + 1; j < dirList.Length; j++)
                                     {
-                                        if ((pdiList[j].ToLower()).CompareTo(pdiList[lowIndex].ToLower()) < 0)
+                                        if ((dirList[j].ToLower()).CompareTo(dirList[lowIndex].ToLower()) < 0)
                                             lowIndex = j;
                                     }
-                                    string temp = pdiList[lowIndex];
-                                    pdiList[lowIndex] = pdiList[i];
-                                    pdiList[i] = temp;
+                                    string temp = dirList[lowIndex];
+                                    dirList[lowIndex] = dirList[i];
+                                    dirList[i] = temp;
                                 }
 
                                 // Only load mp3 files
@@ -844,12 +844,12 @@ namespace Jukebox
                                 }
 
                                 // Push all of the elements onto the list
-                                fileList = new string[pdiList.Length + itemList.Length];
+                                fileList = new string[dirList.Length + itemList.Length];
                                 // Folders come first, then mp3 files. The per-entry ticker arrays
                                 // are recreated at the new length because Draw indexes them by
                                 // fileList position.
-                                pdiList.CopyTo(fileList, 0);
-                                itemList.CopyTo(fileList, pdiList.Length);
+                                dirList.CopyTo(fileList, 0);
+                                itemList.CopyTo(fileList, dirList.Length);
 
                                 fileScrollPauseTimer = new double[fileList.Length];
                                 fileScrollOffset = new double[fileList.Length];
@@ -880,45 +880,45 @@ namespace Jukebox
 
                                 folderScrollPauseTimer = SCROLL_PAUSE; folderScrollOffset = 0; folderScrolling = 0;
 
-                                string[] pdiList = Directory.GetDirectories(currentDirectory);
-                                for (int i = 0; i < pdiList.Length; )
+                                string[] dirList = Directory.GetDirectories(currentDirectory);
+                                for (int i = 0; i < dirList.Length; )
                                 {
                                     try
                                     {
-                                        string[] verify = Directory.GetFiles(pdiList[i]);
+                                        string[] verify = Directory.GetFiles(dirList[i]);
                                         i++;
                                     }
                                     catch (Exception ne)
                                     {
                                         // You don not have access to this directory, based on your user, don't display it
-                                        string[] tempList = new string[pdiList.Length - 1];
+                                        string[] tempList = new string[dirList.Length - 1];
 
                                         for (int j = 0; j < i; j++)
                                         {
-                                            tempList[j] = pdiList[j];
+                                            tempList[j] = dirList[j];
                                         }
 
-                                        for (int j = i + 1; j < pdiList.Length; j++)
+                                        for (int j = i + 1; j < dirList.Length; j++)
                                         {
-                                            tempList[j - 1] = pdiList[j];
+                                            tempList[j - 1] = dirList[j];
                                         }
 
-                                        pdiList = new string[tempList.Length];
-                                        tempList.CopyTo(pdiList, 0);
+                                        dirList = new string[tempList.Length];
+                                        tempList.CopyTo(dirList, 0);
                                     }
                                 }
 
-                                for (int i = 0; i < pdiList.Length; i++)
+                                for (int i = 0; i < dirList.Length; i++)
                                 {
                                     int lowIndex = i;
-                                    for (int j = i + 1; j < pdiList.Length; j++)
+                                    for (int j = i + 1; j < dirList.Length; j++)
                                     {
-                                        if ((pdiList[j].ToLower()).CompareTo(pdiList[lowIndex].ToLower()) < 0)
+                                        if ((dirList[j].ToLower()).CompareTo(dirList[lowIndex].ToLower()) < 0)
                                             lowIndex = j;
                                     }
-                                    string temp = pdiList[lowIndex];
-                                    pdiList[lowIndex] = pdiList[i];
-                                    pdiList[i] = temp;
+                                    string temp = dirList[lowIndex];
+                                    dirList[lowIndex] = dirList[i];
+                                    dirList[i] = temp;
                                 }
 
                                 string[] itemList = Directory.GetFiles(currentDirectory, "*.mp3");
@@ -936,9 +936,9 @@ namespace Jukebox
                                     itemList[i] = temp;
                                 }
 
-                                fileList = new string[pdiList.Length + itemList.Length];
-                                pdiList.CopyTo(fileList, 0);
-                                itemList.CopyTo(fileList, pdiList.Length);
+                                fileList = new string[dirList.Length + itemList.Length];
+                                dirList.CopyTo(fileList, 0);
+                                itemList.CopyTo(fileList, dirList.Length);
 
                                 fileScrollPauseTimer = new double[fileList.Length];
                                 fileScrollOffset = new double[fileList.Length];
