@@ -719,8 +719,8 @@ namespace Jukebox
                             // roots, use their first character instead.
                             int lastSlash = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                             if (lastSlash < fileList[currentFile].Length) { lastSlash = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1; } else { lastSlash = 0; }
-                            string lastChar = fileList[currentFile].Substring(lastSlash, 1).ToLower();
-                            while (currentFile >= 0 && fileList[currentFile].Substring(lastSlash, 1).ToLower().CompareTo(lastChar) == 0)
+                            string firstLetter = fileList[currentFile].Substring(lastSlash, 1).ToLower();
+                            while (currentFile >= 0 && fileList[currentFile].Substring(lastSlash, 1).ToLower().CompareTo(firstLetter) == 0)
                             {
                                 currentFile = currentFile - 1;
                                 if (currentFile >= 0)
@@ -741,8 +741,8 @@ namespace Jukebox
                         // most every scrollLimitInner (0.8 s).
                         int lastSlash = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                         if (lastSlash < fileList[currentFile].Length) { } else { lastSlash = 0; }
-                        string lastChar = fileList[currentFile].Substring(lastSlash, 1).ToLower();
-                        while (currentFile < fileList.Length && fileList[currentFile].Substring(lastSlash, 1).ToLower().CompareTo(lastChar) == 0)
+                        string firstLetter = fileList[currentFile].Substring(lastSlash, 1).ToLower();
+                        while (currentFile < fileList.Length && fileList[currentFile].Substring(lastSlash, 1).ToLower().CompareTo(firstLetter) == 0)
                         {
                             currentFile = currentFile + 1;
                             if (currentFile < fileList.Length)
