@@ -1308,7 +1308,7 @@ namespace Jukebox
 
                     Vector2 prevPosit = new Vector2(-ARM_HEIGHT, 0);
 
-                    double speed = 0;
+                    double prevT = 0;
                     // Walks the logical points from the claw end (highest index) back to the base.
                     // This puts armBalls[side,0] at the claw and the last ball at the base, and
                     // the retraction code depends on that order.
@@ -1337,20 +1337,20 @@ namespace Jukebox
                             // Parameter step per ball. A parameter of 1 equals half the segment,
                             // so each step moves ARM_WIDTH/2 = 11 px along the segment whatever
                             // its length.
-                            double SPEED = ARM_WIDTH / length;
-                            // speed arrives holding the previous segment's overshoot multiplied by
+                            double deltaT = ARM_WIDTH / length;
+                            // prevT arrives holding the previous segment's overshoot multiplied by
                             // that segment's length. Dividing by this length turns it back into
                             // this segment's parameter units, so ball spacing stays even across
                             // joints.
-                            speed /= length;
+                            prevT /= length;
                             prevPosit.X = (float)(length - prevPosit.X);
-                            for (; speed < 1; speed += SPEED)
+                            for (; prevT < 1; prevT += deltaT)
                             {
                                 // Smoothstep 3s²-2s³ is 0 at the segment end and maxBend at the
                                 // midpoint, with zero slope at both. Neighbouring segments
                                 // therefore meet without a kink in the offset.
-                                double newVert = (3 * Math.Pow(speed, 2) - 2 * Math.Pow(speed, 3)) * maxBend;
-                                double newHoriz = speed * length / 2;
+                                double newVert = (3 * Math.Pow(prevT, 2) - 2 * Math.Pow(prevT, 3)) * maxBend;
+                                double newHoriz = prevT * length / 2;
 
                                 armBalls[side, numArmBalls[side]].baseX = (logicalAnchorPoint[side, i].X + (newVert * myCos - newHoriz * mySin));
                                 armBalls[side, numArmBalls[side]].baseY = (logicalAnchorPoint[side, i].Y + (newVert * mySin + newHoriz * myCos));
@@ -1373,14 +1373,14 @@ namespace Jukebox
                             // Mirrors the overshoot past the midpoint, so the second half keeps
                             // the same spacing while the parameter now counts back down toward the
                             // far end.
-                            speed = 2 - speed;
+                            prevT = 2 - prevT;
                             prevPosit.X = (float)(length - prevPosit.X);
-                            for (; speed >= 0; speed -= SPEED)
+                            for (; prevT >= 0; prevT -= deltaT)
                             {
-                                double newVert = (3 * Math.Pow(speed, 2) - 2 * Math.Pow(speed, 3)) * maxBend;
-                                // The second half runs from the midpoint (speed 1 gives length/2)
-                                // to point i-1 (speed 0 gives length).
-                                double newHoriz = length - speed * length / 2;
+                                double newVert = (3 * Math.Pow(prevT, 2) - 2 * Math.Pow(prevT, 3)) * maxBend;
+                                // The second half runs from the midpoint (prevT 1 gives length/2)
+                                // to point i-1 (prevT 0 gives length).
+                                double newHoriz = length - prevT * length / 2;
 
                                 armBalls[side, numArmBalls[side]].baseX = (logicalAnchorPoint[side, i].X + (newVert * myCos - newHoriz * mySin));
                                 armBalls[side, numArmBalls[side]].baseY = (logicalAnchorPoint[side, i].Y + (newVert * mySin + newHoriz * myCos));
@@ -1397,12 +1397,12 @@ namespace Jukebox
                                 if (numArmBalls[side] + 1 < MAX_ARM_BALLS)
                                     numArmBalls[side]++;
                             }
-                            // speed is now at or below zero, so the overshoot is stored as a
-                            // positive value scaled by length. Example: length 44 gives SPEED 0.5
-                            // and balls at 0, 11, 22, 33 and 44 px. speed ends at -0.5 and becomes
+                            // prevT is now at or below zero, so the overshoot is stored as a
+                            // positive value scaled by length. Example: length 44 gives deltaT 0.5
+                            // and balls at 0, 11, 22, 33 and 44 px. prevT ends at -0.5 and becomes
                             // 22, so a following 44 px segment starts at parameter 0.5. Its first
                             // ball then lands 11 px in, not on top of the 44 px ball.
-                            speed *= length * -1;
+                            prevT *= length * -1;
                         }
                     }
                 }
