@@ -199,13 +199,13 @@ namespace Jukebox
         Texture2D[] scoreTextTexture = new Texture2D[1];
 
         // The anchorPoints to make the arms. Entry 0 is the avatar's position, the rest are anchors
-        Microsoft.Xna.Framework.Vector2[,] anchorPoint = new Microsoft.Xna.Framework.Vector2[2, MAX_NUM_ANCHORS];
+        Vector2[,] anchorPoint = new Vector2[2, MAX_NUM_ANCHORS];
         /// <summary>
         /// Entry 0 of anchorPoint stays at the base set in ResetGame. The last entry, numAnchors -
         /// 1, is overwritten with the claw position every frame. logicalAnchorPoint holds the
         /// subdivided points, with MAX_DEGREE + 1 slots per anchor.
         /// </summary>
-        Microsoft.Xna.Framework.Vector2[,] logicalAnchorPoint = new Microsoft.Xna.Framework.Vector2[2, MAX_NUM_ANCHORS * (MAX_DEGREE + 1)];
+        Vector2[,] logicalAnchorPoint = new Vector2[2, MAX_NUM_ANCHORS * (MAX_DEGREE + 1)];
 
         // These hold the balls that make up each of the arms
         Sprite[,] armBalls = new Sprite[2, MAX_ARM_BALLS];
