@@ -248,7 +248,7 @@ namespace Jukebox
         Texture2D[,] bombTexture;        
         Texture2D[,] shipTexture;
 
-        // Desgin elements
+        // Design elements
         Texture2D gui_SS_baseTexture, gui_SS_helpNormalTexture, gui_SS_helpHighlightTexture, gui_SS_playNormalTexture, gui_SS_playHighlightTexture, gui_SS_exitNormalTexture, gui_SS_exitHighlightTexture, gui_SS_creditsNormalTexture, gui_SS_creditsHighlightTexture, gui_SS_hiScoreNormalTexture, gui_SS_hiScoreHighlightTexture, gui_SS_startGameTexture;
         Texture2D gui_PS_exitNormalTexture, gui_PS_exitHighlightTexture, gui_PS_noNormalTexture, gui_PS_noHighlightTexture, gui_PS_yesNormalTexture, gui_PS_yesHighlightTexture, gui_PS_youSureTexture, gui_PS_loadNormalTexture, gui_PS_loadHighlightTexture, gui_PS_baseTexture, gui_PS_instructionsNormalTexture, gui_PS_instructionsHighlightTexture, gui_PS_resumeNormalTexture, gui_PS_resumeHighlightTexture;
         Texture2D scoreDomeTexture, lose1000Texture;
