@@ -199,13 +199,13 @@ namespace Jukebox
         Texture2D[] scoreTextTexture = new Texture2D[1];
 
         // The anchorPoints to make the arms. Entry 0 is the avatar's position, the rest are anchors
-        Microsoft.Xna.Framework.Vector2[,] anchorPoint = new Microsoft.Xna.Framework.Vector2[2, MAX_NUM_ANCHORS];
+        Vector2[,] anchorPoint = new Vector2[2, MAX_NUM_ANCHORS];
         /// <summary>
         /// Entry 0 of anchorPoint stays at the base set in ResetGame. The last entry, numAnchors -
         /// 1, is overwritten with the claw position every frame. logicalAnchorPoint holds the
         /// subdivided points, with MAX_DEGREE + 1 slots per anchor.
         /// </summary>
-        Microsoft.Xna.Framework.Vector2[,] logicalAnchorPoint = new Microsoft.Xna.Framework.Vector2[2, MAX_NUM_ANCHORS * (MAX_DEGREE + 1)];
+        Vector2[,] logicalAnchorPoint = new Vector2[2, MAX_NUM_ANCHORS * (MAX_DEGREE + 1)];
 
         // These hold the balls that make up each of the arms
         Sprite[,] armBalls = new Sprite[2, MAX_ARM_BALLS];
@@ -248,7 +248,7 @@ namespace Jukebox
         Texture2D[,] bombTexture;        
         Texture2D[,] shipTexture;
 
-        // Desgin elements
+        // Design elements
         Texture2D gui_SS_baseTexture, gui_SS_helpNormalTexture, gui_SS_helpHighlightTexture, gui_SS_playNormalTexture, gui_SS_playHighlightTexture, gui_SS_exitNormalTexture, gui_SS_exitHighlightTexture, gui_SS_creditsNormalTexture, gui_SS_creditsHighlightTexture, gui_SS_hiScoreNormalTexture, gui_SS_hiScoreHighlightTexture, gui_SS_startGameTexture;
         Texture2D gui_PS_exitNormalTexture, gui_PS_exitHighlightTexture, gui_PS_noNormalTexture, gui_PS_noHighlightTexture, gui_PS_yesNormalTexture, gui_PS_yesHighlightTexture, gui_PS_youSureTexture, gui_PS_loadNormalTexture, gui_PS_loadHighlightTexture, gui_PS_baseTexture, gui_PS_instructionsNormalTexture, gui_PS_instructionsHighlightTexture, gui_PS_resumeNormalTexture, gui_PS_resumeHighlightTexture;
         Texture2D scoreDomeTexture, lose1000Texture;
@@ -289,7 +289,6 @@ namespace Jukebox
             if (File.Exists("RepositoryMH.xml"))
             {
                 StreamReader sr = File.OpenText("RepositoryMH.xml");
-                byte[] b = new Byte[100];
                 
                 for (int i = 0; i < 10; i++)
                 {
@@ -438,13 +437,13 @@ namespace Jukebox
 
             avatar[0].baseX = (int)anchorPoint[0,0].X;
             avatar[0].baseY = (int)anchorPoint[0,0].Y;
-            avatar[0].height = 51;
-            avatar[0].width = 51;
+            avatar[0].height = CLAW_HEIGHT;
+            avatar[0].width = CLAW_WIDTH;
 
             avatar[1].baseX = (int)anchorPoint[1,0].X;
             avatar[1].baseY = (int)anchorPoint[1,0].Y;
-            avatar[1].height = 51;
-            avatar[1].width = 51;
+            avatar[1].height = CLAW_HEIGHT;
+            avatar[1].width = CLAW_WIDTH;
 
             GenerateBombs(true);
 
@@ -505,7 +504,7 @@ namespace Jukebox
             // Loading font for the scoring system
             scoreTexture = new Texture2D[SCORE_FRAMES];
             // scoreTexture is indexed by digit value, 0 to 9, everywhere it is used.
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < SCORE_FRAMES; i++)
             {
                 scoreTexture[i] = Texture.FromFile(device, theAssembly.GetManifestResourceStream("Jukebox.MrHands.font." + i + ".png")) as Texture2D;
             }
@@ -720,8 +719,8 @@ namespace Jukebox
                             // roots, use their first character instead.
                             int lastSlash = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                             if (lastSlash < fileList[currentFile].Length) { lastSlash = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1; } else { lastSlash = 0; }
-                            string lastChar = fileList[currentFile].Substring(lastSlash, 1).ToLower();
-                            while (currentFile >= 0 && fileList[currentFile].Substring(lastSlash, 1).ToLower().CompareTo(lastChar) == 0)
+                            string firstLetter = fileList[currentFile].Substring(lastSlash, 1).ToLower();
+                            while (currentFile >= 0 && fileList[currentFile].Substring(lastSlash, 1).ToLower().CompareTo(firstLetter) == 0)
                             {
                                 currentFile = currentFile - 1;
                                 if (currentFile >= 0)
@@ -742,8 +741,8 @@ namespace Jukebox
                         // most every scrollLimitInner (0.8 s).
                         int lastSlash = fileList[currentFile].LastIndexOf(Path.DirectorySeparatorChar) + 1;
                         if (lastSlash < fileList[currentFile].Length) { } else { lastSlash = 0; }
-                        string lastChar = fileList[currentFile].Substring(lastSlash, 1).ToLower();
-                        while (currentFile < fileList.Length && fileList[currentFile].Substring(lastSlash, 1).ToLower().CompareTo(lastChar) == 0)
+                        string firstLetter = fileList[currentFile].Substring(lastSlash, 1).ToLower();
+                        while (currentFile < fileList.Length && fileList[currentFile].Substring(lastSlash, 1).ToLower().CompareTo(firstLetter) == 0)
                         {
                             currentFile = currentFile + 1;
                             if (currentFile < fileList.Length)
@@ -779,52 +778,52 @@ namespace Jukebox
 
                                 folderScrollPauseTimer = SCROLL_PAUSE; folderScrollOffset = 0; folderScrolling = 0;
 
-                                string[] pdiList = Directory.GetDirectories(currentDirectory);
+                                string[] dirList = Directory.GetDirectories(currentDirectory);
                                 // i only advances when the directory can be listed. On failure the
                                 // entry is removed and the next one shifts into slot i, so that
                                 // slot must be checked again rather than skipped.
-                                for (int i = 0; i < pdiList.Length; )
+                                for (int i = 0; i < dirList.Length; )
                                 {
                                     try
                                     {
                                         // See if we are allowed to go into the directory
-                                        string[] verify = Directory.GetFiles(pdiList[i]);
+                                        string[] verify = Directory.GetFiles(dirList[i]);
                                         i++;
                                     }
                                     catch (Exception ne)
                                     {
                                         // Access denied to that directory in combination with which user we are using
-                                        string[] tempList = new string[pdiList.Length - 1];
+                                        string[] tempList = new string[dirList.Length - 1];
 
                                         for (int j = 0; j < i; j++)
                                         {
-                                            tempList[j] = pdiList[j];
+                                            tempList[j] = dirList[j];
                                         }
 
-                                        for (int j = i + 1; j < pdiList.Length; j++)
+                                        for (int j = i + 1; j < dirList.Length; j++)
                                         {
-                                            tempList[j - 1] = pdiList[j];
+                                            tempList[j - 1] = dirList[j];
                                         }
 
-                                        pdiList = new string[tempList.Length];
-                                        tempList.CopyTo(pdiList, 0);
+                                        dirList = new string[tempList.Length];
+                                        tempList.CopyTo(dirList, 0);
                                     }
                                 }
 
                                 // Concerning the directories, sort so that we can find it easier
-                                for (int i = 0; i < pdiList.Length; i++)
+                                for (int i = 0; i < dirList.Length; i++)
                                 {
                                     // Selection sort, case-insensitive on the full path. All
                                     // entries share one parent, so this orders them by name.
                                     int lowIndex = i;
-                                    for (int j = i + 1; j < pdiList.Length; j++)
+                                    for (int j = i + 1; j < dirList.Length; j++)
                                     {
-                                        if ((pdiList[j].ToLower()).CompareTo(pdiList[lowIndex].ToLower()) < 0)
+                                        if ((dirList[j].ToLower()).CompareTo(dirList[lowIndex].ToLower()) < 0)
                                             lowIndex = j;
                                     }
-                                    string temp = pdiList[lowIndex];
-                                    pdiList[lowIndex] = pdiList[i];
-                                    pdiList[i] = temp;
+                                    string temp = dirList[lowIndex];
+                                    dirList[lowIndex] = dirList[i];
+                                    dirList[i] = temp;
                                 }
 
                                 // Only load mp3 files
@@ -845,12 +844,12 @@ namespace Jukebox
                                 }
 
                                 // Push all of the elements onto the list
-                                fileList = new string[pdiList.Length + itemList.Length];
+                                fileList = new string[dirList.Length + itemList.Length];
                                 // Folders come first, then mp3 files. The per-entry ticker arrays
                                 // are recreated at the new length because Draw indexes them by
                                 // fileList position.
-                                pdiList.CopyTo(fileList, 0);
-                                itemList.CopyTo(fileList, pdiList.Length);
+                                dirList.CopyTo(fileList, 0);
+                                itemList.CopyTo(fileList, dirList.Length);
 
                                 fileScrollPauseTimer = new double[fileList.Length];
                                 fileScrollOffset = new double[fileList.Length];
@@ -881,45 +880,45 @@ namespace Jukebox
 
                                 folderScrollPauseTimer = SCROLL_PAUSE; folderScrollOffset = 0; folderScrolling = 0;
 
-                                string[] pdiList = Directory.GetDirectories(currentDirectory);
-                                for (int i = 0; i < pdiList.Length; )
+                                string[] dirList = Directory.GetDirectories(currentDirectory);
+                                for (int i = 0; i < dirList.Length; )
                                 {
                                     try
                                     {
-                                        string[] verify = Directory.GetFiles(pdiList[i]);
+                                        string[] verify = Directory.GetFiles(dirList[i]);
                                         i++;
                                     }
                                     catch (Exception ne)
                                     {
                                         // You don not have access to this directory, based on your user, don't display it
-                                        string[] tempList = new string[pdiList.Length - 1];
+                                        string[] tempList = new string[dirList.Length - 1];
 
                                         for (int j = 0; j < i; j++)
                                         {
-                                            tempList[j] = pdiList[j];
+                                            tempList[j] = dirList[j];
                                         }
 
-                                        for (int j = i + 1; j < pdiList.Length; j++)
+                                        for (int j = i + 1; j < dirList.Length; j++)
                                         {
-                                            tempList[j - 1] = pdiList[j];
+                                            tempList[j - 1] = dirList[j];
                                         }
 
-                                        pdiList = new string[tempList.Length];
-                                        tempList.CopyTo(pdiList, 0);
+                                        dirList = new string[tempList.Length];
+                                        tempList.CopyTo(dirList, 0);
                                     }
                                 }
 
-                                for (int i = 0; i < pdiList.Length; i++)
+                                for (int i = 0; i < dirList.Length; i++)
                                 {
                                     int lowIndex = i;
-                                    for (int j = i + 1; j < pdiList.Length; j++)
+                                    for (int j = i + 1; j < dirList.Length; j++)
                                     {
-                                        if ((pdiList[j].ToLower()).CompareTo(pdiList[lowIndex].ToLower()) < 0)
+                                        if ((dirList[j].ToLower()).CompareTo(dirList[lowIndex].ToLower()) < 0)
                                             lowIndex = j;
                                     }
-                                    string temp = pdiList[lowIndex];
-                                    pdiList[lowIndex] = pdiList[i];
-                                    pdiList[i] = temp;
+                                    string temp = dirList[lowIndex];
+                                    dirList[lowIndex] = dirList[i];
+                                    dirList[i] = temp;
                                 }
 
                                 string[] itemList = Directory.GetFiles(currentDirectory, "*.mp3");
@@ -937,9 +936,9 @@ namespace Jukebox
                                     itemList[i] = temp;
                                 }
 
-                                fileList = new string[pdiList.Length + itemList.Length];
-                                pdiList.CopyTo(fileList, 0);
-                                itemList.CopyTo(fileList, pdiList.Length);
+                                fileList = new string[dirList.Length + itemList.Length];
+                                dirList.CopyTo(fileList, 0);
+                                itemList.CopyTo(fileList, dirList.Length);
 
                                 fileScrollPauseTimer = new double[fileList.Length];
                                 fileScrollOffset = new double[fileList.Length];
@@ -1449,8 +1448,7 @@ namespace Jukebox
             }
 
             // Calculate the transformed position
-            double scale = 1;
-            avatar[side].scale = scale;
+            avatar[side].scale = 1;
 
             // The claw is drawn with a top-left origin. The offset (-11, -23) is rotated and added
             // to baseX, baseY so the sprite pivots around the base point. ARM_WIDTH / 2 is integer
@@ -1458,11 +1456,11 @@ namespace Jukebox
             double transX = -1 * ARM_WIDTH / 2 * avatar[side].scale;
             double transY = -23 * avatar[side].scale;
 
-            double tempconst1 = Math.Sin(avatar[side].rotation);
-            double tempconst2 = Math.Cos(avatar[side].rotation);
+            double sin = Math.Sin(avatar[side].rotation);
+            double cos = Math.Cos(avatar[side].rotation);
 
-            avatar[side].x = (int)(avatar[side].baseX + (transX * tempconst2 - transY * tempconst1));
-            avatar[side].y = (int)(avatar[side].baseY + (transY * tempconst2 + transX * tempconst1));
+            avatar[side].x = (int)(avatar[side].baseX + (transX * cos - transY * sin));
+            avatar[side].y = (int)(avatar[side].baseY + (transY * cos + transX * sin));
 
             // If they move to the screen edge, clamp it
             if (avatar[side].baseX < avatar[side].width / 2) avatar[side].baseX = avatar[side].width / 2;
@@ -1498,25 +1496,24 @@ namespace Jukebox
 
             // see how many Mines we have
             int numMines = 0;
-            // The literal 3 equals MINE.
             for (int i = 0; i < MAX_BOMBS; i++)
-            { if (bomb[i].type == 3) numMines++; }
+            { if (bomb[i].type == MINE) numMines++; }
 
             // Generate a few more mines if we don't have enough
-            int ct = 0;
+            int tries = 0;
             // Tops up to 5 mines in random slots. The 1000-try cap ends the loop when no slot
             // qualifies, such as when every slot holds a bomb and overrideType is false.
-            while (numMines < 5 && ct < 1000)
+            while (numMines < 5 && tries < 1000)
             {
-                int t = RandomClass.Next(MAX_BOMBS);
+                int slot = RandomClass.Next(MAX_BOMBS);
 
-                if (bomb[t].type == NONE || (overrideType && bomb[t].type != MINE))
+                if (bomb[slot].type == NONE || (overrideType && bomb[slot].type != MINE))
                 {
-                    bomb[t].type = MINE;
-                    bomb[t].currentFrame = 0;
+                    bomb[slot].type = MINE;
+                    bomb[slot].currentFrame = 0;
                     numMines++;
                 }
-                ct++;
+                tries++;
             }
 
             // Set up the bombs
@@ -1536,8 +1533,8 @@ namespace Jukebox
                     bomb[currentBomb].baseX = curX;
                     bomb[currentBomb].baseY = curY;
                     bomb[currentBomb].scale = 1;
-                    bomb[currentBomb].height = 50;
-                    bomb[currentBomb].width = 50;
+                    bomb[currentBomb].height = BOMB_HEIGHT;
+                    bomb[currentBomb].width = BOMB_WIDTH;
 
                     currentBomb++;
                     curX += 75;
@@ -1582,19 +1579,19 @@ namespace Jukebox
                     // Spread out
                     for (int i = 0; i < numArmBalls[side]; i++)
                     {
-                        double xComponent = Math.Sin(armBalls[side, i].rotation);
-                        double yComponent = Math.Cos(armBalls[side, i].rotation);
+                        double sin = Math.Sin(armBalls[side, i].rotation);
+                        double cos = Math.Cos(armBalls[side, i].rotation);
 
                         double transX = -1 * ARM_HEIGHT / 2 * armBalls[side, i].scale;
 
                         // Balls and the claw move EXPLODE_SPEED px per frame along their rotation.
                         // This is not scaled by elapsed, so the spread distance depends on frame
                         // rate.
-                        armBalls[side, i].baseX += EXPLODE_SPEED * yComponent;
-                        armBalls[side, i].baseY += EXPLODE_SPEED * xComponent;
+                        armBalls[side, i].baseX += EXPLODE_SPEED * cos;
+                        armBalls[side, i].baseY += EXPLODE_SPEED * sin;
 
-                        armBalls[side, i].x = (int)(armBalls[side, i].baseX + (transX * yComponent - transX * xComponent));
-                        armBalls[side, i].y = (int)(armBalls[side, i].baseY + (transX * yComponent + transX * xComponent));
+                        armBalls[side, i].x = (int)(armBalls[side, i].baseX + (transX * cos - transX * sin));
+                        armBalls[side, i].y = (int)(armBalls[side, i].baseY + (transX * cos + transX * sin));
                     }
 
                     // Spread out the claw
@@ -1602,14 +1599,14 @@ namespace Jukebox
                         double transX = -1 * ARM_WIDTH / 2 * avatar[side].scale;
                         double transY = -23 * avatar[side].scale;
 
-                        double tempconst1 = Math.Sin(avatar[side].rotation);
-                        double tempconst2 = Math.Cos(avatar[side].rotation);
+                        double sin = Math.Sin(avatar[side].rotation);
+                        double cos = Math.Cos(avatar[side].rotation);
 
-                        avatar[side].baseX += EXPLODE_SPEED * tempconst2;
-                        avatar[side].baseY += EXPLODE_SPEED * tempconst1;
+                        avatar[side].baseX += EXPLODE_SPEED * cos;
+                        avatar[side].baseY += EXPLODE_SPEED * sin;
 
-                        avatar[side].x = (int)(avatar[side].baseX + (transX * tempconst2 - transY * tempconst1));
-                        avatar[side].y = (int)(avatar[side].baseY + (transY * tempconst2 + transX * tempconst1));
+                        avatar[side].x = (int)(avatar[side].baseX + (transX * cos - transY * sin));
+                        avatar[side].y = (int)(avatar[side].baseY + (transY * cos + transX * sin));
                     }
                 }
             }
@@ -1649,11 +1646,11 @@ namespace Jukebox
                                 double transX = -1 * ARM_WIDTH / 2 * avatar[side].scale;
                                 double transY = -23 * avatar[side].scale;
 
-                                double tempconst1 = Math.Sin(avatar[side].rotation);
-                                double tempconst2 = Math.Cos(avatar[side].rotation);
+                                double sin = Math.Sin(avatar[side].rotation);
+                                double cos = Math.Cos(avatar[side].rotation);
 
-                                avatar[side].x = (int)(avatar[side].baseX + (transX * tempconst2 - transY * tempconst1));
-                                avatar[side].y = (int)(avatar[side].baseY + (transY * tempconst2 + transX * tempconst1));
+                                avatar[side].x = (int)(avatar[side].baseX + (transX * cos - transY * sin));
+                                avatar[side].y = (int)(avatar[side].baseY + (transY * cos + transX * sin));
                             }
 
                             // Processing removing them, ugly logic
@@ -1854,8 +1851,8 @@ namespace Jukebox
                             armBalls[side, numArmBalls[side]].rotation = 0;
                             // x, y is the top-left corner used for drawing. It is 11 px (half of
                             // ARM_WIDTH and ARM_HEIGHT) up and left of the centre baseX, baseY.
-                            armBalls[side, numArmBalls[side]].x = (int)(armBalls[side, numArmBalls[side]].baseX - 11);
-                            armBalls[side, numArmBalls[side]].y = (int)(armBalls[side, numArmBalls[side]].baseY - 11);
+                            armBalls[side, numArmBalls[side]].x = (int)(armBalls[side, numArmBalls[side]].baseX - ARM_WIDTH / 2);
+                            armBalls[side, numArmBalls[side]].y = (int)(armBalls[side, numArmBalls[side]].baseY - ARM_HEIGHT / 2);
                             prevBallVector.X = (float)offsetFromLineX;
                             prevBallVector.Y = (float)offsetFromLineY;
                             // Once numArmBalls reaches MAX_ARM_BALLS - 1 it stops growing. Later
@@ -1885,8 +1882,8 @@ namespace Jukebox
                             armBalls[side, numArmBalls[side]].height = ARM_HEIGHT;
                             armBalls[side, numArmBalls[side]].scale = 1;
                             armBalls[side, numArmBalls[side]].rotation = 0;
-                            armBalls[side, numArmBalls[side]].x = (int)(armBalls[side, numArmBalls[side]].baseX - 11);
-                            armBalls[side, numArmBalls[side]].y = (int)(armBalls[side, numArmBalls[side]].baseY - 11);
+                            armBalls[side, numArmBalls[side]].x = (int)(armBalls[side, numArmBalls[side]].baseX - ARM_WIDTH / 2);
+                            armBalls[side, numArmBalls[side]].y = (int)(armBalls[side, numArmBalls[side]].baseY - ARM_HEIGHT / 2);
                             prevBallVector.X = (float)offsetFromLineX;
                             prevBallVector.Y = (float)offsetFromLineY;
                             if (numArmBalls[side] + 1 < MAX_ARM_BALLS) numArmBalls[side] = numArmBalls[side] + 1;
@@ -2144,17 +2141,17 @@ namespace Jukebox
                 int num = score;
                 int place = 0;
 
-                // Digits are centred: the rightmost sits at 483 + 25 * digit and each earlier
+                // Digits are centred: the rightmost sits at 483 + 25 * numDigits and each earlier
                 // digit 50 px further left. Example: 1800 has 4 digits, drawn at 433, 483, 533 and
-                // 583. When score is 0, digit goes unused and a single 0 is drawn at 508.
-                int digit = (int)(Math.Floor(Math.Log10(score))+1);
+                // 583. When score is 0, numDigits goes unused and a single 0 is drawn at 508.
+                int numDigits = (int)(Math.Floor(Math.Log10(score))+1);
                 
                 if(num < 1) spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(508 * jukebox.widthFactor), (int)(350 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
 
                 while (num >= 1)
                 {
                     int remainder = num % 10;
-                    spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((483 + 25*digit - place*50) * jukebox.widthFactor), (int)(350 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((483 + 25*numDigits - place*50) * jukebox.widthFactor), (int)(350 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
                     place++;
                     num = num / 10;
 
@@ -2280,8 +2277,8 @@ namespace Jukebox
                 {
                     spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(338 * jukebox.widthFactor), (int)(238 * jukebox.heightFactor), (int)(390 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(349 * jukebox.widthFactor), (int)(327 * jukebox.heightFactor), (int)(367 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)((int)(416) * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)((int)(505) * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)(416 * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(427 * jukebox.widthFactor), (int)(581 * jukebox.heightFactor), (int)(212 * jukebox.widthFactor), (int)(124 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_noNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(658 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_yesHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(623 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
@@ -2290,8 +2287,8 @@ namespace Jukebox
                 {
                     spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(338 * jukebox.widthFactor), (int)(238 * jukebox.heightFactor), (int)(390 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(349 * jukebox.widthFactor), (int)(327 * jukebox.heightFactor), (int)(367 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)((int)(416) * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)((int)(505) * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)(416 * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(427 * jukebox.widthFactor), (int)(581 * jukebox.heightFactor), (int)(212 * jukebox.widthFactor), (int)(124 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_noHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(658 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_yesNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(623 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
@@ -2300,29 +2297,29 @@ namespace Jukebox
                 {
                     spriteBatch.Draw(gui_PS_resumeHighlightTexture, new Rectangle((int)(338 * jukebox.widthFactor), (int)(238 * jukebox.heightFactor), (int)(390 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(349 * jukebox.widthFactor), (int)(327 * jukebox.heightFactor), (int)(367 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)((int)(416) * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)((int)(505) * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)(416 * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_HELP)
                 {
                     spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(338 * jukebox.widthFactor), (int)(238 * jukebox.heightFactor), (int)(390 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_instructionsHighlightTexture, new Rectangle((int)(349 * jukebox.widthFactor), (int)(327 * jukebox.heightFactor), (int)(367 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)((int)(416) * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)((int)(505) * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)(416 * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_LOAD)
                 {
                     spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(338 * jukebox.widthFactor), (int)(238 * jukebox.heightFactor), (int)(390 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(349 * jukebox.widthFactor), (int)(327 * jukebox.heightFactor), (int)(367 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadHighlightTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)((int)(416) * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)((int)(505) * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadHighlightTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)(416 * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_EXIT)
                 {
                     spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(338 * jukebox.widthFactor), (int)(238 * jukebox.heightFactor), (int)(390 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(349 * jukebox.widthFactor), (int)(327 * jukebox.heightFactor), (int)(367 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)((int)(416) * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)((int)(505) * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(308 * jukebox.widthFactor), (int)(416 * jukebox.heightFactor), (int)(450 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
                 }
 
                 spriteBatch.End();
@@ -2353,7 +2350,7 @@ namespace Jukebox
         {
             // The ship is fixed at (225, 651), so its 149 px bottom edge meets the bottom of the
             // field.
-            spriteBatch.Draw(shipTexture[armColor, ship.currentFrame], new Rectangle((int)((233 + 225) * jukebox.widthFactor), (int)((800 - 149) * jukebox.heightFactor), (int)(SHIP_WIDTH * jukebox.widthFactor), (int)(SHIP_HEIGHT * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(shipTexture[armColor, ship.currentFrame], new Rectangle((int)((233 + 225) * jukebox.widthFactor), (int)((800 - SHIP_HEIGHT) * jukebox.heightFactor), (int)(SHIP_WIDTH * jukebox.widthFactor), (int)(SHIP_HEIGHT * jukebox.heightFactor)), Color.White);
         }
 
         protected void DrawBombs()
@@ -2372,16 +2369,16 @@ namespace Jukebox
             int num = score;
             int place = 0;
 
-            spriteBatch.Draw(scoreTextTexture[0], new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTextTexture[0], new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             
-            if (num < 1) spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(518 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            if (num < 1) spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(518 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
 
             while (num >= 1)
             {
                 int remainder = num % 10;
                 // Right-aligned: the ones digit is at 518 and each higher digit 25 px further
                 // left. Example: 12345 is drawn at 418, 443, 468, 493 and 518.
-                spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((518 - 25 * place) * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((518 - 25 * place) * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 place++;
                 num = num / 10;
 
@@ -2397,17 +2394,17 @@ namespace Jukebox
             {
                 seconds = 0;
             }
-            int place = seconds / 60;
+            int minutes = seconds / 60;
             seconds = seconds % 60;
 
-            if(place/10 > 0)
+            if(minutes/10 > 0)
             {
-                spriteBatch.Draw(scoreTexture[place/10], new Rectangle((int)(713 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(scoreTexture[minutes/10], new Rectangle((int)(713 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             }
-            spriteBatch.Draw(scoreTexture[place % 10], new Rectangle((int)(738 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(colonTexture, new Rectangle((int)(758 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTexture[seconds / 10], new Rectangle((int)(778 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTexture[seconds % 10], new Rectangle((int)(803 * jukebox.widthFactor), (int)(0 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[minutes % 10], new Rectangle((int)(738 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(colonTexture, new Rectangle((int)(758 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[seconds / 10], new Rectangle((int)(778 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[seconds % 10], new Rectangle((int)(803 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
         }
 
         protected void DrawLastScore()
@@ -2420,19 +2417,19 @@ namespace Jukebox
                 // Alpha is the remaining time / 2, capped at 1. With DISPLAY_LAST_SCORE_TIME at 4,
                 // the bubble is solid for 2 s and then fades linearly. Example: 1 s left gives
                 // alpha 127.
-                double scoreTransparancy = timeToDisplayLastScore / START_LAST_SCORE_FADE_TIME;
-                if (scoreTransparancy > 1) scoreTransparancy = 1;
+                double scoreOpacity = timeToDisplayLastScore / START_LAST_SCORE_FADE_TIME;
+                if (scoreOpacity > 1) scoreOpacity = 1;
                 if (num > 0)
                 {
-                    spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreTransparancy)));
+                    spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreOpacity)));
                     // The rightmost digit sits at 523 + 12.5 * digits so the number is centred in
                     // the bubble. Example: 1800 puts its rightmost digit at 573 and its leftmost
                     // at 498.
-                    int digits = (int)(523 + 12.5*(1 + Math.Floor(Math.Log10(num))));
+                    int rightmostX = (int)(523 + 12.5*(1 + Math.Floor(Math.Log10(num))));
                     while (num >= 1)
                     {
                         int remainder = num % 10;
-                        spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((digits - 25 * place) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreTransparancy)));
+                        spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((rightmostX - 25 * place) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreOpacity)));
                         place++;
                         num = num / 10;
 
@@ -2440,8 +2437,8 @@ namespace Jukebox
                 }
                 else if (num < 0)
                 {
-                    spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreTransparancy)));
-                    spriteBatch.Draw(lose1000Texture, new Rectangle((int)(468 * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreTransparancy)));
+                    spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreOpacity)));
+                    spriteBatch.Draw(lose1000Texture, new Rectangle((int)(468 * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255f * scoreOpacity)));
                 }
             }
         }

@@ -157,12 +157,12 @@ namespace Jukebox
 
         private double timeSinceLastScroll = 0;
 
-        private int[] hiScoreScrolling = new int[SCORE_FRAMES];
-        private double[] hiScoreScrollOffset = new double[SCORE_FRAMES];
-        private double[] hiScoreScrollPauseTimer = new double[SCORE_FRAMES];
+        private int[] hiScoreScrolling = new int[10];
+        private double[] hiScoreScrollOffset = new double[10];
+        private double[] hiScoreScrollPauseTimer = new double[10];
 
-        private string[] hiScoreList = new string[SCORE_FRAMES];
-        private int[] hiScores = new int[SCORE_FRAMES];
+        private string[] hiScoreList = new string[10];
+        private int[] hiScores = new int[10];
 
         private string currentDirectory;
         private const double FPS = 12;
@@ -244,8 +244,7 @@ namespace Jukebox
             if (File.Exists("RepositoryMHL.xml"))
             {
                 StreamReader sr = File.OpenText("RepositoryMHL.xml");
-                byte[] fromFileBuffer = new byte[100];
-                for (int i = 0; i < SCORE_FRAMES; i++)
+                for (int i = 0; i < 10; i++)
                 {
                     try
                     {
@@ -354,7 +353,7 @@ namespace Jukebox
         {
             File.Delete("RepositoryMHL.xml");
             StreamWriter sw = File.AppendText("RepositoryMHL.xml");
-            for (int i = 0; i < SCORE_FRAMES; i++)
+            for (int i = 0; i < 10; i++)
             {
                 sw.WriteLine(Encrypt(hiScores[i].ToString()));
                 sw.WriteLine(Encrypt(hiScoreList[i]));
@@ -456,8 +455,8 @@ namespace Jukebox
 
             gui_CS_creditTexture = (Texture2D)Texture.FromFile(device, myAssembly.GetManifestResourceStream("Jukebox.MrHands.GUI.Credits.credits.png"));
 
-            scoreTexture = new Texture2D[10];
-            for (int i = 0; i < 10; i++)
+            scoreTexture = new Texture2D[SCORE_FRAMES];
+            for (int i = 0; i < SCORE_FRAMES; i++)
                 scoreTexture[i] = (Texture2D)Texture.FromFile(device, myAssembly.GetManifestResourceStream("Jukebox.MrHands.font." + i + ".png"));
 
             scoreTextTexture[0] = (Texture2D)Texture.FromFile(device, myAssembly.GetManifestResourceStream("Jukebox.MrHands.font.score.png"));
@@ -518,7 +517,7 @@ namespace Jukebox
                 jukebox.audioObjectLive.EndStreaming();
                 newHighScore = false;
                 // A score equal to the lowest table entry still qualifies.
-                if (score >= hiScores[SCORE_FRAMES - 1])
+                if (score >= hiScores[9])
                 {
                     newHighScore = true;
                     currentInitial = 0;
@@ -588,7 +587,7 @@ namespace Jukebox
                     }
                     else if (startSelection == START_HI_SCORES)
                     {
-                        for (int i = 0; i < SCORE_FRAMES; i++)
+                        for (int i = 0; i < 10; i++)
                         {
                             hiScoreScrolling[i] = 0;
                             hiScoreScrollOffset[i] = 0;
@@ -629,12 +628,12 @@ namespace Jukebox
                 if (timeToDisplayLastScore > 0)
                     timeToDisplayLastScore -= elapsed;
 
-                double temp = jukebox.audioObjectLive.GetNormalizedZScore();
+                double zScore = jukebox.audioObjectLive.GetNormalizedZScore();
                 // energyTotal rises a quarter as fast as timer falls (z/2 against 2z). Example: a
                 // steady z of 0.5 adds 0.25 energy and takes 1 off timer per update. After 412
                 // updates energy reaches 103 with timer at -309, and both reset.
-                energyTotal += temp / 2;
-                timer -= temp * 2;
+                energyTotal += zScore / 2;
+                timer -= zScore * 2;
                 // Each 103 of energy moves the colour EARTH → FIRE → WATER → EARTH. Only empty
                 // bomb slots are refilled, so bombs still on the board keep their colour.
                 if (energyTotal >= 103)
@@ -712,8 +711,8 @@ namespace Jukebox
                         // x/y hold the top-left draw corner (centre minus ARM_WIDTH/2). Shifting
                         // baseX/baseY by 11 puts them in that same space, which the retraction
                         // step needs when it copies baseX into x.
-                        armBalls[LEFT, i].baseX -= 11;
-                        armBalls[LEFT, i].baseY -= 11;
+                        armBalls[LEFT, i].baseX -= ARM_WIDTH / 2;
+                        armBalls[LEFT, i].baseY -= ARM_HEIGHT / 2;
                     }
                     isRetracting[LEFT] = true;
                     // The chain is consumed from the base end (last index). Balls past
@@ -731,8 +730,8 @@ namespace Jukebox
                             armBalls[RIGHT, i].x = (armBalls[RIGHT, i].x + armBalls[RIGHT, i + 1].x) / 2;
                             armBalls[RIGHT, i].y = (armBalls[RIGHT, i].y + armBalls[RIGHT, i + 1].y) / 2;
                         }
-                        armBalls[RIGHT, i].baseX -= 11;
-                        armBalls[RIGHT, i].baseY -= 11;
+                        armBalls[RIGHT, i].baseX -= ARM_WIDTH / 2;
+                        armBalls[RIGHT, i].baseY -= ARM_HEIGHT / 2;
                     }
                     isRetracting[RIGHT] = true;
                     retractionBall[RIGHT] = numArmBalls[RIGHT] - 1;
@@ -917,7 +916,7 @@ namespace Jukebox
                             // score shift down one place and the last falls off, so on a tie the
                             // older entry stays above. Example: with 500 in slot 8 and 100 in slot
                             // 9, a new 500 lands in slot 9.
-                            int i = SCORE_FRAMES - 1;
+                            int i = 9;
                             while (i > 0 && hiScores[i - 1] < score)
                             {
                                 hiScores[i] = hiScores[i - 1];
@@ -977,7 +976,7 @@ namespace Jukebox
                 // MOVE_SPEED is applied per update, not per second.
                 avatar[side].baseY -= y * MOVE_SPEED;
             }
-            Vector2 vect = new Vector2((float)x, (float)y);
+            Vector2 vect = new Vector2(x, y);
             // A centred stick keeps the previous rotation.
             if (vect != new Vector2(0, 0))
             {
@@ -999,13 +998,12 @@ namespace Jukebox
                 }
             }
 
-            double scale = 1;
-            avatar[side].scale = scale;
+            avatar[side].scale = 1;
 
             // The draw call rotates about the texture's top-left corner. Rotating this fixed
             // offset and adding it to baseX/baseY keeps the pivot at baseX/baseY whatever the
             // rotation.
-            double tempX = -11 * avatar[side].scale;
+            double tempX = -ARM_WIDTH / 2 * avatar[side].scale;
             double tempY = -23 * avatar[side].scale;
             double sin = Math.Sin(avatar[side].rotation);
             double cos = Math.Cos(avatar[side].rotation);
@@ -1046,25 +1044,25 @@ namespace Jukebox
             int y = 500;
 
             int bombNum = 0;
-            int ticker = 0;
+            int numMines = 0;
             for (int i = 0; i < MAX_BOMBS; i++)
             {
                 if (bomb[i].type == MINE)
-                    ticker++;
+                    numMines++;
             }
-            int smallCtr = 0;
-            // smallCtr caps the random tries at 1000, so the loop ends even when no slot can take
+            int tries = 0;
+            // tries caps the random picks at 1000, so the loop ends even when no slot can take
             // a mine.
-            while (ticker < 5 && smallCtr < 1000)
+            while (numMines < 5 && tries < 1000)
             {
-                int val = RandomClass.Next(MAX_BOMBS);
-                if (bomb[val].type == NONE || (overrideType && bomb[val].type != MINE))
+                int slot = RandomClass.Next(MAX_BOMBS);
+                if (bomb[slot].type == NONE || (overrideType && bomb[slot].type != MINE))
                 {
-                    bomb[val].type = MINE;
-                    bomb[val].currentFrame = 0;
-                    ticker++;
+                    bomb[slot].type = MINE;
+                    bomb[slot].currentFrame = 0;
+                    numMines++;
                 }
-                smallCtr++;
+                tries++;
             }
 
             for (int i = 0; i < 6; i++)
@@ -1082,8 +1080,8 @@ namespace Jukebox
                     bomb[bombNum].baseX = x;
                     bomb[bombNum].baseY = y;
                     bomb[bombNum].scale = 1;
-                    bomb[bombNum].height = BOMB_WIDTH;
-                    bomb[bombNum].width = BOMB_HEIGHT;
+                    bomb[bombNum].height = BOMB_HEIGHT;
+                    bomb[bombNum].width = BOMB_WIDTH;
 
                     bombNum++;
                     // The grid steps by 1.5 bomb widths: columns at x 100, 175 … 475 and rows at y
@@ -1146,7 +1144,7 @@ namespace Jukebox
                         armBalls[side, i].x = (int)(armBalls[side, i].baseX + (tempX * cos - tempY * sin));
                         armBalls[side, i].y = (int)(armBalls[side, i].baseY + (tempY * cos + tempX * sin));
                     }
-                    double tempX2 = -11 * avatar[side].scale;
+                    double tempX2 = -ARM_WIDTH / 2 * avatar[side].scale;
                     double tempY2 = -23 * avatar[side].scale;
                     double sin2 = Math.Sin(avatar[side].rotation);
                     double cos2 = Math.Cos(avatar[side].rotation);
@@ -1179,12 +1177,12 @@ namespace Jukebox
                             }
                             if (numArmBalls[side] > 0)
                             {
-                                // The claw moves halfway toward ball 0 on each step. The +11 turns
-                                // ball 0's top-left corner back into a centre.
-                                avatar[side].baseX = (avatar[side].baseX + armBalls[side, 0].x + 11) / 2;
-                                avatar[side].baseY = (avatar[side].baseY + armBalls[side, 0].y + 11) / 2;
+                                // The claw moves halfway toward ball 0 on each step. Adding half a
+                                // ball turns ball 0's top-left corner back into a centre.
+                                avatar[side].baseX = (avatar[side].baseX + armBalls[side, 0].x + ARM_WIDTH / 2) / 2;
+                                avatar[side].baseY = (avatar[side].baseY + armBalls[side, 0].y + ARM_HEIGHT / 2) / 2;
 
-                                double tempX = -11 * avatar[side].scale;
+                                double tempX = -ARM_WIDTH / 2 * avatar[side].scale;
                                 double tempY = -23 * avatar[side].scale;
                                 double sin = Math.Sin(avatar[side].rotation);
                                 double cos = Math.Cos(avatar[side].rotation);
@@ -1203,7 +1201,7 @@ namespace Jukebox
                                 // bombs near its base anchor are scored.
                                 if (retractionBall[side] <= 0)
                                 {
-                                    int temp = 0;
+                                    int scoreForThis = 0;
                                     isRetracting[side] = false;
                                     numArmBalls[side] = 0;
                                     numAnchors[side] = 2;
@@ -1226,7 +1224,7 @@ namespace Jukebox
                                                 if (bomb[i].type == armColor)
                                                 {
                                                     numPopped++;
-                                                    temp += 200;
+                                                    scoreForThis += 200;
                                                 }
                                                 else
                                                 {
@@ -1239,13 +1237,14 @@ namespace Jukebox
                                     // Each match is worth 200, and a positive net count multiplies
                                     // the sum. Example: 3 matches and 1 miss give 600 × 2 = 1200,
                                     // while 1 match and 2 misses give a net of -1 and stay at 200.
-                                    // temp is never negative, so this step never lowers the score.
-                                    if (numPopped > 0) temp *= numPopped;
-                                    score += temp;
+                                    // scoreForThis is never negative, so this step never lowers the
+                                    // score.
+                                    if (numPopped > 0) scoreForThis *= numPopped;
+                                    score += scoreForThis;
                                     // The score bubble is only set for gains.
-                                    if (temp > 0)
+                                    if (scoreForThis > 0)
                                     {
-                                        lastScore = temp;
+                                        lastScore = scoreForThis;
                                         timeToDisplayLastScore = DISPLAY_LAST_SCORE_TIME;
                                     }
                                 }
@@ -1259,15 +1258,15 @@ namespace Jukebox
                 }
                 else
                 {
-                    double numPerc = jukebox.audioObjectLive.GetNormalizedZScore();
+                    double zScore = jukebox.audioObjectLive.GetNormalizedZScore();
                     // Chain subdivision falls as energy builds: energyTotal 0 gives 7 points per
                     // anchor segment, 50 gives 4 and 100 gives 2. logicalAnchorPoint holds
                     // MAX_DEGREE points per segment, which covers this while energyTotal stays
                     // between 0 and 103.
-                    int numDegree = (int)((103 - energyTotal) / 20) + 2;
+                    int pointsBetweenAnchors = (int)((103 - energyTotal) / 20) + 2;
                     // The right arm's bend is negated so the two arms bow in mirror image.
                     if (side == RIGHT)
-                        numPerc *= -1;
+                        zScore *= -1;
 
                     // The chain is rebuilt from scratch on every update where the arm is neither
                     // retracting nor exploding. Logical point 0 is always the fixed base anchor.
@@ -1293,23 +1292,23 @@ namespace Jukebox
                             double mySin = yChange / mag;
                             double myCos = xChange / mag;
 
-                            for (int j = 0; j < numDegree; j++)
+                            for (int j = 0; j < pointsBetweenAnchors; j++)
                             {
-                                double tempMag = mag * (j + 1) / numDegree;
+                                double tempMag = mag * (j + 1) / pointsBetweenAnchors;
                                 // Points step out from the previous logical point, which is anchor
                                 // i-1, at equal fractions of the segment. With mag 60 and
-                                // numDegree 3 they fall 20, 40 and 60 px along, and the last one
-                                // lands on anchor i.
+                                // pointsBetweenAnchors 3 they fall 20, 40 and 60 px along, and the
+                                // last one lands on anchor i.
                                 logicalAnchorPoint[side, numLogicalAnchors[side] + j].X = (float)(logicalAnchorPoint[side, numLogicalAnchors[side] - 1].X + tempMag * myCos);
                                 logicalAnchorPoint[side, numLogicalAnchors[side] + j].Y = (float)(logicalAnchorPoint[side, numLogicalAnchors[side] - 1].Y + tempMag * mySin);
                             }
-                            numLogicalAnchors[side] += numDegree;
+                            numLogicalAnchors[side] += pointsBetweenAnchors;
                         }
                     }
 
                     Vector2 prevPosit = new Vector2(-ARM_HEIGHT, 0);
 
-                    double speed = 0;
+                    double prevT = 0;
                     // Walks the logical points from the claw end (highest index) back to the base.
                     // This puts armBalls[side,0] at the claw and the last ball at the base, and
                     // the retraction code depends on that order.
@@ -1331,27 +1330,27 @@ namespace Jukebox
                             double myCos = yChange / mag;
 
                             // Peak sideways offset of this segment, reached at its midpoint. A 40
-                            // px segment with numPerc 0.5 bows out 10 px, and the sign of numPerc
+                            // px segment with zScore 0.5 bows out 10 px, and the sign of zScore
                             // picks the side.
-                            double maxBend = mag * numPerc / 2;
+                            double maxBend = mag * zScore / 2;
                             double length = mag;
                             // Parameter step per ball. A parameter of 1 equals half the segment,
                             // so each step moves ARM_WIDTH/2 = 11 px along the segment whatever
                             // its length.
-                            double SPEED = ARM_WIDTH / length;
-                            // speed arrives holding the previous segment's overshoot multiplied by
+                            double deltaT = ARM_WIDTH / length;
+                            // prevT arrives holding the previous segment's overshoot multiplied by
                             // that segment's length. Dividing by this length turns it back into
                             // this segment's parameter units, so ball spacing stays even across
                             // joints.
-                            speed /= length;
+                            prevT /= length;
                             prevPosit.X = (float)(length - prevPosit.X);
-                            for (; speed < 1; speed += SPEED)
+                            for (; prevT < 1; prevT += deltaT)
                             {
                                 // Smoothstep 3s²-2s³ is 0 at the segment end and maxBend at the
                                 // midpoint, with zero slope at both. Neighbouring segments
                                 // therefore meet without a kink in the offset.
-                                double newVert = (3 * Math.Pow(speed, 2) - 2 * Math.Pow(speed, 3)) * maxBend;
-                                double newHoriz = speed * length / 2;
+                                double newVert = (3 * Math.Pow(prevT, 2) - 2 * Math.Pow(prevT, 3)) * maxBend;
+                                double newHoriz = prevT * length / 2;
 
                                 armBalls[side, numArmBalls[side]].baseX = (logicalAnchorPoint[side, i].X + (newVert * myCos - newHoriz * mySin));
                                 armBalls[side, numArmBalls[side]].baseY = (logicalAnchorPoint[side, i].Y + (newVert * mySin + newHoriz * myCos));
@@ -1374,14 +1373,14 @@ namespace Jukebox
                             // Mirrors the overshoot past the midpoint, so the second half keeps
                             // the same spacing while the parameter now counts back down toward the
                             // far end.
-                            speed = 2 - speed;
+                            prevT = 2 - prevT;
                             prevPosit.X = (float)(length - prevPosit.X);
-                            for (; speed >= 0; speed -= SPEED)
+                            for (; prevT >= 0; prevT -= deltaT)
                             {
-                                double newVert = (3 * Math.Pow(speed, 2) - 2 * Math.Pow(speed, 3)) * maxBend;
-                                // The second half runs from the midpoint (speed 1 gives length/2)
-                                // to point i-1 (speed 0 gives length).
-                                double newHoriz = length - speed * length / 2;
+                                double newVert = (3 * Math.Pow(prevT, 2) - 2 * Math.Pow(prevT, 3)) * maxBend;
+                                // The second half runs from the midpoint (prevT 1 gives length/2)
+                                // to point i-1 (prevT 0 gives length).
+                                double newHoriz = length - prevT * length / 2;
 
                                 armBalls[side, numArmBalls[side]].baseX = (logicalAnchorPoint[side, i].X + (newVert * myCos - newHoriz * mySin));
                                 armBalls[side, numArmBalls[side]].baseY = (logicalAnchorPoint[side, i].Y + (newVert * mySin + newHoriz * myCos));
@@ -1398,12 +1397,12 @@ namespace Jukebox
                                 if (numArmBalls[side] + 1 < MAX_ARM_BALLS)
                                     numArmBalls[side]++;
                             }
-                            // speed is now at or below zero, so the overshoot is stored as a
-                            // positive value scaled by length. Example: length 44 gives SPEED 0.5
-                            // and balls at 0, 11, 22, 33 and 44 px. speed ends at -0.5 and becomes
+                            // prevT is now at or below zero, so the overshoot is stored as a
+                            // positive value scaled by length. Example: length 44 gives deltaT 0.5
+                            // and balls at 0, 11, 22, 33 and 44 px. prevT ends at -0.5 and becomes
                             // 22, so a following 44 px segment starts at parameter 0.5. Its first
                             // ball then lands 11 px in, not on top of the 44 px ball.
-                            speed *= length * -1;
+                            prevT *= length * -1;
                         }
                     }
                 }
@@ -1430,8 +1429,8 @@ namespace Jukebox
                     spriteBatch.Draw(gui_SS_exitHighlightTexture, new Rectangle((int)(429 * jukebox.widthFactor), (int)(575 * jukebox.heightFactor), (int)(185 * jukebox.widthFactor), (int)(72 * jukebox.heightFactor)), Color.White);
 
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(427 * jukebox.widthFactor), (int)(665 * jukebox.heightFactor), (int)(212 * jukebox.widthFactor), (int)(124 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_noNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(742 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_yesHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(707 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_noNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(742 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_yesHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(707 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (exitSelection == EXIT_NO)
                 {
@@ -1442,8 +1441,8 @@ namespace Jukebox
                     spriteBatch.Draw(gui_SS_exitHighlightTexture, new Rectangle((int)(429 * jukebox.widthFactor), (int)(575 * jukebox.heightFactor), (int)(185 * jukebox.widthFactor), (int)(72 * jukebox.heightFactor)), Color.White);
 
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(427 * jukebox.widthFactor), (int)(665 * jukebox.heightFactor), (int)(212 * jukebox.widthFactor), (int)(124 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_noHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(742 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_yesNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(707 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_noHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(742 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_yesNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(707 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (startSelection == START_PLAY)
                 {
@@ -1491,7 +1490,7 @@ namespace Jukebox
             else if (gameMode == GAME_START)
             {
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
-                spriteBatch.Draw(gui_SS_startGameTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(gui_SS_startGameTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
                 spriteBatch.End();
             }
             else if (gameMode == GAME_PLAY || gameMode == PAUSE_SCREEN)
@@ -1499,7 +1498,7 @@ namespace Jukebox
                 // The pause screen draws the frozen round underneath, and the pause overlay is
                 // added after this if-chain.
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
-                spriteBatch.Draw(BackgroundTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(BackgroundTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
 
                 DrawLastScore();
                 DrawShip();
@@ -1514,7 +1513,7 @@ namespace Jukebox
                 // The colour strip slides with timer (x = 315 + timer) beneath the top-bar frame
                 // drawn next.
                 spriteBatch.Draw(TopBarScrollTexture[armColor], new Rectangle((int)((315 + (int)timer) * jukebox.widthFactor), (int)(34 * jukebox.heightFactor), (int)(412 * jukebox.widthFactor), (int)(28 * jukebox.heightFactor)), Color.White);
-                spriteBatch.Draw(TopBarTexture[armColor], new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(84 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(TopBarTexture[armColor], new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(84 * jukebox.heightFactor)), Color.White);
 
                 DrawScore();
                 DrawTime();
@@ -1523,7 +1522,7 @@ namespace Jukebox
             else if (gameMode == END_SCREEN)
             {
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
-                spriteBatch.Draw(gui_ES_baseTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(gui_ES_baseTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
                 if (newHighScore && !checkedIn)
                 {
                     spriteBatch.Draw(gui_ES_playNormalTexture, new Rectangle((int)(322 * jukebox.widthFactor), (int)(685 * jukebox.heightFactor), (int)(422 * jukebox.widthFactor), (int)(45 * jukebox.heightFactor)), Color.White);
@@ -1546,10 +1545,10 @@ namespace Jukebox
                 int temp = score;
                 int i = 0;
 
-                // numChars centres the digits: the rightmost sits at 483 + 25 × numChars and each
+                // numDigits centres the digits: the rightmost sits at 483 + 25 × numDigits and each
                 // further digit 50 px left, so 1200 draws at 583, 533, 483 and 433. Log10(0) is
                 // negative infinity, and the temp < 1 branch keeps that from being used.
-                int numChars = (int)(Math.Floor(Math.Log10(score)) + 1);
+                int numDigits = (int)(Math.Floor(Math.Log10(score)) + 1);
 
                 if (temp < 1)
                     spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(508 * jukebox.widthFactor), (int)(350 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
@@ -1557,8 +1556,8 @@ namespace Jukebox
                 {
                     while (temp >= 1)
                     {
-                        int def = temp % 10;
-                        spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((483 + 25 * numChars - i * 50) * jukebox.widthFactor), (int)(350 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
+                        int remainder = temp % 10;
+                        spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((483 + 25 * numDigits - i * 50) * jukebox.widthFactor), (int)(350 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
                         i++;
                         temp /= 10;
                     }
@@ -1602,29 +1601,29 @@ namespace Jukebox
             {
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
                 if(lastMode == PAUSE_SCREEN)
-                    spriteBatch.Draw(gui_HS_helpPauseTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_HS_helpPauseTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
                 else if (lastMode == START_SCREEN)
-                    spriteBatch.Draw(gui_HS_helpTitleTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_HS_helpTitleTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
 
                 spriteBatch.End();
             }
             else if (gameMode == CREDIT_SCREEN)
             {
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
-                spriteBatch.Draw(gui_CS_creditTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(gui_CS_creditTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
                 spriteBatch.End();
             }
             else if (gameMode == HI_SCORE_SCREEN)
             {
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
-                spriteBatch.Draw(gui_HSS_baseTexture, new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(gui_HSS_baseTexture, new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(600 * jukebox.widthFactor), (int)(800 * jukebox.heightFactor)), Color.White);
                 spriteBatch.End();
                 Font.Begin();
-                for (int i = 0; i < SCORE_FRAMES; i++)
+                for (int i = 0; i < 10; i++)
                 {
-                    Font.Draw(FontStyle.Text, new Rectangle((int)(370 * jukebox.widthFactor), (int)((297 + 35 * i) * jukebox.heightFactor), (int)(140 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), 0, hiScores[i]);
+                    Font.Draw(FontStyle.Text, new Rectangle((int)(370 * jukebox.widthFactor), (int)((297 + 35 * i) * jukebox.heightFactor), (int)(140 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), 0, hiScores[i]);
                     // Every name must be at least three characters long.
-                    Font.Draw(FontStyle.Text, new Rectangle((int)(605 * jukebox.widthFactor), (int)((297 + 35 * i) * jukebox.heightFactor), (int)(76 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), 0, hiScoreList[i].Substring(0, 3));
+                    Font.Draw(FontStyle.Text, new Rectangle((int)(605 * jukebox.widthFactor), (int)((297 + 35 * i) * jukebox.heightFactor), (int)(76 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), 0, hiScoreList[i].Substring(0, 3));
                 }
                 Font.End();
             }
@@ -1641,8 +1640,8 @@ namespace Jukebox
                     spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
 
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(427 * jukebox.widthFactor), (int)(581 * jukebox.heightFactor), (int)(212 * jukebox.widthFactor), (int)(124 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_noNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(658 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_yesHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(623 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_noNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(658 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_yesHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(623 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (exitSelection == EXIT_NO)
                 {
@@ -1652,8 +1651,8 @@ namespace Jukebox
                     spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(381 * jukebox.widthFactor), (int)(505 * jukebox.heightFactor), (int)(305 * jukebox.widthFactor), (int)(56 * jukebox.heightFactor)), Color.White);
 
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(427 * jukebox.widthFactor), (int)(581 * jukebox.heightFactor), (int)(212 * jukebox.widthFactor), (int)(124 * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_noHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(658 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_yesNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(623 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_noHighlightTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(658 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_yesNormalTexture, new Rectangle((int)(503 * jukebox.widthFactor), (int)(623 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_PLAY)
                 {
@@ -1699,19 +1698,19 @@ namespace Jukebox
                 { }
                 else
                 {
-                    spriteBatch.Draw(armTexture[armColor], new Vector2((float)((233 + (armBalls[side, i].x)) * jukebox.widthFactor), (float)((int)(armBalls[side, i].y) * jukebox.heightFactor)), null, Color.White, (float)armBalls[side, i].rotation, new Vector2(), (float)(armBalls[side, i].scale * jukebox.widthFactor), SpriteEffects.None, 0);
+                    spriteBatch.Draw(armTexture[armColor], new Vector2((float)((233 + armBalls[side, i].x) * jukebox.widthFactor), (float)(armBalls[side, i].y * jukebox.heightFactor)), null, Color.White, (float)armBalls[side, i].rotation, new Vector2(), (float)(armBalls[side, i].scale * jukebox.widthFactor), SpriteEffects.None, 0);
                 }
             }
         }
 
         protected void DrawAvatar(int side)
         {
-            spriteBatch.Draw(clawTexture[armColor], new Vector2((float)((233 + (avatar[side].x)) * jukebox.widthFactor), (float)((int)(avatar[side].y) * jukebox.heightFactor)), null, Color.White, (float)avatar[side].rotation, new Vector2(), (float)(avatar[side].scale * jukebox.widthFactor), SpriteEffects.None, 0);
+            spriteBatch.Draw(clawTexture[armColor], new Vector2((float)((233 + avatar[side].x) * jukebox.widthFactor), (float)(avatar[side].y * jukebox.heightFactor)), null, Color.White, (float)avatar[side].rotation, new Vector2(), (float)(avatar[side].scale * jukebox.widthFactor), SpriteEffects.None, 0);
         }
 
         protected void DrawShip()
         {
-            spriteBatch.Draw(shipTexture[armColor, ship.currentFrame], new Rectangle((int)(458 * jukebox.widthFactor), (int)(651 * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(149 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(shipTexture[armColor, ship.currentFrame], new Rectangle((int)(458 * jukebox.widthFactor), (int)(651 * jukebox.heightFactor), (int)(SHIP_WIDTH * jukebox.widthFactor), (int)(SHIP_HEIGHT * jukebox.heightFactor)), Color.White);
         }
 
         protected void DrawBombs()
@@ -1721,7 +1720,7 @@ namespace Jukebox
                 if (bomb[i].type == NONE)
                 { }
                 else
-                    spriteBatch.Draw(bombTexture[bomb[i].type, bomb[i].currentFrame], new Vector2((float)((233 + (bomb[i].x)) * jukebox.widthFactor), (float)((int)(bomb[i].y) * jukebox.heightFactor)), null, Color.White, (float)bomb[i].rotation, new Vector2(), (float)(bomb[i].scale * jukebox.widthFactor), SpriteEffects.None, 0);
+                    spriteBatch.Draw(bombTexture[bomb[i].type, bomb[i].currentFrame], new Vector2((float)((233 + bomb[i].x) * jukebox.widthFactor), (float)(bomb[i].y * jukebox.heightFactor)), null, Color.White, (float)bomb[i].rotation, new Vector2(), (float)(bomb[i].scale * jukebox.widthFactor), SpriteEffects.None, 0);
             }
         }
 
@@ -1737,15 +1736,15 @@ namespace Jukebox
             int temp = score;
             int i = 0;
 
-            spriteBatch.Draw(scoreTextTexture[0], new Rectangle((int)(233 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(139 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTextTexture[0], new Rectangle((int)(233 * jukebox.widthFactor), 0, (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             if (temp < 1)
-                spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(518 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(518 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             else
             {
                 while (temp >= 1)
                 {
-                    int def = temp % 10;
-                    spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((518 - 25 * i) * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    int remainder = temp % 10;
+                    spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((518 - 25 * i) * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                     i++;
                     temp /= 10;
                 }
@@ -1759,22 +1758,22 @@ namespace Jukebox
         /// </summary>
         protected void DrawTime()
         {
-            int temp = (int)streamTimer;
-            if (temp < 0)
+            int seconds = (int)streamTimer;
+            if (seconds < 0)
             {
-                temp = 0;
+                seconds = 0;
             }
-            int num = temp / 60;
-            temp %= 60;
+            int minutes = seconds / 60;
+            seconds %= 60;
 
-            if (num / 10 > 0)
+            if (minutes / 10 > 0)
             {
-                spriteBatch.Draw(scoreTexture[num / 10], new Rectangle((int)(713 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                spriteBatch.Draw(scoreTexture[minutes / 10], new Rectangle((int)(713 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
             }
-            spriteBatch.Draw(scoreTexture[num % 10], new Rectangle((int)(738 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(colonTexture, new Rectangle((int)(758 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTexture[temp / 10], new Rectangle((int)(778 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTexture[temp % 10], new Rectangle((int)(803 * jukebox.widthFactor), (int)(0 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[minutes % 10], new Rectangle((int)(738 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(colonTexture, new Rectangle((int)(758 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[seconds / 10], new Rectangle((int)(778 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTexture[seconds % 10], new Rectangle((int)(803 * jukebox.widthFactor), 0, (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
         }
 
         protected void DrawLastScore()
@@ -1787,29 +1786,29 @@ namespace Jukebox
 
             // Opacity stays full while more than START_LAST_SCORE_FADE_TIME (2 s) of the 4 s
             // display remains, then falls linearly. With 1 s left the alpha is 127.
-            double whitePerc = timeToDisplayLastScore / START_LAST_SCORE_FADE_TIME;
-            if (whitePerc > 1)
-                whitePerc = 1;
+            double scoreOpacity = timeToDisplayLastScore / START_LAST_SCORE_FADE_TIME;
+            if (scoreOpacity > 1)
+                scoreOpacity = 1;
 
             if (temp > 0)
             {
-                spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * whitePerc)));
+                spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
 
                 // Centres the digits by placing the last one 12.5 px per digit right of 523. For
                 // 1200 the last digit sits at 573 and the first at 498.
-                int baseX = (int)(523 + 12.5 * (1 + Math.Floor(Math.Log10(temp))));
+                int rightmostX = (int)(523 + 12.5 * (1 + Math.Floor(Math.Log10(temp))));
                 while (temp >= 1)
                 {
-                    int def = temp % 10;
-                    spriteBatch.Draw(scoreTexture[def], new Rectangle((int)((baseX - 25 * i) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * whitePerc)));
+                    int remainder = temp % 10;
+                    spriteBatch.Draw(scoreTexture[remainder], new Rectangle((int)((rightmostX - 25 * i) * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(30 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
                     i++;
                     temp /= 10;
                 }
             }
             else if (temp < 0)
             {
-                spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * whitePerc)));
-                spriteBatch.Draw(lose1000Texture, new Rectangle((int)(468 * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * whitePerc)));
+                spriteBatch.Draw(scoreDomeTexture, new Rectangle((int)(420 * jukebox.widthFactor), (int)(460 * jukebox.heightFactor), (int)(260 * jukebox.widthFactor), (int)(260 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
+                spriteBatch.Draw(lose1000Texture, new Rectangle((int)(468 * jukebox.widthFactor), (int)(580 * jukebox.heightFactor), (int)(139 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * scoreOpacity)));
             }
         }
     }
