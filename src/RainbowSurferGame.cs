@@ -122,8 +122,7 @@ namespace Jukebox
         private const int SCROLL_LEFT = 0;
         private const int SCROLL_RIGHT = 1;
         /// <summary>
-        /// Marquee speed in pixels per second and pause in seconds; SCROLL_PAUSE also sets the
-        /// avatar frame time.
+        /// Marquee speed in pixels per second and pause in seconds.
         /// </summary>
         private const double SCROLL_CONSTANT = 30.0;
         private const double SCROLL_PAUSE = 2.0;
@@ -1468,9 +1467,9 @@ namespace Jukebox
 
             // One frame every 2 / 12 seconds, about six per second; subtracting instead of zeroing
             // keeps the leftover time.
-            if (avatar.timeSinceLastFrame > SCROLL_PAUSE / FPS)
+            if (avatar.timeSinceLastFrame > 2.0 / FPS)
             {
-                avatar.timeSinceLastFrame -= SCROLL_PAUSE / FPS;
+                avatar.timeSinceLastFrame -= 2.0 / FPS;
                 avatar.currentFrame++;
                 // Wraps with the frame count of the current animation, so every change of type
                 // must reset currentFrame before the next draw.

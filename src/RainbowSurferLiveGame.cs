@@ -662,20 +662,20 @@ namespace Jukebox
                 {
                     // Stick up (positive Y) beyond 0.75 picks yes and down picks no, with no
                     // repeat delay.
-                    if (InputManager.ControllerLeftStick(PlayerIndex.One).Y > WAVE_SPEED)
+                    if (InputManager.ControllerLeftStick(PlayerIndex.One).Y > 0.75)
                         exitSelection = EXIT_YES;
-                    else if (InputManager.ControllerLeftStick(PlayerIndex.One).Y < -WAVE_SPEED)
+                    else if (InputManager.ControllerLeftStick(PlayerIndex.One).Y < -0.75)
                         exitSelection = EXIT_NO;
                 }
                 else {
                     // Down moves down the list. A step needs scrollLimitOuter (0.2 s) since the
                     // last one, so holding the stick repeats at that rate.
-                    if (timeSinceLastScroll >= scrollLimitOuter && InputManager.ControllerLeftStick(PlayerIndex.One).Y < -WAVE_SPEED && (startSelection + 1) < NUM_START_SELECTIONS)
+                    if (timeSinceLastScroll >= scrollLimitOuter && InputManager.ControllerLeftStick(PlayerIndex.One).Y < -0.75 && (startSelection + 1) < NUM_START_SELECTIONS)
                     {
                         timeSinceLastScroll = 0;
                         startSelection += 1;
                     }
-                    else if (timeSinceLastScroll >= scrollLimitOuter && InputManager.ControllerLeftStick(PlayerIndex.One).Y > WAVE_SPEED && startSelection > START_PLAY)
+                    else if (timeSinceLastScroll >= scrollLimitOuter && InputManager.ControllerLeftStick(PlayerIndex.One).Y > 0.75 && startSelection > START_PLAY)
                     {
                         timeSinceLastScroll = 0;
                         startSelection -= 1;
@@ -1671,8 +1671,8 @@ namespace Jukebox
             int currentScore = (int)score;
             int count = 0;
             spriteBatch.Draw(scoreBackgroundTexture, new Rectangle(0, 0, (int)(350 * jukebox.widthFactor), (int)(253 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTextTexture, new Rectangle((int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(40 * jukebox.heightFactor), (int)(125 * jukebox.widthFactor), (int)(94 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(timeTextTexture, new Rectangle((int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(100 * jukebox.heightFactor), (int)(125 * jukebox.widthFactor), (int)(94 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTextTexture, new Rectangle((int)(30 * jukebox.widthFactor), (int)(40 * jukebox.heightFactor), (int)(125 * jukebox.widthFactor), (int)(94 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(timeTextTexture, new Rectangle((int)(30 * jukebox.widthFactor), (int)(100 * jukebox.heightFactor), (int)(125 * jukebox.widthFactor), (int)(94 * jukebox.heightFactor)), Color.White);
             // Digits are right-aligned to x 260, 25 apart. Nothing is drawn for scores below 1.
             while (currentScore >= 1)
             {
@@ -1707,10 +1707,10 @@ namespace Jukebox
             while (currentScore >= 1)
             {
                 int mod = currentScore % 10;
-                // The digit step is MAX_CLOVERS, which is 20. The digits span -10 * size to +10 *
+                // The digit step is 20. The digits span -10 * size to +10 *
                 // size around the avatar, which centres them. Example: three digits sit at offsets
                 // 10, -10 and -30, each 20 wide.
-                spriteBatch.Draw(scoreTexture[mod], new Rectangle((int)((baseX + (size * 10 - MAX_CLOVERS * count) * zoomScale) * jukebox.widthFactor), (int)((baseY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255.0 * percent)));
+                spriteBatch.Draw(scoreTexture[mod], new Rectangle((int)((baseX + (size * 10 - 20 * count) * zoomScale) * jukebox.widthFactor), (int)((baseY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255.0 * percent)));
                 count += 1;
                 currentScore /= 10;
             }
