@@ -382,16 +382,16 @@ namespace Jukebox
             {
                 // Array elements are set in place without construction, which relies on Sprite
                 // being a value type.
-                wave[i].x = i * 3;
-                wave[i].width = 3;
+                wave[i].x = i * WAVE_WIDTH;
+                wave[i].width = WAVE_WIDTH;
                 wave[i].scale = 1.0;
             }
 
             // Starts centred horizontally (640 - 50 = 590) near the bottom of the 960-pixel design
             // height.
             avatar = new Sprite(1280 / 2 - 50, 960 - 100);
-            avatar.width = 100;
-            avatar.height = 100;
+            avatar.width = AVATAR_WIDTH;
+            avatar.height = AVATAR_HEIGHT;
             avatar.scale = 1.0;
             avatar.rotation = 0.0;
             avatar.type = SWIM;
@@ -1448,7 +1448,7 @@ namespace Jukebox
             int avatarBottom = (int)(avatar.baseY + 25);
             // Checks every wave column under the rider's 100-pixel width. Example: baseX 640
             // covers columns 196 to 229.
-            for (int i = (int)((avatar.baseX - 50) / 3); i < ((avatar.baseX + 50) / 3); i++)
+            for (int i = (int)((avatar.baseX - 50) / WAVE_WIDTH); i < ((avatar.baseX + 50) / WAVE_WIDTH); i++)
             {
                 if (i < 0 || i >= wave.Length)
                     continue;
@@ -1508,7 +1508,7 @@ namespace Jukebox
                         // second. Example: landing at 1 radian gives 4π - 1 ≈ 11.57 radians per
                         // second.
                         isWrecking = true;
-                        wreckTimer = 1.0;
+                        wreckTimer = WRECK_TIME;
                         wreckRotation = (4 * Math.PI) - avatar.rotation;
                     }
                     
@@ -1559,7 +1559,7 @@ namespace Jukebox
 
                     avatar.baseX = xPos;
                     avatar.baseY = yPos;
-                    avatar.rotation += wreckRotation * elapsed / 1.0;
+                    avatar.rotation += wreckRotation * elapsed / WRECK_TIME;
                 }
 
                 // Rumble is set here and switched off again later in this method whenever the

@@ -561,8 +561,8 @@ namespace Jukebox
             bigNoHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.big_no_highlight.png"));
             bigNoNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.big_no_normal.png"));
 
-            scoreTexture = new Texture2D[10];
-            for (int i = 0; i < 10; ++i)
+            scoreTexture = new Texture2D[SCORE_FRAMES];
+            for (int i = 0; i < SCORE_FRAMES; ++i)
             {
                 scoreTexture[i] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font." + i + ".png"));
             }
@@ -828,7 +828,7 @@ namespace Jukebox
                     // The pause menu wraps in both directions. The start menu above stops at its
                     // first and last entries.
                     if (pauseSelection == -1)
-                        pauseSelection = 3;
+                        pauseSelection = NUM_PAUSE_SELECTIONS - 1;
                     else if (pauseSelection == NUM_PAUSE_SELECTIONS)
                         pauseSelection = PAUSE_PLAY;
                 }
@@ -1652,7 +1652,7 @@ namespace Jukebox
         protected void DrawAvatar()
         {
             // Spin between π/2 and 3π/2 means the far side is showing, so the frame is mirrored.
-            if (1.5707963267948966 <= spin && spin < 4.71238898038469)
+            if (Math.PI / 2 <= spin && spin < Math.PI * 3 / 2)
                 spriteBatch.Draw(avatarTexture[avatar.type, avatar.currentFrame], new Rectangle((int)(avatar.x * jukebox.widthFactor), (int)(avatar.y * jukebox.heightFactor), (int)(avatar.width * jukebox.widthFactor), (int)(avatar.height * jukebox.heightFactor)), null, Color.White, (float)avatar.rotation, new Vector2(), SpriteEffects.FlipHorizontally, 0);
             else
                 spriteBatch.Draw(avatarTexture[avatar.type, avatar.currentFrame], new Rectangle((int)(avatar.x * jukebox.widthFactor), (int)(avatar.y * jukebox.heightFactor), (int)(avatar.width * jukebox.widthFactor), (int)(avatar.height * jukebox.heightFactor)), null, Color.White, (float)avatar.rotation, new Vector2(), SpriteEffects.None, 0);
