@@ -629,7 +629,7 @@ namespace Jukebox
             {
                 folderScrolling = 0;
                 folderScrollOffset = 0.0;
-                folderScrollPauseTimer = 2.0;
+                folderScrollPauseTimer = SCROLL_PAUSE;
                 gameMode = END_SCREEN;
                 // A score equal to the tenth entry also qualifies. The initials start at 65, the
                 // code for A.
@@ -720,7 +720,7 @@ namespace Jukebox
 
                             // Each high score row waits two seconds before its song name starts to
                             // scroll.
-                            hiScoreScrollPauseTimer[i] = 2.0;
+                            hiScoreScrollPauseTimer[i] = SCROLL_PAUSE;
                         }
                         gameMode = HI_SCORE_SCREEN;
                     }
@@ -809,12 +809,12 @@ namespace Jukebox
                     if (InputManager.ControllerYBtnDown(PlayerIndex.One, false))
                     {
                         gameMode = START_SCREEN;
-                        folderScrollPauseTimer = 2.0;
+                        folderScrollPauseTimer = SCROLL_PAUSE;
                         folderScrollOffset = 0;
                         folderScrolling = 0;
                         for (int i = 0; i < fileList.Length; i++)
                         {
-                            fileScrollPauseTimer[i] = 2.0;
+                            fileScrollPauseTimer[i] = SCROLL_PAUSE;
                             fileScrollOffset[i] = 0;
                             fileScrolling[i] = 0;
                         }
@@ -828,7 +828,7 @@ namespace Jukebox
                             if (Directory.Exists(fileList[currentFile]))
                             {
                                 currentDirectory = fileList[currentFile];
-                                folderScrollPauseTimer = 2.0;
+                                folderScrollPauseTimer = SCROLL_PAUSE;
                                 folderScrollOffset = 0;
                                 folderScrolling = 0;
 
@@ -895,7 +895,7 @@ namespace Jukebox
 
                                 for (int i = 0; i < fileList.Length; i++)
                                 {
-                                    fileScrollPauseTimer[i] = 2.0;
+                                    fileScrollPauseTimer[i] = SCROLL_PAUSE;
                                     fileScrollOffset[i] = 0;
                                     fileScrolling[i] = 0;
                                 }
@@ -918,7 +918,7 @@ namespace Jukebox
                                 currentDirectory = Directory.GetParent(currentDirectory).FullName;
 
 
-                                folderScrollPauseTimer = 2.0;
+                                folderScrollPauseTimer = SCROLL_PAUSE;
                                 folderScrollOffset = 0;
                                 folderScrolling = 0;
 
@@ -976,7 +976,7 @@ namespace Jukebox
 
                                 for (int i = 0; i < fileList.Length; i++)
                                 {
-                                    fileScrollPauseTimer[i] = 2.0;
+                                    fileScrollPauseTimer[i] = SCROLL_PAUSE;
                                     fileScrollOffset[i] = 0;
                                     fileScrolling[i] = 0;
                                 }
@@ -995,7 +995,7 @@ namespace Jukebox
                                 fileList = Directory.GetLogicalDrives();
                                 currentDirectory = null;
                                 currentFile = 0;
-                                folderScrollPauseTimer = 2.0;
+                                folderScrollPauseTimer = SCROLL_PAUSE;
                                 folderScrollOffset = 0;
                                 folderScrolling = 0;
                                 fileScrollPauseTimer = new double[fileList.Length];
@@ -1004,7 +1004,7 @@ namespace Jukebox
 
                                 for (int i = 0; i < fileList.Length; i++)
                                 {
-                                    fileScrollPauseTimer[i] = 2.0;
+                                    fileScrollPauseTimer[i] = SCROLL_PAUSE;
                                     fileScrollOffset[i] = 0;
                                     fileScrolling[i] = 0;
                                 }
@@ -1860,7 +1860,7 @@ namespace Jukebox
                         folderScrollOffset += SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
                     else if (length <= 0.0 && folderScrolling == SCROLL_LEFT)
                     {
-                        folderScrollPauseTimer = 2.0;
+                        folderScrollPauseTimer = SCROLL_PAUSE;
                         folderScrolling = SCROLL_RIGHT;
                     }
                     else if (folderScrollOffset > 0.0 && folderScrolling == SCROLL_RIGHT)
@@ -1868,7 +1868,7 @@ namespace Jukebox
                     else if (folderScrollOffset <= 0.0 && folderScrolling == SCROLL_RIGHT)
                     {
                         folderScrollOffset = 0.0;
-                        folderScrollPauseTimer = 2.0;
+                        folderScrollPauseTimer = SCROLL_PAUSE;
                         folderScrolling = SCROLL_LEFT;
                     }
                 }
@@ -1912,7 +1912,7 @@ namespace Jukebox
                             fileScrollOffset[fileConstant + i] += SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
                         else if (length <= 0.0 && fileScrolling[fileConstant + i] == SCROLL_LEFT)
                         {
-                            fileScrollPauseTimer[fileConstant + i] = 2.0;
+                            fileScrollPauseTimer[fileConstant + i] = SCROLL_PAUSE;
                             fileScrolling[fileConstant + i] = SCROLL_RIGHT;
                         }
                         else if (fileScrollOffset[fileConstant + i] > 0.0 && fileScrolling[fileConstant + i] == SCROLL_RIGHT)
@@ -1920,7 +1920,7 @@ namespace Jukebox
                         else if (fileScrollOffset[fileConstant + i] <= 0.0 && fileScrolling[fileConstant + i] == SCROLL_RIGHT)
                         {
                             fileScrollOffset[fileConstant + i] = 0.0;
-                            fileScrollPauseTimer[fileConstant + i] = 2.0;
+                            fileScrollPauseTimer[fileConstant + i] = SCROLL_PAUSE;
                             fileScrolling[fileConstant + i] = SCROLL_LEFT;
                         }
 
@@ -1932,7 +1932,7 @@ namespace Jukebox
                         // with a pause, so a newly selected row waits through two pauses, about 4
                         // s, before scrolling.
                         Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[fileConstant + i], file, new Vector4(1f, 1f, 1f, 1f));
-                        fileScrollPauseTimer[fileConstant + i] = 2.0;
+                        fileScrollPauseTimer[fileConstant + i] = SCROLL_PAUSE;
                         fileScrolling[fileConstant + i] = SCROLL_RIGHT;
                         fileScrollOffset[fileConstant + i] = 0;
                     }
@@ -2055,7 +2055,7 @@ namespace Jukebox
                     folderScrollOffset += SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
                 else if (length <= 0.0 && folderScrolling == SCROLL_LEFT)
                 {
-                    folderScrollPauseTimer = 2.0;
+                    folderScrollPauseTimer = SCROLL_PAUSE;
                     folderScrolling = SCROLL_RIGHT;
                 }
                 else if (folderScrollOffset > 0.0 && folderScrolling == SCROLL_RIGHT)
@@ -2063,7 +2063,7 @@ namespace Jukebox
                 else if (folderScrollOffset <= 0.0 && folderScrolling == SCROLL_RIGHT)
                 {
                     folderScrollOffset = 0.0;
-                    folderScrollPauseTimer = 2.0;
+                    folderScrollPauseTimer = SCROLL_PAUSE;
                     folderScrolling = SCROLL_LEFT;
                 }
 
@@ -2127,7 +2127,7 @@ namespace Jukebox
                         hiScoreScrollOffset[i] += SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
                     else if (length <= 0.0 && hiScoreScrolling[i] == SCROLL_LEFT)
                     {
-                        hiScoreScrollPauseTimer[i] = 2.0;
+                        hiScoreScrollPauseTimer[i] = SCROLL_PAUSE;
                         hiScoreScrolling[i] = SCROLL_RIGHT;
                     }
                     else if (hiScoreScrollOffset[i] > 0.0 && hiScoreScrolling[i] == SCROLL_RIGHT)
@@ -2135,7 +2135,7 @@ namespace Jukebox
                     else if (hiScoreScrollOffset[i] <= 0.0 && hiScoreScrolling[i] == SCROLL_RIGHT)
                     {
                         hiScoreScrollOffset[i] = 0.0;
-                        hiScoreScrollPauseTimer[i] = 2.0;
+                        hiScoreScrollPauseTimer[i] = SCROLL_PAUSE;
                         hiScoreScrolling[i] = SCROLL_LEFT;
                     }
                 }
