@@ -841,7 +841,7 @@ namespace Jukebox
                                 {
                                     try
                                     {
-                                        string[] catchException = Directory.GetFiles(dirList[i]);
+                                        Directory.GetFiles(dirList[i]);
                                         i++;
                                     }
                                     catch (Exception)
@@ -928,7 +928,7 @@ namespace Jukebox
                                 {
                                     try
                                     {
-                                        string[] catchException = Directory.GetFiles(dirList[i]);
+                                        Directory.GetFiles(dirList[i]);
                                         i++;
                                     }
                                     catch (Exception)
@@ -1748,8 +1748,8 @@ namespace Jukebox
             double dx = (-avatar.width / 2);
             double dy = (-avatar.height / 2);
 
-            double sine = Math.Sin((double)(avatar.rotation));
-            double cosine = Math.Cos((double)(avatar.rotation));
+            double sine = Math.Sin(avatar.rotation);
+            double cosine = Math.Cos(avatar.rotation);
 
             // Design coordinates are scaled by the zoom, then the camera offset is subtracted, the
             // same transform used for the wave and the trick score.
@@ -2201,7 +2201,7 @@ namespace Jukebox
         protected void DrawBackground()
         {
             // 1 at the start of the song and 0 at its end.
-            double ratio = ((double)jukebox.audioObject.TimeRemaining() / (double)jukebox.audioObject.TotalTime());
+            double ratio = jukebox.audioObject.TimeRemaining() / jukebox.audioObject.TotalTime();
 
             // Stars fade in as the song runs out and pulse with audio values from channels 4, 128
             // and 384. Pow with exponent 1.0 leaves the value unchanged. The product must stay
@@ -2344,8 +2344,8 @@ namespace Jukebox
             double xPos = -75;
             double yPos = -75;
 
-            double sine = Math.Sin((double)(avatar.rotation));
-            double cosine = Math.Cos((double)(avatar.rotation));
+            double sine = Math.Sin(avatar.rotation);
+            double cosine = Math.Cos(avatar.rotation);
 
             // Turns the light about the ring's centre (1175, 125) with the same corner-offset
             // method used for the rider.

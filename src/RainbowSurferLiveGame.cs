@@ -389,7 +389,6 @@ namespace Jukebox
             if (System.IO.File.Exists("RepositoryRSL.xml"))
             {
                 System.IO.StreamReader sr = System.IO.File.OpenText("RepositoryRSL.xml");
-                byte[] bytes = new byte[100];
                 for (int i = 0; i < 10; ++i)
                 {
                     try
@@ -1070,13 +1069,13 @@ namespace Jukebox
             maxHeight = 864;
             int range = maxHeight - minHeight;
 
-            double deltaX = ((double)(WAVE_WIDTH) / (1280 * zoomScale));
+            double deltaX = WAVE_WIDTH / (1280 * zoomScale);
             // Maps each strip to a sample point of -1.5 + 1.5 * worldX / 1280, so the full
             // 1280-unit world always spans -1.5 to 0 and a zoomed view samples only its visible
             // slice. With offset o and zoom z, strip i sits at worldX (o + 3i) / z, because (1 -
             // 1/z) / (z - 1) reduces to 1/z. Example: at zoom 1 the strips run from -1.5 up to
             // about -0.002.
-            double hermiteXInit = (1.5 * ((double)(screenZoomXOffset) * (1 - (1 / zoomScale)) / (1280 * (zoomScale - 1)))) - 1.5;
+            double hermiteXInit = (1.5 * (screenZoomXOffset * (1 - (1 / zoomScale)) / (1280 * (zoomScale - 1)))) - 1.5;
             // At zoom 1 the expression above divides zero by zero and gives NaN, so the unzoomed
             // start is set directly.
             if (zoomScale == 1) hermiteXInit = 0.0 - 1.5;
@@ -1090,7 +1089,7 @@ namespace Jukebox
                 wave[i].y = (int)((wave[i].baseY * zoomScale) - screenZoomYOffset);
                 // Each strip reaches from its crest down to the bottom of the 960-unit world,
                 // scaled by zoom.
-                wave[i].height = (int)(((((double)960 - wave[i].baseY)) * zoomScale));
+                wave[i].height = (int)((960 - wave[i].baseY) * zoomScale);
             }
         }
 
@@ -1193,7 +1192,7 @@ namespace Jukebox
                     // Gives 0 for a highest crest at maxHeight (864) and 1 for one at minHeight
                     // (576). It is sampled every riding update, so the value at take-off is the
                     // one gravity uses for the whole jump.
-                    multiple = (double)(yFromWave - maxHeight) / (double)(minHeight - maxHeight);
+                    multiple = (yFromWave - maxHeight) / (double)(minHeight - maxHeight);
                 }
                 else
                 {
@@ -1646,7 +1645,7 @@ namespace Jukebox
         {
             // Rounding up keeps scaled strips from leaving gaps between them.
             for (int i = 0; i < wave.Length; ++i)
-                spriteBatch.Draw(rainbowStick, new Rectangle((int)(wave[i].x * jukebox.widthFactor), (int)(wave[i].y * jukebox.heightFactor), (int)(System.Math.Ceiling((double)wave[i].width * jukebox.widthFactor)), (int)(System.Math.Ceiling((double)wave[i].height * jukebox.heightFactor))), Color.White);
+                spriteBatch.Draw(rainbowStick, new Rectangle((int)(wave[i].x * jukebox.widthFactor), (int)(wave[i].y * jukebox.heightFactor), (int)(System.Math.Ceiling(wave[i].width * jukebox.widthFactor)), (int)(System.Math.Ceiling(wave[i].height * jukebox.heightFactor))), Color.White);
         }
 
         protected void DrawAvatar()
