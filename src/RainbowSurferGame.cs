@@ -2002,7 +2002,7 @@ namespace Jukebox
                 int iter = 0;
                 // Digit count, used to centre the number; a score below 1 draws a single 0 through
                 // the other branch.
-                int legit_length = (int)(Math.Floor(Math.Log10(score))+1);
+                int digitCount = (int)(Math.Floor(Math.Log10(score))+1);
                 if (scoreCopy < 1)
                     spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(335 * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
                 else
@@ -2013,7 +2013,7 @@ namespace Jukebox
 
                         // Digits sit 50 apart from the right, centred on x 365 for any length.
                         // Example: 1234 puts 4, 3, 2, 1 at 410, 360, 310, 260.
-                        spriteBatch.Draw(scoreTexture[digit], new Rectangle((int)((310 + 25 * legit_length - iter * 50) * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
+                        spriteBatch.Draw(scoreTexture[digit], new Rectangle((int)((310 + 25 * digitCount - iter * 50) * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
                         
                         iter++;
                         scoreCopy = scoreCopy / 10;
@@ -2317,14 +2317,14 @@ namespace Jukebox
             int scoreY = (int)(avatar.baseY * zoomScale - screenZoomYOffset);
             // The cloud sits 150 pixels above the rider, scaled with the zoom.
             spriteBatch.Draw(scoreCloudTexture, new Rectangle((int)((scoreX - 63 * zoomScale) * jukebox.widthFactor), (int)((scoreY - (int)(150 * zoomScale)) * jukebox.heightFactor), (int)(125 * zoomScale * jukebox.widthFactor), (int)(90 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * ratio)));
-            int legit_length = (int)(Math.Floor(Math.Log10(scoreCopy)) + 1);
+            int digitCount = (int)(Math.Floor(Math.Log10(scoreCopy)) + 1);
             while (scoreCopy >= 1)
             {
                 int digit = scoreCopy % 10;
 
                 // Digits are 20 wide and centred on the rider. Example: 250 puts 0, 5, 2 at
                 // offsets 10, -10, -30, since iter starts at 1.
-                spriteBatch.Draw(scoreTexture[digit], new Rectangle((int)((scoreX + (legit_length * 10 - 20 * iter) * zoomScale) * jukebox.widthFactor), (int)((scoreY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * ratio)));
+                spriteBatch.Draw(scoreTexture[digit], new Rectangle((int)((scoreX + (digitCount * 10 - 20 * iter) * zoomScale) * jukebox.widthFactor), (int)((scoreY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * ratio)));
 
                 iter++;
                 scoreCopy = scoreCopy / 10;

@@ -1462,7 +1462,7 @@ namespace Jukebox
                 int numDigits = 0;
                 // Digit count of the score. It is only used when the score is at least 1; smaller
                 // scores take the single-zero branch.
-                int size = (int)System.Math.Floor(System.Math.Log10(score)) + 1;
+                int digitCount = (int)System.Math.Floor(System.Math.Log10(score)) + 1;
 
                 if (currentScore < 1)
                     spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(335 * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
@@ -1472,9 +1472,9 @@ namespace Jukebox
                     {
                         int mod = currentScore % 10;
                         // Digits are drawn right to left, 50 apart, with the rightmost at 310 + 25
-                        // * size. This keeps the number centred on x 335, where the lone zero is
-                        // drawn. Example: three digits land at 385, 335 and 285.
-                        spriteBatch.Draw(scoreTexture[mod], new Rectangle((int)((310 + 25 * size - numDigits * 50) * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
+                        // * digitCount. This keeps the number centred on x 335, where the lone
+                        // zero is drawn. Example: three digits land at 385, 335 and 285.
+                        spriteBatch.Draw(scoreTexture[mod], new Rectangle((int)((310 + 25 * digitCount - numDigits * 50) * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
                         numDigits += 1;
                         currentScore /= 10;
                     }
@@ -1702,14 +1702,14 @@ namespace Jukebox
             spriteBatch.Draw(scoreCloudTexture, new Rectangle((int)((baseX - 63 * zoomScale) * jukebox.widthFactor), (int)((baseY - (int)(150 * zoomScale)) * jukebox.heightFactor), (int)(125 * zoomScale * jukebox.widthFactor), (int)(90 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255.0 * percent)));
 
             // Digit count used to centre the trick score; only reached for scores of at least 1.
-            int size = (int)System.Math.Floor(System.Math.Log10(currentScore)) + 1;
+            int digitCount = (int)System.Math.Floor(System.Math.Log10(currentScore)) + 1;
             while (currentScore >= 1)
             {
                 int mod = currentScore % 10;
-                // The digit step is 20. The digits span -10 * size to +10 *
-                // size around the avatar, which centres them. Example: three digits sit at offsets
+                // The digit step is 20. The digits span -10 * digitCount to +10 * digitCount
+                // around the avatar, which centres them. Example: three digits sit at offsets
                 // 10, -10 and -30, each 20 wide.
-                spriteBatch.Draw(scoreTexture[mod], new Rectangle((int)((baseX + (size * 10 - 20 * count) * zoomScale) * jukebox.widthFactor), (int)((baseY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255.0 * percent)));
+                spriteBatch.Draw(scoreTexture[mod], new Rectangle((int)((baseX + (digitCount * 10 - 20 * count) * zoomScale) * jukebox.widthFactor), (int)((baseY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255.0 * percent)));
                 count += 1;
                 currentScore /= 10;
             }
