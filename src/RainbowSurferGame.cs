@@ -1444,7 +1444,7 @@ namespace Jukebox
         protected void UpdateAvatar(double elapsed)
         {
             onTheWave = false;
-            int yoffset = 960;
+            int waveTop = 960;
             int avatarBottom = (int)(avatar.baseY + 25);
             // Checks every wave column under the rider's 100-pixel width. Example: baseX 640
             // covers columns 196 to 229.
@@ -1458,10 +1458,10 @@ namespace Jukebox
                 if (avatarBottom >= wave[i].baseY)
                     onTheWave = true;
 
-                // yoffset ends as the highest wave top under the rider, or 960 if no column is in
+                // waveTop ends as the highest wave top under the rider, or 960 if no column is in
                 // range.
-                if (yoffset > wave[i].baseY)
-                    yoffset = (int)wave[i].baseY;
+                if (waveTop > wave[i].baseY)
+                    waveTop = (int)wave[i].baseY;
             }
             avatar.timeSinceLastFrame += elapsed;
 
@@ -1548,7 +1548,7 @@ namespace Jukebox
 
                     // 0 when the highest wave under the rider is at its lowest (864), 1 at its
                     // crest (576). Example: a top at 720 gives (720 - 864) / (576 - 864) = 0.5.
-                    multiple = (yoffset - maxHeight) / (double)(minHeight - maxHeight);
+                    multiple = (waveTop - maxHeight) / (double)(minHeight - maxHeight);
                 }
                 else
                 {

@@ -1096,7 +1096,7 @@ namespace Jukebox
         protected void UpdateAvatar(double elapsed)
         {
             onTheWave = false;
-            int yFromWave = 960;
+            int waveTop = 960;
             int avatarFeet = (int)(avatar.baseY + (AVATAR_HEIGHT / 4.0));
             // Scans the strips under the avatar's 100-unit width. Example: baseX 590 covers
             // indices 180 to 213. Indices outside the wave array are skipped.
@@ -1108,9 +1108,9 @@ namespace Jukebox
                 if (avatarFeet >= wave[i].baseY) onTheWave = true;
                 // Keeps the highest crest (smallest y) under the avatar; if no strip is found it
                 // stays 960.
-                if (yFromWave > wave[i].baseY)
+                if (waveTop > wave[i].baseY)
                 {
-                    yFromWave = (int)wave[i].baseY;
+                    waveTop = (int)wave[i].baseY;
                 }
             }
 
@@ -1192,7 +1192,7 @@ namespace Jukebox
                     // Gives 0 for a highest crest at maxHeight (864) and 1 for one at minHeight
                     // (576). It is sampled every riding update, so the value at take-off is the
                     // one gravity uses for the whole jump.
-                    multiple = (yFromWave - maxHeight) / (double)(minHeight - maxHeight);
+                    multiple = (waveTop - maxHeight) / (double)(minHeight - maxHeight);
                 }
                 else
                 {
