@@ -2341,18 +2341,18 @@ namespace Jukebox
             else
                 textureNumber = 1;
 
-            double xPos = -75;
-            double yPos = -75;
+            double dx = -75;
+            double dy = -75;
 
             double sine = Math.Sin(avatar.rotation);
             double cosine = Math.Cos(avatar.rotation);
 
             // Turns the light about the ring's centre (1175, 125) with the same corner-offset
             // method used for the rider.
-            double tempX = (int)(1175 + (xPos * cosine - yPos * sine));
-            double tempY = (int)(125 + (yPos * cosine + xPos * sine));
+            double lightX = (int)(1175 + (dx * cosine - dy * sine));
+            double lightY = (int)(125 + (dy * cosine + dx * sine));
 
-            spriteBatch.Draw(innerTiltTexture[textureNumber], new Rectangle((int)(tempX * jukebox.widthFactor), (int)(tempY * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(150 * jukebox.heightFactor)), null, Color.White, (float)avatar.rotation, new Vector2(), SpriteEffects.None, 0);
+            spriteBatch.Draw(innerTiltTexture[textureNumber], new Rectangle((int)(lightX * jukebox.widthFactor), (int)(lightY * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(150 * jukebox.heightFactor)), null, Color.White, (float)avatar.rotation, new Vector2(), SpriteEffects.None, 0);
             spriteBatch.Draw(outerTiltTexture, new Rectangle((int)(1100 * jukebox.widthFactor), (int)(50 * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(150 * jukebox.heightFactor)), Color.White);
         }
 

@@ -1724,16 +1724,16 @@ namespace Jukebox
             else
                 type = 1;
 
-            double xDiffTemp = -75;
-            double yDiffTemp = -75;
-            double sinTemp = Math.Sin(avatar.rotation);
-            double cosTemp = Math.Cos(avatar.rotation);
+            double dx = -75;
+            double dy = -75;
+            double sine = Math.Sin(avatar.rotation);
+            double cosine = Math.Cos(avatar.rotation);
             // The green/red light is rotated about the ring's centre (1175, 125) with the same
             // corner-origin correction as the avatar. The ring's 150-unit box at (1100, 50) has
             // that same centre.
-            double inner1TempX = (int)(1175 + (xDiffTemp * cosTemp - yDiffTemp * sinTemp));
-            double inner1TempY = (int)(125 + (yDiffTemp * cosTemp + xDiffTemp * sinTemp));
-            spriteBatch.Draw(innerTiltTexture[type], new Rectangle((int)(inner1TempX * jukebox.widthFactor), (int)(inner1TempY * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(150 * jukebox.heightFactor)), null, Color.White, (float)avatar.rotation, new Vector2(), SpriteEffects.None, 0);
+            double lightX = (int)(1175 + (dx * cosine - dy * sine));
+            double lightY = (int)(125 + (dy * cosine + dx * sine));
+            spriteBatch.Draw(innerTiltTexture[type], new Rectangle((int)(lightX * jukebox.widthFactor), (int)(lightY * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(150 * jukebox.heightFactor)), null, Color.White, (float)avatar.rotation, new Vector2(), SpriteEffects.None, 0);
             spriteBatch.Draw(outerTiltTexture, new Rectangle((int)(1100 * jukebox.widthFactor), (int)(50 * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(150 * jukebox.heightFactor)), Color.White);
         }
 
