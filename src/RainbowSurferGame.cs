@@ -1877,15 +1877,15 @@ namespace Jukebox
                 // Shows 22 rows with the selection on row 11, clamped to the ends of the list.
                 // Example: 30 entries and currentFile 25 give 14, clamped to 8, so rows 8 to 29.
                 // Fewer than 22 entries clamp to 0.
-                int fileConstant = currentFile - 11;
-                if (fileConstant > fileList.Length - 22)
-                    fileConstant = fileList.Length - 22;
-                if (fileConstant < 0)
-                    fileConstant = 0;
+                int firstShown = currentFile - 11;
+                if (firstShown > fileList.Length - 22)
+                    firstShown = fileList.Length - 22;
+                if (firstShown < 0)
+                    firstShown = 0;
 
-                for (int i = 0; i < 22 && fileConstant + i < fileList.Length; i++)
+                for (int i = 0; i < 22 && firstShown + i < fileList.Length; i++)
                 {
-                    string file = fileList[fileConstant + i];
+                    string file = fileList[firstShown + i];
                     if (currentDirectory != null)
                     {
                         // Inside a folder only the name after the last backslash is shown; drive
@@ -1895,33 +1895,33 @@ namespace Jukebox
                             file = file.Substring(fileIndex + 1);
                     }
 
-                    if (fileConstant + i == currentFile)
+                    if (firstShown + i == currentFile)
                     {
                         double length;
 
                         // The selected row turns red while its song is loading, green otherwise.
                         if (showLoading)
-                            length = Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[fileConstant + i], file, new Vector4(1f, 0f, 0f, 1f));
+                            length = Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[firstShown + i], file, new Vector4(1f, 0f, 0f, 1f));
                         else
-                            length = Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[fileConstant + i], file, new Vector4(0f, 1f, 0f, 1f));
+                            length = Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[firstShown + i], file, new Vector4(0f, 1f, 0f, 1f));
 
 
-                        if (fileScrollPauseTimer[fileConstant + i] > 0.0)
-                            fileScrollPauseTimer[fileConstant + i] -= gameTime.ElapsedGameTime.TotalSeconds;
-                        else if (length > 0.0 && fileScrolling[fileConstant + i] == SCROLL_LEFT)
-                            fileScrollOffset[fileConstant + i] += SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
-                        else if (length <= 0.0 && fileScrolling[fileConstant + i] == SCROLL_LEFT)
+                        if (fileScrollPauseTimer[firstShown + i] > 0.0)
+                            fileScrollPauseTimer[firstShown + i] -= gameTime.ElapsedGameTime.TotalSeconds;
+                        else if (length > 0.0 && fileScrolling[firstShown + i] == SCROLL_LEFT)
+                            fileScrollOffset[firstShown + i] += SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
+                        else if (length <= 0.0 && fileScrolling[firstShown + i] == SCROLL_LEFT)
                         {
-                            fileScrollPauseTimer[fileConstant + i] = SCROLL_PAUSE;
-                            fileScrolling[fileConstant + i] = SCROLL_RIGHT;
+                            fileScrollPauseTimer[firstShown + i] = SCROLL_PAUSE;
+                            fileScrolling[firstShown + i] = SCROLL_RIGHT;
                         }
-                        else if (fileScrollOffset[fileConstant + i] > 0.0 && fileScrolling[fileConstant + i] == SCROLL_RIGHT)
-                            fileScrollOffset[fileConstant + i] -= SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
-                        else if (fileScrollOffset[fileConstant + i] <= 0.0 && fileScrolling[fileConstant + i] == SCROLL_RIGHT)
+                        else if (fileScrollOffset[firstShown + i] > 0.0 && fileScrolling[firstShown + i] == SCROLL_RIGHT)
+                            fileScrollOffset[firstShown + i] -= SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
+                        else if (fileScrollOffset[firstShown + i] <= 0.0 && fileScrolling[firstShown + i] == SCROLL_RIGHT)
                         {
-                            fileScrollOffset[fileConstant + i] = 0.0;
-                            fileScrollPauseTimer[fileConstant + i] = SCROLL_PAUSE;
-                            fileScrolling[fileConstant + i] = SCROLL_LEFT;
+                            fileScrollOffset[firstShown + i] = 0.0;
+                            fileScrollPauseTimer[firstShown + i] = SCROLL_PAUSE;
+                            fileScrolling[firstShown + i] = SCROLL_LEFT;
                         }
 
 
@@ -1931,10 +1931,10 @@ namespace Jukebox
                         // Rows that are not selected reset to the start and to scrolling right
                         // with a pause, so a newly selected row waits through two pauses, about 4
                         // s, before scrolling.
-                        Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[fileConstant + i], file, new Vector4(1f, 1f, 1f, 1f));
-                        fileScrollPauseTimer[fileConstant + i] = SCROLL_PAUSE;
-                        fileScrolling[fileConstant + i] = SCROLL_RIGHT;
-                        fileScrollOffset[fileConstant + i] = 0;
+                        Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[firstShown + i], file, new Vector4(1f, 1f, 1f, 1f));
+                        fileScrollPauseTimer[firstShown + i] = SCROLL_PAUSE;
+                        fileScrolling[firstShown + i] = SCROLL_RIGHT;
+                        fileScrollOffset[firstShown + i] = 0;
                     }
                 }
 
