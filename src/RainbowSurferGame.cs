@@ -1721,10 +1721,10 @@ namespace Jukebox
                     avatar.rotation = -Math.PI * 60.0 / 180.0;
             }
 
-            double spinAffect = Math.Cos(spin);
+            double spinCosine = Math.Cos(spin);
 
             // |cos(spin)| narrows the sprite as it turns edge-on; at spin π/2 the width is 0.
-            avatar.width = (int)(AVATAR_WIDTH * avatar.scale * zoomScale * Math.Abs(spinAffect));
+            avatar.width = (int)(AVATAR_WIDTH * avatar.scale * zoomScale * Math.Abs(spinCosine));
             avatar.height = (int)(AVATAR_HEIGHT * avatar.scale * zoomScale);
 
             // Avoids a zero-width destination rectangle when the rider is exactly edge-on.

@@ -1323,9 +1323,9 @@ namespace Jukebox
 
             // The width follows |cos(spin)|, so the sprite narrows to nothing at a quarter turn,
             // giving a flat spin effect.
-            double width = Math.Cos(spin);
+            double spinCosine = Math.Cos(spin);
 
-            avatar.width = (int)(AVATAR_WIDTH * avatar.scale * zoomScale * Math.Abs(width));
+            avatar.width = (int)(AVATAR_WIDTH * avatar.scale * zoomScale * Math.Abs(spinCosine));
             avatar.height = (int)(AVATAR_HEIGHT * avatar.scale * zoomScale);
 
             // At exactly a quarter turn the width rounds to 0; one unit keeps a drawable
