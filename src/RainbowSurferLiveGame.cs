@@ -927,7 +927,7 @@ namespace Jukebox
                         if (currentInitial < 0) currentInitial = 0;
                         timeSinceLastScroll = 0;
                     }
-                    if (InputManager.ControllerABtnDown(PlayerIndex.One, false) == true)
+                    if (InputManager.ControllerABtnDown(PlayerIndex.One, false))
                     {
                         // A advances to the next letter; after the third, the entry is checked in
                         // and the cursor returns to the first.
@@ -938,7 +938,7 @@ namespace Jukebox
                             checkedIn = true;
                         }
                     }
-                    if (currentInitial > 0 && InputManager.ControllerBBtnDown(PlayerIndex.One, false) == true)
+                    if (currentInitial > 0 && InputManager.ControllerBBtnDown(PlayerIndex.One, false))
                     {
                         currentInitial--;
                     }
