@@ -297,7 +297,7 @@ namespace Jukebox
         /// <summary>
         /// Take-off height factor: 0 at the lowest wave, 1 at the crest.
         /// </summary>
-        private double multiple;
+        private double takeOffHeight;
 
         /// <summary>
         /// The trick score shows for two seconds and fades over the last one.
@@ -1548,7 +1548,7 @@ namespace Jukebox
 
                     // 0 when the highest wave under the rider is at its lowest (864), 1 at its
                     // crest (576). Example: a top at 720 gives (720 - 864) / (576 - 864) = 0.5.
-                    multiple = (waveTop - maxHeight) / (double)(minHeight - maxHeight);
+                    takeOffHeight = (waveTop - maxHeight) / (double)(minHeight - maxHeight);
                 }
                 else
                 {
@@ -1571,9 +1571,9 @@ namespace Jukebox
             {
 
                 // Gravity per update eases from 0.40 down to 0.05 the higher the take-off point.
-                // Example: multiple 0.5 gives 0.40 - 0.35 × 0.5 = 0.225. multiple keeps its last
-                // on-wave value for the whole jump.
-                yDiff -= (MAX_FALL_SPEED - (MAX_FALL_SPEED - MIN_FALL_SPEED) * multiple);
+                // Example: takeOffHeight 0.5 gives 0.40 - 0.35 × 0.5 = 0.225. takeOffHeight keeps
+                // its last on-wave value for the whole jump.
+                yDiff -= (MAX_FALL_SPEED - (MAX_FALL_SPEED - MIN_FALL_SPEED) * takeOffHeight);
 
                 xPos += xDiff;
                 yPos -= yDiff;

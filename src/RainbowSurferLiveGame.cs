@@ -124,7 +124,7 @@ namespace Jukebox
         /// <summary>
         /// Take-off crest height mapped to 0..1; it sets the jump's gravity.
         /// </summary>
-        private double multiple;
+        private double takeOffHeight;
 
         /// <summary>
         /// Seconds left in a wreck; the avatar ignores control until it drops below zero.
@@ -1192,7 +1192,7 @@ namespace Jukebox
                     // Gives 0 for a highest crest at maxHeight (864) and 1 for one at minHeight
                     // (576). It is sampled every riding update, so the value at take-off is the
                     // one gravity uses for the whole jump.
-                    multiple = (waveTop - maxHeight) / (double)(minHeight - maxHeight);
+                    takeOffHeight = (waveTop - maxHeight) / (double)(minHeight - maxHeight);
                 }
                 else
                 {
@@ -1209,10 +1209,10 @@ namespace Jukebox
             else
             {
                 // This is gravity per update, not per second. It ranges from 0.40 when the jump
-                // left a crest at 864 (multiple 0) down to 0.05 when it left one at 576 (multiple
-                // 1), so jumps from high crests float longer. Example: with multiple 0.5 it is
-                // 0.40 - 0.35 * 0.5 = 0.225.
-                yDiff -= MAX_FALL_SPEED - ((MAX_FALL_SPEED - MIN_FALL_SPEED) * multiple);
+                // left a crest at 864 (takeOffHeight 0) down to 0.05 when it left one at 576
+                // (takeOffHeight 1), so jumps from high crests float longer. Example: with
+                // takeOffHeight 0.5 it is 0.40 - 0.35 * 0.5 = 0.225.
+                yDiff -= MAX_FALL_SPEED - ((MAX_FALL_SPEED - MIN_FALL_SPEED) * takeOffHeight);
                 xPos += xDiff;
                 yPos -= yDiff;
                 avatar.baseX = xPos;
