@@ -869,23 +869,23 @@ namespace Jukebox
 
                                 // Only this folder's mp3 files are listed, not those in
                                 // subfolders.
-                                string[] fileList2 = Directory.GetFiles(currentDirectory, "*.mp3");
-                                for (int i = 0; i < fileList2.Length; i++)
+                                string[] mp3List = Directory.GetFiles(currentDirectory, "*.mp3");
+                                for (int i = 0; i < mp3List.Length; i++)
                                 {
                                     int minIndex = i;
-                                    for (int j = i + 1; j < fileList2.Length; j++)
-                                        if (fileList2[j].ToLower().CompareTo(fileList2[minIndex].ToLower()) < 0)
+                                    for (int j = i + 1; j < mp3List.Length; j++)
+                                        if (mp3List[j].ToLower().CompareTo(mp3List[minIndex].ToLower()) < 0)
                                             minIndex = j;
 
-                                    string temp = fileList2[minIndex];
-                                    fileList2[minIndex] = fileList2[i];
-                                    fileList2[i] = temp;
+                                    string temp = mp3List[minIndex];
+                                    mp3List[minIndex] = mp3List[i];
+                                    mp3List[i] = temp;
                                 }
 
-                                fileList = new string[dirList.Length + fileList2.Length];
+                                fileList = new string[dirList.Length + mp3List.Length];
 
                                 dirList.CopyTo(fileList, 0);
-                                fileList2.CopyTo(fileList, dirList.Length);
+                                mp3List.CopyTo(fileList, dirList.Length);
 
                                 // The per-row scroll state must match the new list length because
                                 // Draw indexes it by list position.
@@ -952,23 +952,23 @@ namespace Jukebox
                                     dirList[i] = temp;
                                 }
 
-                                string[] fileList2 = Directory.GetFiles(currentDirectory, "*.mp3");
-                                for (int i = 0; i < fileList2.Length; i++)
+                                string[] mp3List = Directory.GetFiles(currentDirectory, "*.mp3");
+                                for (int i = 0; i < mp3List.Length; i++)
                                 {
                                     int minIndex = i;
-                                    for (int j = i + 1; j < fileList2.Length; j++)
-                                        if (fileList2[j].ToLower().CompareTo(fileList2[minIndex].ToLower()) < 0)
+                                    for (int j = i + 1; j < mp3List.Length; j++)
+                                        if (mp3List[j].ToLower().CompareTo(mp3List[minIndex].ToLower()) < 0)
                                             minIndex = j;
 
-                                    string temp = fileList2[minIndex];
-                                    fileList2[minIndex] = fileList2[i];
-                                    fileList2[i] = temp;
+                                    string temp = mp3List[minIndex];
+                                    mp3List[minIndex] = mp3List[i];
+                                    mp3List[i] = temp;
                                 }
 
-                                fileList = new string[dirList.Length + fileList2.Length];
+                                fileList = new string[dirList.Length + mp3List.Length];
 
                                 dirList.CopyTo(fileList, 0);
-                                fileList2.CopyTo(fileList, dirList.Length);
+                                mp3List.CopyTo(fileList, dirList.Length);
 
                                 fileScrollPauseTimer = new double[fileList.Length];
                                 fileScrollOffset = new double[fileList.Length];
