@@ -122,8 +122,7 @@ namespace Jukebox
         private const int SCROLL_LEFT = 0;
         private const int SCROLL_RIGHT = 1;
         /// <summary>
-        /// Marquee speed in pixels per second and pause in seconds; SCROLL_PAUSE also sets the
-        /// avatar frame time.
+        /// Marquee speed in pixels per second and pause in seconds.
         /// </summary>
         private const double SCROLL_CONSTANT = 30.0;
         private const double SCROLL_PAUSE = 2.0;
@@ -298,7 +297,7 @@ namespace Jukebox
         /// <summary>
         /// Take-off height factor: 0 at the lowest wave, 1 at the crest.
         /// </summary>
-        private double multiple;
+        private double takeOffHeight;
 
         /// <summary>
         /// The trick score shows for two seconds and fades over the last one.
@@ -383,16 +382,16 @@ namespace Jukebox
             {
                 // Array elements are set in place without construction, which relies on Sprite
                 // being a value type.
-                wave[i].x = i * 3;
-                wave[i].width = 3;
+                wave[i].x = i * WAVE_WIDTH;
+                wave[i].width = WAVE_WIDTH;
                 wave[i].scale = 1.0;
             }
 
             // Starts centred horizontally (640 - 50 = 590) near the bottom of the 960-pixel design
             // height.
             avatar = new Sprite(1280 / 2 - 50, 960 - 100);
-            avatar.width = 100;
-            avatar.height = 100;
+            avatar.width = AVATAR_WIDTH;
+            avatar.height = AVATAR_HEIGHT;
             avatar.scale = 1.0;
             avatar.rotation = 0.0;
             avatar.type = SWIM;
@@ -630,7 +629,7 @@ namespace Jukebox
             {
                 folderScrolling = 0;
                 folderScrollOffset = 0.0;
-                folderScrollPauseTimer = 2.0;
+                folderScrollPauseTimer = SCROLL_PAUSE;
                 gameMode = END_SCREEN;
                 // A score equal to the tenth entry also qualifies. The initials start at 65, the
                 // code for A.
@@ -721,7 +720,7 @@ namespace Jukebox
 
                             // Each high score row waits two seconds before its song name starts to
                             // scroll.
-                            hiScoreScrollPauseTimer[i] = 2.0;
+                            hiScoreScrollPauseTimer[i] = SCROLL_PAUSE;
                         }
                         gameMode = HI_SCORE_SCREEN;
                     }
@@ -810,12 +809,12 @@ namespace Jukebox
                     if (InputManager.ControllerYBtnDown(PlayerIndex.One, false))
                     {
                         gameMode = START_SCREEN;
-                        folderScrollPauseTimer = 2.0;
+                        folderScrollPauseTimer = SCROLL_PAUSE;
                         folderScrollOffset = 0;
                         folderScrolling = 0;
                         for (int i = 0; i < fileList.Length; i++)
                         {
-                            fileScrollPauseTimer[i] = 2.0;
+                            fileScrollPauseTimer[i] = SCROLL_PAUSE;
                             fileScrollOffset[i] = 0;
                             fileScrolling[i] = 0;
                         }
@@ -829,7 +828,7 @@ namespace Jukebox
                             if (Directory.Exists(fileList[currentFile]))
                             {
                                 currentDirectory = fileList[currentFile];
-                                folderScrollPauseTimer = 2.0;
+                                folderScrollPauseTimer = SCROLL_PAUSE;
                                 folderScrollOffset = 0;
                                 folderScrolling = 0;
 
@@ -842,7 +841,7 @@ namespace Jukebox
                                 {
                                     try
                                     {
-                                        string[] catchException = Directory.GetFiles(dirList[i]);
+                                        Directory.GetFiles(dirList[i]);
                                         i++;
                                     }
                                     catch (Exception)
@@ -870,23 +869,23 @@ namespace Jukebox
 
                                 // Only this folder's mp3 files are listed, not those in
                                 // subfolders.
-                                string[] fileList2 = Directory.GetFiles(currentDirectory, "*.mp3");
-                                for (int i = 0; i < fileList2.Length; i++)
+                                string[] mp3List = Directory.GetFiles(currentDirectory, "*.mp3");
+                                for (int i = 0; i < mp3List.Length; i++)
                                 {
                                     int minIndex = i;
-                                    for (int j = i + 1; j < fileList2.Length; j++)
-                                        if (fileList2[j].ToLower().CompareTo(fileList2[minIndex].ToLower()) < 0)
+                                    for (int j = i + 1; j < mp3List.Length; j++)
+                                        if (mp3List[j].ToLower().CompareTo(mp3List[minIndex].ToLower()) < 0)
                                             minIndex = j;
 
-                                    string temp = fileList2[minIndex];
-                                    fileList2[minIndex] = fileList2[i];
-                                    fileList2[i] = temp;
+                                    string temp = mp3List[minIndex];
+                                    mp3List[minIndex] = mp3List[i];
+                                    mp3List[i] = temp;
                                 }
 
-                                fileList = new string[dirList.Length + fileList2.Length];
+                                fileList = new string[dirList.Length + mp3List.Length];
 
                                 dirList.CopyTo(fileList, 0);
-                                fileList2.CopyTo(fileList, dirList.Length);
+                                mp3List.CopyTo(fileList, dirList.Length);
 
                                 // The per-row scroll state must match the new list length because
                                 // Draw indexes it by list position.
@@ -896,7 +895,7 @@ namespace Jukebox
 
                                 for (int i = 0; i < fileList.Length; i++)
                                 {
-                                    fileScrollPauseTimer[i] = 2.0;
+                                    fileScrollPauseTimer[i] = SCROLL_PAUSE;
                                     fileScrollOffset[i] = 0;
                                     fileScrolling[i] = 0;
                                 }
@@ -919,7 +918,7 @@ namespace Jukebox
                                 currentDirectory = Directory.GetParent(currentDirectory).FullName;
 
 
-                                folderScrollPauseTimer = 2.0;
+                                folderScrollPauseTimer = SCROLL_PAUSE;
                                 folderScrollOffset = 0;
                                 folderScrolling = 0;
 
@@ -929,7 +928,7 @@ namespace Jukebox
                                 {
                                     try
                                     {
-                                        string[] catchException = Directory.GetFiles(dirList[i]);
+                                        Directory.GetFiles(dirList[i]);
                                         i++;
                                     }
                                     catch (Exception)
@@ -953,23 +952,23 @@ namespace Jukebox
                                     dirList[i] = temp;
                                 }
 
-                                string[] fileList2 = Directory.GetFiles(currentDirectory, "*.mp3");
-                                for (int i = 0; i < fileList2.Length; i++)
+                                string[] mp3List = Directory.GetFiles(currentDirectory, "*.mp3");
+                                for (int i = 0; i < mp3List.Length; i++)
                                 {
                                     int minIndex = i;
-                                    for (int j = i + 1; j < fileList2.Length; j++)
-                                        if (fileList2[j].ToLower().CompareTo(fileList2[minIndex].ToLower()) < 0)
+                                    for (int j = i + 1; j < mp3List.Length; j++)
+                                        if (mp3List[j].ToLower().CompareTo(mp3List[minIndex].ToLower()) < 0)
                                             minIndex = j;
 
-                                    string temp = fileList2[minIndex];
-                                    fileList2[minIndex] = fileList2[i];
-                                    fileList2[i] = temp;
+                                    string temp = mp3List[minIndex];
+                                    mp3List[minIndex] = mp3List[i];
+                                    mp3List[i] = temp;
                                 }
 
-                                fileList = new string[dirList.Length + fileList2.Length];
+                                fileList = new string[dirList.Length + mp3List.Length];
 
                                 dirList.CopyTo(fileList, 0);
-                                fileList2.CopyTo(fileList, dirList.Length);
+                                mp3List.CopyTo(fileList, dirList.Length);
 
                                 fileScrollPauseTimer = new double[fileList.Length];
                                 fileScrollOffset = new double[fileList.Length];
@@ -977,7 +976,7 @@ namespace Jukebox
 
                                 for (int i = 0; i < fileList.Length; i++)
                                 {
-                                    fileScrollPauseTimer[i] = 2.0;
+                                    fileScrollPauseTimer[i] = SCROLL_PAUSE;
                                     fileScrollOffset[i] = 0;
                                     fileScrolling[i] = 0;
                                 }
@@ -996,7 +995,7 @@ namespace Jukebox
                                 fileList = Directory.GetLogicalDrives();
                                 currentDirectory = null;
                                 currentFile = 0;
-                                folderScrollPauseTimer = 2.0;
+                                folderScrollPauseTimer = SCROLL_PAUSE;
                                 folderScrollOffset = 0;
                                 folderScrolling = 0;
                                 fileScrollPauseTimer = new double[fileList.Length];
@@ -1005,7 +1004,7 @@ namespace Jukebox
 
                                 for (int i = 0; i < fileList.Length; i++)
                                 {
-                                    fileScrollPauseTimer[i] = 2.0;
+                                    fileScrollPauseTimer[i] = SCROLL_PAUSE;
                                     fileScrollOffset[i] = 0;
                                     fileScrolling[i] = 0;
                                 }
@@ -1445,11 +1444,11 @@ namespace Jukebox
         protected void UpdateAvatar(double elapsed)
         {
             onTheWave = false;
-            int yoffset = 960;
+            int waveTop = 960;
             int avatarBottom = (int)(avatar.baseY + 25);
             // Checks every wave column under the rider's 100-pixel width. Example: baseX 640
             // covers columns 196 to 229.
-            for (int i = (int)((avatar.baseX - 50) / 3); i < ((avatar.baseX + 50) / 3); i++)
+            for (int i = (int)((avatar.baseX - 50) / WAVE_WIDTH); i < ((avatar.baseX + 50) / WAVE_WIDTH); i++)
             {
                 if (i < 0 || i >= wave.Length)
                     continue;
@@ -1459,18 +1458,18 @@ namespace Jukebox
                 if (avatarBottom >= wave[i].baseY)
                     onTheWave = true;
 
-                // yoffset ends as the highest wave top under the rider, or 960 if no column is in
+                // waveTop ends as the highest wave top under the rider, or 960 if no column is in
                 // range.
-                if (yoffset > wave[i].baseY)
-                    yoffset = (int)wave[i].baseY;
+                if (waveTop > wave[i].baseY)
+                    waveTop = (int)wave[i].baseY;
             }
             avatar.timeSinceLastFrame += elapsed;
 
             // One frame every 2 / 12 seconds, about six per second; subtracting instead of zeroing
             // keeps the leftover time.
-            if (avatar.timeSinceLastFrame > SCROLL_PAUSE / FPS)
+            if (avatar.timeSinceLastFrame > 2.0 / FPS)
             {
-                avatar.timeSinceLastFrame -= SCROLL_PAUSE / FPS;
+                avatar.timeSinceLastFrame -= 2.0 / FPS;
                 avatar.currentFrame++;
                 // Wraps with the frame count of the current animation, so every change of type
                 // must reset currentFrame before the next draw.
@@ -1509,7 +1508,7 @@ namespace Jukebox
                         // second. Example: landing at 1 radian gives 4π - 1 ≈ 11.57 radians per
                         // second.
                         isWrecking = true;
-                        wreckTimer = 1.0;
+                        wreckTimer = WRECK_TIME;
                         wreckRotation = (4 * Math.PI) - avatar.rotation;
                     }
                     
@@ -1549,7 +1548,7 @@ namespace Jukebox
 
                     // 0 when the highest wave under the rider is at its lowest (864), 1 at its
                     // crest (576). Example: a top at 720 gives (720 - 864) / (576 - 864) = 0.5.
-                    multiple = (yoffset - maxHeight) / (double)(minHeight - maxHeight);
+                    takeOffHeight = (waveTop - maxHeight) / (double)(minHeight - maxHeight);
                 }
                 else
                 {
@@ -1560,7 +1559,7 @@ namespace Jukebox
 
                     avatar.baseX = xPos;
                     avatar.baseY = yPos;
-                    avatar.rotation += wreckRotation * elapsed / 1.0;
+                    avatar.rotation += wreckRotation * elapsed / WRECK_TIME;
                 }
 
                 // Rumble is set here and switched off again later in this method whenever the
@@ -1572,9 +1571,9 @@ namespace Jukebox
             {
 
                 // Gravity per update eases from 0.40 down to 0.05 the higher the take-off point.
-                // Example: multiple 0.5 gives 0.40 - 0.35 × 0.5 = 0.225. multiple keeps its last
-                // on-wave value for the whole jump.
-                yDiff -= (MAX_FALL_SPEED - (MAX_FALL_SPEED - MIN_FALL_SPEED) * multiple);
+                // Example: takeOffHeight 0.5 gives 0.40 - 0.35 × 0.5 = 0.225. takeOffHeight keeps
+                // its last on-wave value for the whole jump.
+                yDiff -= (MAX_FALL_SPEED - (MAX_FALL_SPEED - MIN_FALL_SPEED) * takeOffHeight);
 
                 xPos += xDiff;
                 yPos -= yDiff;
@@ -1722,10 +1721,10 @@ namespace Jukebox
                     avatar.rotation = -Math.PI * 60.0 / 180.0;
             }
 
-            double spinAffect = Math.Cos(spin);
+            double spinCosine = Math.Cos(spin);
 
             // |cos(spin)| narrows the sprite as it turns edge-on; at spin π/2 the width is 0.
-            avatar.width = (int)(AVATAR_WIDTH * avatar.scale * zoomScale * Math.Abs(spinAffect));
+            avatar.width = (int)(AVATAR_WIDTH * avatar.scale * zoomScale * Math.Abs(spinCosine));
             avatar.height = (int)(AVATAR_HEIGHT * avatar.scale * zoomScale);
 
             // Avoids a zero-width destination rectangle when the rider is exactly edge-on.
@@ -1749,8 +1748,8 @@ namespace Jukebox
             double dx = (-avatar.width / 2);
             double dy = (-avatar.height / 2);
 
-            double sine = Math.Sin((double)(avatar.rotation));
-            double cosine = Math.Cos((double)(avatar.rotation));
+            double sine = Math.Sin(avatar.rotation);
+            double cosine = Math.Cos(avatar.rotation);
 
             // Design coordinates are scaled by the zoom, then the camera offset is subtracted, the
             // same transform used for the wave and the trick score.
@@ -1861,7 +1860,7 @@ namespace Jukebox
                         folderScrollOffset += SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
                     else if (length <= 0.0 && folderScrolling == SCROLL_LEFT)
                     {
-                        folderScrollPauseTimer = 2.0;
+                        folderScrollPauseTimer = SCROLL_PAUSE;
                         folderScrolling = SCROLL_RIGHT;
                     }
                     else if (folderScrollOffset > 0.0 && folderScrolling == SCROLL_RIGHT)
@@ -1869,7 +1868,7 @@ namespace Jukebox
                     else if (folderScrollOffset <= 0.0 && folderScrolling == SCROLL_RIGHT)
                     {
                         folderScrollOffset = 0.0;
-                        folderScrollPauseTimer = 2.0;
+                        folderScrollPauseTimer = SCROLL_PAUSE;
                         folderScrolling = SCROLL_LEFT;
                     }
                 }
@@ -1878,15 +1877,15 @@ namespace Jukebox
                 // Shows 22 rows with the selection on row 11, clamped to the ends of the list.
                 // Example: 30 entries and currentFile 25 give 14, clamped to 8, so rows 8 to 29.
                 // Fewer than 22 entries clamp to 0.
-                int fileConstant = currentFile - 11;
-                if (fileConstant > fileList.Length - 22)
-                    fileConstant = fileList.Length - 22;
-                if (fileConstant < 0)
-                    fileConstant = 0;
+                int firstShown = currentFile - 11;
+                if (firstShown > fileList.Length - 22)
+                    firstShown = fileList.Length - 22;
+                if (firstShown < 0)
+                    firstShown = 0;
 
-                for (int i = 0; i < 22 && fileConstant + i < fileList.Length; i++)
+                for (int i = 0; i < 22 && firstShown + i < fileList.Length; i++)
                 {
-                    string file = fileList[fileConstant + i];
+                    string file = fileList[firstShown + i];
                     if (currentDirectory != null)
                     {
                         // Inside a folder only the name after the last backslash is shown; drive
@@ -1896,33 +1895,33 @@ namespace Jukebox
                             file = file.Substring(fileIndex + 1);
                     }
 
-                    if (fileConstant + i == currentFile)
+                    if (firstShown + i == currentFile)
                     {
                         double length;
 
                         // The selected row turns red while its song is loading, green otherwise.
                         if (showLoading)
-                            length = Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[fileConstant + i], file, new Vector4(1f, 0f, 0f, 1f));
+                            length = Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[firstShown + i], file, new Vector4(1f, 0f, 0f, 1f));
                         else
-                            length = Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[fileConstant + i], file, new Vector4(0f, 1f, 0f, 1f));
+                            length = Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[firstShown + i], file, new Vector4(0f, 1f, 0f, 1f));
 
 
-                        if (fileScrollPauseTimer[fileConstant + i] > 0.0)
-                            fileScrollPauseTimer[fileConstant + i] -= gameTime.ElapsedGameTime.TotalSeconds;
-                        else if (length > 0.0 && fileScrolling[fileConstant + i] == SCROLL_LEFT)
-                            fileScrollOffset[fileConstant + i] += SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
-                        else if (length <= 0.0 && fileScrolling[fileConstant + i] == SCROLL_LEFT)
+                        if (fileScrollPauseTimer[firstShown + i] > 0.0)
+                            fileScrollPauseTimer[firstShown + i] -= gameTime.ElapsedGameTime.TotalSeconds;
+                        else if (length > 0.0 && fileScrolling[firstShown + i] == SCROLL_LEFT)
+                            fileScrollOffset[firstShown + i] += SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
+                        else if (length <= 0.0 && fileScrolling[firstShown + i] == SCROLL_LEFT)
                         {
-                            fileScrollPauseTimer[fileConstant + i] = 2.0;
-                            fileScrolling[fileConstant + i] = SCROLL_RIGHT;
+                            fileScrollPauseTimer[firstShown + i] = SCROLL_PAUSE;
+                            fileScrolling[firstShown + i] = SCROLL_RIGHT;
                         }
-                        else if (fileScrollOffset[fileConstant + i] > 0.0 && fileScrolling[fileConstant + i] == SCROLL_RIGHT)
-                            fileScrollOffset[fileConstant + i] -= SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
-                        else if (fileScrollOffset[fileConstant + i] <= 0.0 && fileScrolling[fileConstant + i] == SCROLL_RIGHT)
+                        else if (fileScrollOffset[firstShown + i] > 0.0 && fileScrolling[firstShown + i] == SCROLL_RIGHT)
+                            fileScrollOffset[firstShown + i] -= SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
+                        else if (fileScrollOffset[firstShown + i] <= 0.0 && fileScrolling[firstShown + i] == SCROLL_RIGHT)
                         {
-                            fileScrollOffset[fileConstant + i] = 0.0;
-                            fileScrollPauseTimer[fileConstant + i] = 2.0;
-                            fileScrolling[fileConstant + i] = SCROLL_LEFT;
+                            fileScrollOffset[firstShown + i] = 0.0;
+                            fileScrollPauseTimer[firstShown + i] = SCROLL_PAUSE;
+                            fileScrolling[firstShown + i] = SCROLL_LEFT;
                         }
 
 
@@ -1932,10 +1931,10 @@ namespace Jukebox
                         // Rows that are not selected reset to the start and to scrolling right
                         // with a pause, so a newly selected row waits through two pauses, about 4
                         // s, before scrolling.
-                        Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[fileConstant + i], file, new Vector4(1f, 1f, 1f, 1f));
-                        fileScrollPauseTimer[fileConstant + i] = 2.0;
-                        fileScrolling[fileConstant + i] = SCROLL_RIGHT;
-                        fileScrollOffset[fileConstant + i] = 0;
+                        Font.Draw(FontStyle.Text, new Rectangle((int)(102 * jukebox.widthFactor), (int)((209 + 30 * i) * jukebox.heightFactor), (int)(546 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), fileScrollOffset[firstShown + i], file, new Vector4(1f, 1f, 1f, 1f));
+                        fileScrollPauseTimer[firstShown + i] = SCROLL_PAUSE;
+                        fileScrolling[firstShown + i] = SCROLL_RIGHT;
+                        fileScrollOffset[firstShown + i] = 0;
                     }
                 }
 
@@ -2003,7 +2002,7 @@ namespace Jukebox
                 int iter = 0;
                 // Digit count, used to centre the number; a score below 1 draws a single 0 through
                 // the other branch.
-                int legit_length = (int)(Math.Floor(Math.Log10(score))+1);
+                int digitCount = (int)(Math.Floor(Math.Log10(score))+1);
                 if (scoreCopy < 1)
                     spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(335 * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
                 else
@@ -2014,7 +2013,7 @@ namespace Jukebox
 
                         // Digits sit 50 apart from the right, centred on x 365 for any length.
                         // Example: 1234 puts 4, 3, 2, 1 at 410, 360, 310, 260.
-                        spriteBatch.Draw(scoreTexture[digit], new Rectangle((int)((310 + 25 * legit_length - iter * 50) * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
+                        spriteBatch.Draw(scoreTexture[digit], new Rectangle((int)((310 + 25 * digitCount - iter * 50) * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
                         
                         iter++;
                         scoreCopy = scoreCopy / 10;
@@ -2056,7 +2055,7 @@ namespace Jukebox
                     folderScrollOffset += SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
                 else if (length <= 0.0 && folderScrolling == SCROLL_LEFT)
                 {
-                    folderScrollPauseTimer = 2.0;
+                    folderScrollPauseTimer = SCROLL_PAUSE;
                     folderScrolling = SCROLL_RIGHT;
                 }
                 else if (folderScrollOffset > 0.0 && folderScrolling == SCROLL_RIGHT)
@@ -2064,7 +2063,7 @@ namespace Jukebox
                 else if (folderScrollOffset <= 0.0 && folderScrolling == SCROLL_RIGHT)
                 {
                     folderScrollOffset = 0.0;
-                    folderScrollPauseTimer = 2.0;
+                    folderScrollPauseTimer = SCROLL_PAUSE;
                     folderScrolling = SCROLL_LEFT;
                 }
 
@@ -2128,7 +2127,7 @@ namespace Jukebox
                         hiScoreScrollOffset[i] += SCROLL_CONSTANT * gameTime.ElapsedGameTime.TotalSeconds;
                     else if (length <= 0.0 && hiScoreScrolling[i] == SCROLL_LEFT)
                     {
-                        hiScoreScrollPauseTimer[i] = 2.0;
+                        hiScoreScrollPauseTimer[i] = SCROLL_PAUSE;
                         hiScoreScrolling[i] = SCROLL_RIGHT;
                     }
                     else if (hiScoreScrollOffset[i] > 0.0 && hiScoreScrolling[i] == SCROLL_RIGHT)
@@ -2136,7 +2135,7 @@ namespace Jukebox
                     else if (hiScoreScrollOffset[i] <= 0.0 && hiScoreScrolling[i] == SCROLL_RIGHT)
                     {
                         hiScoreScrollOffset[i] = 0.0;
-                        hiScoreScrollPauseTimer[i] = 2.0;
+                        hiScoreScrollPauseTimer[i] = SCROLL_PAUSE;
                         hiScoreScrolling[i] = SCROLL_LEFT;
                     }
                 }
@@ -2202,7 +2201,7 @@ namespace Jukebox
         protected void DrawBackground()
         {
             // 1 at the start of the song and 0 at its end.
-            double ratio = ((double)jukebox.audioObject.TimeRemaining() / (double)jukebox.audioObject.TotalTime());
+            double ratio = jukebox.audioObject.TimeRemaining() / jukebox.audioObject.TotalTime();
 
             // Stars fade in as the song runs out and pulse with audio values from channels 4, 128
             // and 384. Pow with exponent 1.0 leaves the value unchanged. The product must stay
@@ -2318,14 +2317,14 @@ namespace Jukebox
             int scoreY = (int)(avatar.baseY * zoomScale - screenZoomYOffset);
             // The cloud sits 150 pixels above the rider, scaled with the zoom.
             spriteBatch.Draw(scoreCloudTexture, new Rectangle((int)((scoreX - 63 * zoomScale) * jukebox.widthFactor), (int)((scoreY - (int)(150 * zoomScale)) * jukebox.heightFactor), (int)(125 * zoomScale * jukebox.widthFactor), (int)(90 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * ratio)));
-            int legit_length = (int)(Math.Floor(Math.Log10(scoreCopy)) + 1);
+            int digitCount = (int)(Math.Floor(Math.Log10(scoreCopy)) + 1);
             while (scoreCopy >= 1)
             {
                 int digit = scoreCopy % 10;
 
                 // Digits are 20 wide and centred on the rider. Example: 250 puts 0, 5, 2 at
                 // offsets 10, -10, -30, since iter starts at 1.
-                spriteBatch.Draw(scoreTexture[digit], new Rectangle((int)((scoreX + (legit_length * 10 - 20 * iter) * zoomScale) * jukebox.widthFactor), (int)((scoreY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * ratio)));
+                spriteBatch.Draw(scoreTexture[digit], new Rectangle((int)((scoreX + (digitCount * 10 - 20 * iter) * zoomScale) * jukebox.widthFactor), (int)((scoreY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255 * ratio)));
 
                 iter++;
                 scoreCopy = scoreCopy / 10;
@@ -2342,18 +2341,18 @@ namespace Jukebox
             else
                 textureNumber = 1;
 
-            double xPos = -75;
-            double yPos = -75;
+            double dx = -75;
+            double dy = -75;
 
-            double sine = Math.Sin((double)(avatar.rotation));
-            double cosine = Math.Cos((double)(avatar.rotation));
+            double sine = Math.Sin(avatar.rotation);
+            double cosine = Math.Cos(avatar.rotation);
 
             // Turns the light about the ring's centre (1175, 125) with the same corner-offset
             // method used for the rider.
-            double tempX = (int)(1175 + (xPos * cosine - yPos * sine));
-            double tempY = (int)(125 + (yPos * cosine + xPos * sine));
+            double lightX = (int)(1175 + (dx * cosine - dy * sine));
+            double lightY = (int)(125 + (dy * cosine + dx * sine));
 
-            spriteBatch.Draw(innerTiltTexture[textureNumber], new Rectangle((int)(tempX * jukebox.widthFactor), (int)(tempY * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(150 * jukebox.heightFactor)), null, Color.White, (float)avatar.rotation, new Vector2(), SpriteEffects.None, 0);
+            spriteBatch.Draw(innerTiltTexture[textureNumber], new Rectangle((int)(lightX * jukebox.widthFactor), (int)(lightY * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(150 * jukebox.heightFactor)), null, Color.White, (float)avatar.rotation, new Vector2(), SpriteEffects.None, 0);
             spriteBatch.Draw(outerTiltTexture, new Rectangle((int)(1100 * jukebox.widthFactor), (int)(50 * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(150 * jukebox.heightFactor)), Color.White);
         }
 

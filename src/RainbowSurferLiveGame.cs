@@ -124,7 +124,7 @@ namespace Jukebox
         /// <summary>
         /// Take-off crest height mapped to 0..1; it sets the jump's gravity.
         /// </summary>
-        private double multiple;
+        private double takeOffHeight;
 
         /// <summary>
         /// Seconds left in a wreck; the avatar ignores control until it drops below zero.
@@ -389,7 +389,6 @@ namespace Jukebox
             if (System.IO.File.Exists("RepositoryRSL.xml"))
             {
                 System.IO.StreamReader sr = System.IO.File.OpenText("RepositoryRSL.xml");
-                byte[] bytes = new byte[100];
                 for (int i = 0; i < 10; ++i)
                 {
                     try
@@ -561,8 +560,8 @@ namespace Jukebox
             bigNoHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.big_no_highlight.png"));
             bigNoNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.big_no_normal.png"));
 
-            scoreTexture = new Texture2D[10];
-            for (int i = 0; i < 10; ++i)
+            scoreTexture = new Texture2D[SCORE_FRAMES];
+            for (int i = 0; i < SCORE_FRAMES; ++i)
             {
                 scoreTexture[i] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font." + i + ".png"));
             }
@@ -662,20 +661,20 @@ namespace Jukebox
                 {
                     // Stick up (positive Y) beyond 0.75 picks yes and down picks no, with no
                     // repeat delay.
-                    if (InputManager.ControllerLeftStick(PlayerIndex.One).Y > WAVE_SPEED)
+                    if (InputManager.ControllerLeftStick(PlayerIndex.One).Y > 0.75)
                         exitSelection = EXIT_YES;
-                    else if (InputManager.ControllerLeftStick(PlayerIndex.One).Y < -WAVE_SPEED)
+                    else if (InputManager.ControllerLeftStick(PlayerIndex.One).Y < -0.75)
                         exitSelection = EXIT_NO;
                 }
                 else {
                     // Down moves down the list. A step needs scrollLimitOuter (0.2 s) since the
                     // last one, so holding the stick repeats at that rate.
-                    if (timeSinceLastScroll >= scrollLimitOuter && InputManager.ControllerLeftStick(PlayerIndex.One).Y < -WAVE_SPEED && (startSelection + 1) < NUM_START_SELECTIONS)
+                    if (timeSinceLastScroll >= scrollLimitOuter && InputManager.ControllerLeftStick(PlayerIndex.One).Y < -0.75 && (startSelection + 1) < NUM_START_SELECTIONS)
                     {
                         timeSinceLastScroll = 0;
                         startSelection += 1;
                     }
-                    else if (timeSinceLastScroll >= scrollLimitOuter && InputManager.ControllerLeftStick(PlayerIndex.One).Y > WAVE_SPEED && startSelection > START_PLAY)
+                    else if (timeSinceLastScroll >= scrollLimitOuter && InputManager.ControllerLeftStick(PlayerIndex.One).Y > 0.75 && startSelection > START_PLAY)
                     {
                         timeSinceLastScroll = 0;
                         startSelection -= 1;
@@ -828,7 +827,7 @@ namespace Jukebox
                     // The pause menu wraps in both directions. The start menu above stops at its
                     // first and last entries.
                     if (pauseSelection == -1)
-                        pauseSelection = 3;
+                        pauseSelection = NUM_PAUSE_SELECTIONS - 1;
                     else if (pauseSelection == NUM_PAUSE_SELECTIONS)
                         pauseSelection = PAUSE_PLAY;
                 }
@@ -928,7 +927,7 @@ namespace Jukebox
                         if (currentInitial < 0) currentInitial = 0;
                         timeSinceLastScroll = 0;
                     }
-                    if (InputManager.ControllerABtnDown(PlayerIndex.One, false) == true)
+                    if (InputManager.ControllerABtnDown(PlayerIndex.One, false))
                     {
                         // A advances to the next letter; after the third, the entry is checked in
                         // and the cursor returns to the first.
@@ -939,7 +938,7 @@ namespace Jukebox
                             checkedIn = true;
                         }
                     }
-                    if (currentInitial > 0 && InputManager.ControllerBBtnDown(PlayerIndex.One, false) == true)
+                    if (currentInitial > 0 && InputManager.ControllerBBtnDown(PlayerIndex.One, false))
                     {
                         currentInitial--;
                     }
@@ -1070,13 +1069,13 @@ namespace Jukebox
             maxHeight = 864;
             int range = maxHeight - minHeight;
 
-            double deltaX = ((double)(WAVE_WIDTH) / (1280 * zoomScale));
+            double deltaX = WAVE_WIDTH / (1280 * zoomScale);
             // Maps each strip to a sample point of -1.5 + 1.5 * worldX / 1280, so the full
             // 1280-unit world always spans -1.5 to 0 and a zoomed view samples only its visible
             // slice. With offset o and zoom z, strip i sits at worldX (o + 3i) / z, because (1 -
             // 1/z) / (z - 1) reduces to 1/z. Example: at zoom 1 the strips run from -1.5 up to
             // about -0.002.
-            double hermiteXInit = (1.5 * ((double)(screenZoomXOffset) * (1 - (1 / zoomScale)) / (1280 * (zoomScale - 1)))) - 1.5;
+            double hermiteXInit = (1.5 * (screenZoomXOffset * (1 - (1 / zoomScale)) / (1280 * (zoomScale - 1)))) - 1.5;
             // At zoom 1 the expression above divides zero by zero and gives NaN, so the unzoomed
             // start is set directly.
             if (zoomScale == 1) hermiteXInit = 0.0 - 1.5;
@@ -1090,14 +1089,14 @@ namespace Jukebox
                 wave[i].y = (int)((wave[i].baseY * zoomScale) - screenZoomYOffset);
                 // Each strip reaches from its crest down to the bottom of the 960-unit world,
                 // scaled by zoom.
-                wave[i].height = (int)(((((double)960 - wave[i].baseY)) * zoomScale));
+                wave[i].height = (int)((960 - wave[i].baseY) * zoomScale);
             }
         }
 
         protected void UpdateAvatar(double elapsed)
         {
             onTheWave = false;
-            int yFromWave = 960;
+            int waveTop = 960;
             int avatarFeet = (int)(avatar.baseY + (AVATAR_HEIGHT / 4.0));
             // Scans the strips under the avatar's 100-unit width. Example: baseX 590 covers
             // indices 180 to 213. Indices outside the wave array are skipped.
@@ -1109,9 +1108,9 @@ namespace Jukebox
                 if (avatarFeet >= wave[i].baseY) onTheWave = true;
                 // Keeps the highest crest (smallest y) under the avatar; if no strip is found it
                 // stays 960.
-                if (yFromWave > wave[i].baseY)
+                if (waveTop > wave[i].baseY)
                 {
-                    yFromWave = (int)wave[i].baseY;
+                    waveTop = (int)wave[i].baseY;
                 }
             }
 
@@ -1193,7 +1192,7 @@ namespace Jukebox
                     // Gives 0 for a highest crest at maxHeight (864) and 1 for one at minHeight
                     // (576). It is sampled every riding update, so the value at take-off is the
                     // one gravity uses for the whole jump.
-                    multiple = (double)(yFromWave - maxHeight) / (double)(minHeight - maxHeight);
+                    takeOffHeight = (waveTop - maxHeight) / (double)(minHeight - maxHeight);
                 }
                 else
                 {
@@ -1210,10 +1209,10 @@ namespace Jukebox
             else
             {
                 // This is gravity per update, not per second. It ranges from 0.40 when the jump
-                // left a crest at 864 (multiple 0) down to 0.05 when it left one at 576 (multiple
-                // 1), so jumps from high crests float longer. Example: with multiple 0.5 it is
-                // 0.40 - 0.35 * 0.5 = 0.225.
-                yDiff -= MAX_FALL_SPEED - ((MAX_FALL_SPEED - MIN_FALL_SPEED) * multiple);
+                // left a crest at 864 (takeOffHeight 0) down to 0.05 when it left one at 576
+                // (takeOffHeight 1), so jumps from high crests float longer. Example: with
+                // takeOffHeight 0.5 it is 0.40 - 0.35 * 0.5 = 0.225.
+                yDiff -= MAX_FALL_SPEED - ((MAX_FALL_SPEED - MIN_FALL_SPEED) * takeOffHeight);
                 xPos += xDiff;
                 yPos -= yDiff;
                 avatar.baseX = xPos;
@@ -1324,9 +1323,9 @@ namespace Jukebox
 
             // The width follows |cos(spin)|, so the sprite narrows to nothing at a quarter turn,
             // giving a flat spin effect.
-            double width = Math.Cos(spin);
+            double spinCosine = Math.Cos(spin);
 
-            avatar.width = (int)(AVATAR_WIDTH * avatar.scale * zoomScale * Math.Abs(width));
+            avatar.width = (int)(AVATAR_WIDTH * avatar.scale * zoomScale * Math.Abs(spinCosine));
             avatar.height = (int)(AVATAR_HEIGHT * avatar.scale * zoomScale);
 
             // At exactly a quarter turn the width rounds to 0; one unit keeps a drawable
@@ -1463,7 +1462,7 @@ namespace Jukebox
                 int numDigits = 0;
                 // Digit count of the score. It is only used when the score is at least 1; smaller
                 // scores take the single-zero branch.
-                int size = (int)System.Math.Floor(System.Math.Log10(score)) + 1;
+                int digitCount = (int)System.Math.Floor(System.Math.Log10(score)) + 1;
 
                 if (currentScore < 1)
                     spriteBatch.Draw(scoreTexture[0], new Rectangle((int)(335 * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
@@ -1473,9 +1472,9 @@ namespace Jukebox
                     {
                         int mod = currentScore % 10;
                         // Digits are drawn right to left, 50 apart, with the rightmost at 310 + 25
-                        // * size. This keeps the number centred on x 335, where the lone zero is
-                        // drawn. Example: three digits land at 385, 335 and 285.
-                        spriteBatch.Draw(scoreTexture[mod], new Rectangle((int)((310 + 25 * size - numDigits * 50) * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
+                        // * digitCount. This keeps the number centred on x 335, where the lone
+                        // zero is drawn. Example: three digits land at 385, 335 and 285.
+                        spriteBatch.Draw(scoreTexture[mod], new Rectangle((int)((310 + 25 * digitCount - numDigits * 50) * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(60 * jukebox.widthFactor), (int)(60 * jukebox.heightFactor)), Color.White);
                         numDigits += 1;
                         currentScore /= 10;
                     }
@@ -1646,13 +1645,13 @@ namespace Jukebox
         {
             // Rounding up keeps scaled strips from leaving gaps between them.
             for (int i = 0; i < wave.Length; ++i)
-                spriteBatch.Draw(rainbowStick, new Rectangle((int)(wave[i].x * jukebox.widthFactor), (int)(wave[i].y * jukebox.heightFactor), (int)(System.Math.Ceiling((double)wave[i].width * jukebox.widthFactor)), (int)(System.Math.Ceiling((double)wave[i].height * jukebox.heightFactor))), Color.White);
+                spriteBatch.Draw(rainbowStick, new Rectangle((int)(wave[i].x * jukebox.widthFactor), (int)(wave[i].y * jukebox.heightFactor), (int)(System.Math.Ceiling(wave[i].width * jukebox.widthFactor)), (int)(System.Math.Ceiling(wave[i].height * jukebox.heightFactor))), Color.White);
         }
 
         protected void DrawAvatar()
         {
             // Spin between π/2 and 3π/2 means the far side is showing, so the frame is mirrored.
-            if (1.5707963267948966 <= spin && spin < 4.71238898038469)
+            if (Math.PI / 2 <= spin && spin < Math.PI * 3 / 2)
                 spriteBatch.Draw(avatarTexture[avatar.type, avatar.currentFrame], new Rectangle((int)(avatar.x * jukebox.widthFactor), (int)(avatar.y * jukebox.heightFactor), (int)(avatar.width * jukebox.widthFactor), (int)(avatar.height * jukebox.heightFactor)), null, Color.White, (float)avatar.rotation, new Vector2(), SpriteEffects.FlipHorizontally, 0);
             else
                 spriteBatch.Draw(avatarTexture[avatar.type, avatar.currentFrame], new Rectangle((int)(avatar.x * jukebox.widthFactor), (int)(avatar.y * jukebox.heightFactor), (int)(avatar.width * jukebox.widthFactor), (int)(avatar.height * jukebox.heightFactor)), null, Color.White, (float)avatar.rotation, new Vector2(), SpriteEffects.None, 0);
@@ -1671,8 +1670,8 @@ namespace Jukebox
             int currentScore = (int)score;
             int count = 0;
             spriteBatch.Draw(scoreBackgroundTexture, new Rectangle(0, 0, (int)(350 * jukebox.widthFactor), (int)(253 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(scoreTextTexture, new Rectangle((int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(40 * jukebox.heightFactor), (int)(125 * jukebox.widthFactor), (int)(94 * jukebox.heightFactor)), Color.White);
-            spriteBatch.Draw(timeTextTexture, new Rectangle((int)(SCROLL_CONSTANT * jukebox.widthFactor), (int)(100 * jukebox.heightFactor), (int)(125 * jukebox.widthFactor), (int)(94 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(scoreTextTexture, new Rectangle((int)(30 * jukebox.widthFactor), (int)(40 * jukebox.heightFactor), (int)(125 * jukebox.widthFactor), (int)(94 * jukebox.heightFactor)), Color.White);
+            spriteBatch.Draw(timeTextTexture, new Rectangle((int)(30 * jukebox.widthFactor), (int)(100 * jukebox.heightFactor), (int)(125 * jukebox.widthFactor), (int)(94 * jukebox.heightFactor)), Color.White);
             // Digits are right-aligned to x 260, 25 apart. Nothing is drawn for scores below 1.
             while (currentScore >= 1)
             {
@@ -1703,14 +1702,14 @@ namespace Jukebox
             spriteBatch.Draw(scoreCloudTexture, new Rectangle((int)((baseX - 63 * zoomScale) * jukebox.widthFactor), (int)((baseY - (int)(150 * zoomScale)) * jukebox.heightFactor), (int)(125 * zoomScale * jukebox.widthFactor), (int)(90 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255.0 * percent)));
 
             // Digit count used to centre the trick score; only reached for scores of at least 1.
-            int size = (int)System.Math.Floor(System.Math.Log10(currentScore)) + 1;
+            int digitCount = (int)System.Math.Floor(System.Math.Log10(currentScore)) + 1;
             while (currentScore >= 1)
             {
                 int mod = currentScore % 10;
-                // The digit step is MAX_CLOVERS, which is 20. The digits span -10 * size to +10 *
-                // size around the avatar, which centres them. Example: three digits sit at offsets
+                // The digit step is 20. The digits span -10 * digitCount to +10 * digitCount
+                // around the avatar, which centres them. Example: three digits sit at offsets
                 // 10, -10 and -30, each 20 wide.
-                spriteBatch.Draw(scoreTexture[mod], new Rectangle((int)((baseX + (size * 10 - MAX_CLOVERS * count) * zoomScale) * jukebox.widthFactor), (int)((baseY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255.0 * percent)));
+                spriteBatch.Draw(scoreTexture[mod], new Rectangle((int)((baseX + (digitCount * 10 - 20 * count) * zoomScale) * jukebox.widthFactor), (int)((baseY - 115 * zoomScale) * jukebox.heightFactor), (int)(20 * zoomScale * jukebox.widthFactor), (int)(20 * zoomScale * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)(255.0 * percent)));
                 count += 1;
                 currentScore /= 10;
             }
@@ -1725,16 +1724,16 @@ namespace Jukebox
             else
                 type = 1;
 
-            double xDiffTemp = -75;
-            double yDiffTemp = -75;
-            double sinTemp = Math.Sin(avatar.rotation);
-            double cosTemp = Math.Cos(avatar.rotation);
+            double dx = -75;
+            double dy = -75;
+            double sine = Math.Sin(avatar.rotation);
+            double cosine = Math.Cos(avatar.rotation);
             // The green/red light is rotated about the ring's centre (1175, 125) with the same
             // corner-origin correction as the avatar. The ring's 150-unit box at (1100, 50) has
             // that same centre.
-            double inner1TempX = (int)(1175 + (xDiffTemp * cosTemp - yDiffTemp * sinTemp));
-            double inner1TempY = (int)(125 + (yDiffTemp * cosTemp + xDiffTemp * sinTemp));
-            spriteBatch.Draw(innerTiltTexture[type], new Rectangle((int)(inner1TempX * jukebox.widthFactor), (int)(inner1TempY * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(150 * jukebox.heightFactor)), null, Color.White, (float)avatar.rotation, new Vector2(), SpriteEffects.None, 0);
+            double lightX = (int)(1175 + (dx * cosine - dy * sine));
+            double lightY = (int)(125 + (dy * cosine + dx * sine));
+            spriteBatch.Draw(innerTiltTexture[type], new Rectangle((int)(lightX * jukebox.widthFactor), (int)(lightY * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(150 * jukebox.heightFactor)), null, Color.White, (float)avatar.rotation, new Vector2(), SpriteEffects.None, 0);
             spriteBatch.Draw(outerTiltTexture, new Rectangle((int)(1100 * jukebox.widthFactor), (int)(50 * jukebox.heightFactor), (int)(150 * jukebox.widthFactor), (int)(150 * jukebox.heightFactor)), Color.White);
         }
 
