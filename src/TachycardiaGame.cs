@@ -1236,16 +1236,15 @@ namespace Jukebox
             // Arm length is 50 + 450 * percent. A percent of 0 gives 50 px, 0.5 gives 275 px and 1
             // gives 500 px.
             double percent = jukebox.audioObject.GetNormalizedHermite();
-            double distance = (50 + 50 * 9 * percent);
-            int nuba = (int)distance;
+            int armWidth = (int)(50 + 50 * 9 * percent);
 
             // The old width must be compared before it is overwritten on the next line. Reversing
             // the two lines would leave the knife always closed.
-            if ((int)arm.width < nuba)
+            if (arm.width < armWidth)
                 knifeStatus = KNIFE_OPEN;
             else
                 knifeStatus = KNIFE_CLOSED;
-            arm.width = (int)(nuba);
+            arm.width = armWidth;
 
 
 
