@@ -1838,14 +1838,14 @@ namespace Jukebox
                 Font.Begin();
                 // Shows the entry under currentFile, which is the song just played unless the list
                 // has been changed since.
-                string lasSelectedFile = fileList[currentFile];
+                string lastSelectedFile = fileList[currentFile];
                 if (currentDirectory != null)
                 {
-                    int indexBegin = lasSelectedFile.LastIndexOf(Path.DirectorySeparatorChar);
-                    if (indexBegin < lasSelectedFile.Length)
-                        lasSelectedFile = lasSelectedFile.Substring(indexBegin + 1);
+                    int indexBegin = lastSelectedFile.LastIndexOf(Path.DirectorySeparatorChar);
+                    if (indexBegin < lastSelectedFile.Length)
+                        lastSelectedFile = lastSelectedFile.Substring(indexBegin + 1);
                 }
-                double directoryLong = Font.Draw(FontStyle.Text, new Rectangle((int)(363 * jukebox.widthFactor), (int)(153 * jukebox.heightFactor), (int)(343 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset, lasSelectedFile, new Vector4(1, 1, 1, 1));
+                double directoryLong = Font.Draw(FontStyle.Text, new Rectangle((int)(363 * jukebox.widthFactor), (int)(153 * jukebox.heightFactor), (int)(343 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset, lastSelectedFile, new Vector4(1, 1, 1, 1));
                 //scrolling countdown
 
                 if (folderScrollPauseTimer > 0)
