@@ -362,15 +362,15 @@ namespace Jukebox
             {
                 // Arm and nub share the pivot (415, 624), the same point as NUB_BASE_X and
                 // NUB_BASE_Y.
-                arm.baseX = 415;
-                arm.baseY = 624;
+                arm.baseX = NUB_BASE_X;
+                arm.baseY = NUB_BASE_Y;
                 arm.width = 150;
                 arm.height = 35;
                 arm.scale = 1;
                 arm.rotation = Math.PI;
 
-                nub.baseX = 415;
-                nub.baseY = 624;
+                nub.baseX = NUB_BASE_X;
+                nub.baseY = NUB_BASE_Y;
                 nub.width = 155;
                 nub.height = 132;
                 nub.scale = 1;
