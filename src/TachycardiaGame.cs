@@ -1457,10 +1457,10 @@ namespace Jukebox
                             // medium (2.0 s) a cell moves origin to END for 0.69 s, then END to
                             // MID_BEGIN for the remaining 1.31 s. At exactly WAVE_TIME it reaches
                             // the catch check.
-                            double catchCellSpeed = WAVE_TIME[difficulty] * TOTAL_TIME1 / TOTAL_TIME2;
-                            if (cell[index].timeSinceLastFrame < catchCellSpeed)
+                            double firstSegmentTime = WAVE_TIME[difficulty] * TOTAL_TIME1 / TOTAL_TIME2;
+                            if (cell[index].timeSinceLastFrame < firstSegmentTime)
                             {
-                                double percent = cell[index].timeSinceLastFrame / catchCellSpeed;
+                                double percent = cell[index].timeSinceLastFrame / firstSegmentTime;
                                 if (cell[index].type == VALVE_X)
                                 {
                                     // First segment, a straight lerp from ORIGIN to END. Valve X
@@ -1484,7 +1484,7 @@ namespace Jukebox
                                 // Second segment, from END to MID_BEGIN over the rest of
                                 // WAVE_TIME. percent restarts at 0 where the first segment ended,
                                 // so the path has no jump.
-                                double percent = (cell[index].timeSinceLastFrame - catchCellSpeed) / (WAVE_TIME[difficulty] - catchCellSpeed);
+                                double percent = (cell[index].timeSinceLastFrame - firstSegmentTime) / (WAVE_TIME[difficulty] - firstSegmentTime);
                                 if (cell[index].type == VALVE_X)
                                 {
                                     cell[index].baseX = VALVE_1_END_X + (VALVE_1_MID_BEGIN_X - VALVE_1_END_X) * (percent);
