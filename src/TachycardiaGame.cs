@@ -167,7 +167,7 @@ namespace Jukebox
         private const int LEFT_SIDE = 1;
         private const int RIGHT_SIDE = 2;
         private const int DYING = 3;
-        private const int SPLITING_DIFFERENCE = 2;
+        private const int SPLITTING_DIFFERENCE = 2;
         private const double BLOOD_SPEED = 200;
         private int lastEnemyType = LEFT_SIDE;
 
@@ -1307,7 +1307,7 @@ namespace Jukebox
                     // Adding 2 turns LEFT_SIDE (1) into 3 and RIGHT_SIDE (2) into 4. The result is
                     // at least DYING, so the enemy can't be hit again. Parity is kept, so the %2
                     // direction checks below still send it the same way.
-                    enemy[index].type += SPLITING_DIFFERENCE;
+                    enemy[index].type += SPLITTING_DIFFERENCE;
                     // Set to minus elapsed because the line below adds elapsed this frame. The
                     // dying timer therefore starts at exactly 0, and the blood split drawn as
                     // BLOOD_SPEED * time begins with no gap.
