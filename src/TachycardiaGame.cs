@@ -840,7 +840,7 @@ namespace Jukebox
                         // list instead.
                         if (currentDirectory != null && Directory.GetParent(currentDirectory) != null)
                         {
-                            string tempString = currentDirectory;
+                            string folderLeft = currentDirectory;
                             currentDirectory = Directory.GetParent(currentDirectory).FullName;
                             folderScrollPauseTimer = 2;
                             folderScrollOffset = 0;
@@ -874,9 +874,9 @@ namespace Jukebox
                                 for (int j = i + 1; j < tempStringArray.Length; j++)
                                     if (tempStringArray[j].ToLower().CompareTo(tempStringArray[smallestSoFar].ToLower()) < 0)
                                         smallestSoFar = j;
-                                string tempString2 = tempStringArray[smallestSoFar];
+                                string tempString = tempStringArray[smallestSoFar];
                                 tempStringArray[smallestSoFar] = tempStringArray[i];
-                                tempStringArray[i] = tempString2;
+                                tempStringArray[i] = tempString;
                             }
                             string[] patternCheck = Directory.GetFiles(currentDirectory, "*.mp3");
 
@@ -887,9 +887,9 @@ namespace Jukebox
                                 for (int j = i + 1; j < patternCheck.Length; j++)
                                     if (patternCheck[j].ToLower().CompareTo(patternCheck[smallestSoFar].ToLower()) < 0)
                                         smallestSoFar = j;
-                                string tempString2 = patternCheck[smallestSoFar];
+                                string tempString = patternCheck[smallestSoFar];
                                 patternCheck[smallestSoFar] = patternCheck[i];
-                                patternCheck[i] = tempString2;
+                                patternCheck[i] = tempString;
                             }
 
                             fileList = new string[tempStringArray.Length + patternCheck.Length];
@@ -908,7 +908,7 @@ namespace Jukebox
 
                             currentFile = 0;
                             for (int i = 0; i < fileList.Length; i++)
-                                if (fileList[i] == tempString)
+                                if (fileList[i] == folderLeft)
                                     currentFile = i;
                         }
                         else
