@@ -795,23 +795,23 @@ namespace Jukebox
                             // A three-letter extension pattern can also match longer extensions on
                             // Windows. The A handler checks EndsWith(".mp3") again before a file
                             // is loaded.
-                            string[] patternCheck = Directory.GetFiles(currentDirectory, "*.mp3");
+                            string[] songs = Directory.GetFiles(currentDirectory, "*.mp3");
 
                             //selection sort songs
-                            for (int i = 0; i < patternCheck.Length; i++)
+                            for (int i = 0; i < songs.Length; i++)
                             {
                                 int smallestSoFar = i;
-                                for (int j = i + 1; j < patternCheck.Length; j++)
-                                    if (patternCheck[j].ToLower().CompareTo(patternCheck[smallestSoFar].ToLower()) < 0)
+                                for (int j = i + 1; j < songs.Length; j++)
+                                    if (songs[j].ToLower().CompareTo(songs[smallestSoFar].ToLower()) < 0)
                                         smallestSoFar = j;
-                                string tempString = patternCheck[smallestSoFar];
-                                patternCheck[smallestSoFar] = patternCheck[i];
-                                patternCheck[i] = tempString;
+                                string tempString = songs[smallestSoFar];
+                                songs[smallestSoFar] = songs[i];
+                                songs[i] = tempString;
                             }
 
-                            fileList = new string[tempStringArray.Length + patternCheck.Length];
+                            fileList = new string[tempStringArray.Length + songs.Length];
                             tempStringArray.CopyTo(fileList, 0);
-                            patternCheck.CopyTo(fileList, tempStringArray.Length);
+                            songs.CopyTo(fileList, tempStringArray.Length);
 
                             // The three scroll arrays are indexed by fileList position in Draw.
                             // They must be reallocated whenever fileList changes length.
@@ -878,23 +878,23 @@ namespace Jukebox
                                 tempStringArray[smallestSoFar] = tempStringArray[i];
                                 tempStringArray[i] = tempString;
                             }
-                            string[] patternCheck = Directory.GetFiles(currentDirectory, "*.mp3");
+                            string[] songs = Directory.GetFiles(currentDirectory, "*.mp3");
 
                             //selection sort songs
-                            for (int i = 0; i < patternCheck.Length; i++)
+                            for (int i = 0; i < songs.Length; i++)
                             {
                                 int smallestSoFar = i;
-                                for (int j = i + 1; j < patternCheck.Length; j++)
-                                    if (patternCheck[j].ToLower().CompareTo(patternCheck[smallestSoFar].ToLower()) < 0)
+                                for (int j = i + 1; j < songs.Length; j++)
+                                    if (songs[j].ToLower().CompareTo(songs[smallestSoFar].ToLower()) < 0)
                                         smallestSoFar = j;
-                                string tempString = patternCheck[smallestSoFar];
-                                patternCheck[smallestSoFar] = patternCheck[i];
-                                patternCheck[i] = tempString;
+                                string tempString = songs[smallestSoFar];
+                                songs[smallestSoFar] = songs[i];
+                                songs[i] = tempString;
                             }
 
-                            fileList = new string[tempStringArray.Length + patternCheck.Length];
+                            fileList = new string[tempStringArray.Length + songs.Length];
                             tempStringArray.CopyTo(fileList, 0);
-                            patternCheck.CopyTo(fileList, tempStringArray.Length);
+                            songs.CopyTo(fileList, tempStringArray.Length);
 
                             fileScrollPauseTimer = new double[fileList.Length];
                             fileScrollOffset = new double[fileList.Length];
