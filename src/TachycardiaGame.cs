@@ -756,40 +756,40 @@ namespace Jukebox
                             folderScrollOffset = 0;
                             folderScrolling = 0;
 
-                            string[] tempStringArray;
-                            tempStringArray = Directory.GetDirectories(currentDirectory);
+                            string[] folders;
+                            folders = Directory.GetDirectories(currentDirectory);
                             // i advances only when the folder can be listed. If GetFiles throws,
                             // the entry is cut out of the array and the same i is checked again,
                             // now holding the next entry.
-                            for (int i = 0; i < tempStringArray.Length; )
+                            for (int i = 0; i < folders.Length; )
                             {
                                 try
                                 {
-                                    Directory.GetFiles(tempStringArray[i]);
+                                    Directory.GetFiles(folders[i]);
                                     i++;
                                 }
                                 catch (Exception e)
                                 {
                                     //if its a shortcut for networking or any other restricted folder then remove it
-                                    string[] tempStringArray2 = new string[tempStringArray.Length - 1];
+                                    string[] remaining = new string[folders.Length - 1];
                                     for (int j = 0; j < i; j++)
-                                        tempStringArray2[j] = tempStringArray[j];
-                                    for (int j = i + 1; j < tempStringArray.Length; j++)
-                                        tempStringArray2[j - 1] = tempStringArray[j];
-                                    tempStringArray = new string[tempStringArray2.Length];
-                                    tempStringArray2.CopyTo(tempStringArray, 0);
+                                        remaining[j] = folders[j];
+                                    for (int j = i + 1; j < folders.Length; j++)
+                                        remaining[j - 1] = folders[j];
+                                    folders = new string[remaining.Length];
+                                    remaining.CopyTo(folders, 0);
                                 }
                             }
                             //selection sort directories
-                            for (int i = 0; i < tempStringArray.Length; i++)
+                            for (int i = 0; i < folders.Length; i++)
                             {
                                 int smallestSoFar = i;
-                                for (int j = i + 1; j < tempStringArray.Length; j++)
-                                    if (tempStringArray[j].ToLower().CompareTo(tempStringArray[smallestSoFar].ToLower()) < 0)
+                                for (int j = i + 1; j < folders.Length; j++)
+                                    if (folders[j].ToLower().CompareTo(folders[smallestSoFar].ToLower()) < 0)
                                         smallestSoFar = j;
-                                string tempString = tempStringArray[smallestSoFar];
-                                tempStringArray[smallestSoFar] = tempStringArray[i];
-                                tempStringArray[i] = tempString;
+                                string tempString = folders[smallestSoFar];
+                                folders[smallestSoFar] = folders[i];
+                                folders[i] = tempString;
                             }
 
                             // A three-letter extension pattern can also match longer extensions on
@@ -809,9 +809,9 @@ namespace Jukebox
                                 songs[i] = tempString;
                             }
 
-                            fileList = new string[tempStringArray.Length + songs.Length];
-                            tempStringArray.CopyTo(fileList, 0);
-                            songs.CopyTo(fileList, tempStringArray.Length);
+                            fileList = new string[folders.Length + songs.Length];
+                            folders.CopyTo(fileList, 0);
+                            songs.CopyTo(fileList, folders.Length);
 
                             // The three scroll arrays are indexed by fileList position in Draw.
                             // They must be reallocated whenever fileList changes length.
@@ -846,37 +846,37 @@ namespace Jukebox
                             folderScrollOffset = 0;
                             folderScrolling = 0;
 
-                            string[] tempStringArray;
-                            tempStringArray = Directory.GetDirectories(currentDirectory);
-                            for (int i = 0; i < tempStringArray.Length; )
+                            string[] folders;
+                            folders = Directory.GetDirectories(currentDirectory);
+                            for (int i = 0; i < folders.Length; )
                             {
                                 try
                                 {
-                                    Directory.GetFiles(tempStringArray[i]);
+                                    Directory.GetFiles(folders[i]);
                                     i++;
                                 }
                                 catch (Exception e)
                                 {
                                     //if its a shortcut for networking or any other restricted folder then remove it
-                                    string[] tempStringArray2 = new string[tempStringArray.Length - 1];
+                                    string[] remaining = new string[folders.Length - 1];
                                     for (int j = 0; j < i; j++)
-                                        tempStringArray2[j] = tempStringArray[j];
-                                    for (int j = i + 1; j < tempStringArray.Length; j++)
-                                        tempStringArray2[j - 1] = tempStringArray[j];
-                                    tempStringArray = new string[tempStringArray2.Length];
-                                    tempStringArray2.CopyTo(tempStringArray, 0);
+                                        remaining[j] = folders[j];
+                                    for (int j = i + 1; j < folders.Length; j++)
+                                        remaining[j - 1] = folders[j];
+                                    folders = new string[remaining.Length];
+                                    remaining.CopyTo(folders, 0);
                                 }
                             }
                             //selection sort directories
-                            for (int i = 0; i < tempStringArray.Length; i++)
+                            for (int i = 0; i < folders.Length; i++)
                             {
                                 int smallestSoFar = i;
-                                for (int j = i + 1; j < tempStringArray.Length; j++)
-                                    if (tempStringArray[j].ToLower().CompareTo(tempStringArray[smallestSoFar].ToLower()) < 0)
+                                for (int j = i + 1; j < folders.Length; j++)
+                                    if (folders[j].ToLower().CompareTo(folders[smallestSoFar].ToLower()) < 0)
                                         smallestSoFar = j;
-                                string tempString = tempStringArray[smallestSoFar];
-                                tempStringArray[smallestSoFar] = tempStringArray[i];
-                                tempStringArray[i] = tempString;
+                                string tempString = folders[smallestSoFar];
+                                folders[smallestSoFar] = folders[i];
+                                folders[i] = tempString;
                             }
                             string[] songs = Directory.GetFiles(currentDirectory, "*.mp3");
 
@@ -892,9 +892,9 @@ namespace Jukebox
                                 songs[i] = tempString;
                             }
 
-                            fileList = new string[tempStringArray.Length + songs.Length];
-                            tempStringArray.CopyTo(fileList, 0);
-                            songs.CopyTo(fileList, tempStringArray.Length);
+                            fileList = new string[folders.Length + songs.Length];
+                            folders.CopyTo(fileList, 0);
+                            songs.CopyTo(fileList, folders.Length);
 
                             fileScrollPauseTimer = new double[fileList.Length];
                             fileScrollOffset = new double[fileList.Length];
