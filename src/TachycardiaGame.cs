@@ -1990,21 +1990,21 @@ namespace Jukebox
                     // s left, alpha is 127.
                     if (feedbackTime[VALVE_X - 1] < SPLAT_TIME)
                         alpha = (byte)(510.0 * feedbackTime[VALVE_X - 1] / FEEDBACK_TIME);
-                    spriteBatch.Draw(feedbackTexture[feedbackNumber[VALVE_X - 1]], new Rectangle((int)(363 * jukebox.widthFactor), (int)(390 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(85 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)alpha));
+                    spriteBatch.Draw(feedbackTexture[feedbackNumber[VALVE_X - 1]], new Rectangle((int)(363 * jukebox.widthFactor), (int)(390 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(85 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, alpha));
                 }
                 if (feedbackTime[VALVE_Y - 1] > 0)
                 {
                     alpha = 255;
                     if (feedbackTime[VALVE_Y - 1] < SPLAT_TIME)
                         alpha = (byte)(510.0 * feedbackTime[VALVE_Y - 1] / FEEDBACK_TIME);
-                    spriteBatch.Draw(feedbackTexture[feedbackNumber[VALVE_Y - 1]], new Rectangle((int)(458 * jukebox.widthFactor), (int)(357 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(85 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)alpha));
+                    spriteBatch.Draw(feedbackTexture[feedbackNumber[VALVE_Y - 1]], new Rectangle((int)(458 * jukebox.widthFactor), (int)(357 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(85 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, alpha));
                 }
                 if (feedbackTime[VALVE_B - 1] > 0)
                 {
                     alpha = 255;
                     if (feedbackTime[VALVE_B - 1] < SPLAT_TIME)
                         alpha = (byte)(510.0 * feedbackTime[VALVE_B - 1] / FEEDBACK_TIME);
-                    spriteBatch.Draw(feedbackTexture[feedbackNumber[VALVE_B - 1]], new Rectangle((int)(558 * jukebox.widthFactor), (int)(326 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(85 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)alpha));
+                    spriteBatch.Draw(feedbackTexture[feedbackNumber[VALVE_B - 1]], new Rectangle((int)(558 * jukebox.widthFactor), (int)(326 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(85 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, alpha));
                 }
             }
         }
