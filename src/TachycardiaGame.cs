@@ -2054,17 +2054,17 @@ namespace Jukebox
                         sin *= -1;
                     }
 
-                    int enemytempX = (int)(enemy[i].x + 48 + (diffX * cos - diffY * sin));
+                    int clawX = (int)(enemy[i].x + 48 + (diffX * cos - diffY * sin));
                     if (enemy[i].type == RIGHT_SIDE)
-                        enemytempX = (int)(enemy[i].x - 16 + (diffX * cos - diffY * sin));
-                    int enemytempY = (int)(enemy[i].y + 73 + (diffY * cos + diffX * sin));
+                        clawX = (int)(enemy[i].x - 16 + (diffX * cos - diffY * sin));
+                    int clawY = (int)(enemy[i].y + 73 + (diffY * cos + diffX * sin));
                     if (enemy[i].type % 2 == 1)
                     {
-                        spriteBatch.Draw(enemyClawTexture, new Rectangle((int)(((HEART_WIDTH) + enemytempX) * jukebox.widthFactor), (int)(enemytempY * jukebox.heightFactor), (int)(32 * jukebox.widthFactor), (int)(67 * jukebox.heightFactor)), null, Color.White, (float)-angle, new Vector2(), SpriteEffects.None, 0f);
+                        spriteBatch.Draw(enemyClawTexture, new Rectangle((int)(((HEART_WIDTH) + clawX) * jukebox.widthFactor), (int)(clawY * jukebox.heightFactor), (int)(32 * jukebox.widthFactor), (int)(67 * jukebox.heightFactor)), null, Color.White, (float)-angle, new Vector2(), SpriteEffects.None, 0f);
                     }
                     else if (enemy[i].type % 2 == 0)
                     {
-                        spriteBatch.Draw(enemyClawTexture, new Rectangle((int)(((HEART_WIDTH) + enemytempX) * jukebox.widthFactor), (int)(enemytempY * jukebox.heightFactor), (int)(32 * jukebox.widthFactor), (int)(67 * jukebox.heightFactor)), null, Color.White, (float)-angle, new Vector2(), SpriteEffects.FlipHorizontally, 0f);
+                        spriteBatch.Draw(enemyClawTexture, new Rectangle((int)(((HEART_WIDTH) + clawX) * jukebox.widthFactor), (int)(clawY * jukebox.heightFactor), (int)(32 * jukebox.widthFactor), (int)(67 * jukebox.heightFactor)), null, Color.White, (float)-angle, new Vector2(), SpriteEffects.FlipHorizontally, 0f);
                     }
                 }
                 else
@@ -2104,16 +2104,16 @@ namespace Jukebox
                         diffX = enemy[i].scale * 48;
                         sin *= -1;
                     }
-                    int enemytempX = (int)(enemy[i].x - diffX + (diffX * cos - diffY * sin));
-                    int enemytempY = (int)(enemy[i].y - diffY + (diffY * cos + diffX * sin));
+                    int headX = (int)(enemy[i].x - diffX + (diffX * cos - diffY * sin));
+                    int headY = (int)(enemy[i].y - diffY + (diffY * cos + diffX * sin));
 
                     if (enemy[i].type == LEFT_SIDE)
                     {
-                        spriteBatch.Draw(enemyHeadTexture, new Rectangle((int)(((HEART_WIDTH) + enemytempX) * jukebox.widthFactor), (int)(enemytempY * jukebox.heightFactor), (int)(enemy[i].width * jukebox.widthFactor), (int)(enemy[i].height * jukebox.heightFactor)), null, Color.White, (float)angle, new Vector2(), SpriteEffects.None, 0f);
+                        spriteBatch.Draw(enemyHeadTexture, new Rectangle((int)(((HEART_WIDTH) + headX) * jukebox.widthFactor), (int)(headY * jukebox.heightFactor), (int)(enemy[i].width * jukebox.widthFactor), (int)(enemy[i].height * jukebox.heightFactor)), null, Color.White, (float)angle, new Vector2(), SpriteEffects.None, 0f);
                     }
                     else if (enemy[i].type == RIGHT_SIDE)
                     {
-                        spriteBatch.Draw(enemyHeadTexture, new Rectangle((int)(((HEART_WIDTH) + enemytempX) * jukebox.widthFactor), (int)(enemytempY * jukebox.heightFactor), (int)(enemy[i].width * jukebox.widthFactor), (int)(enemy[i].height * jukebox.heightFactor)), null, Color.White, (float)angle, new Vector2(), SpriteEffects.FlipHorizontally, 0f);
+                        spriteBatch.Draw(enemyHeadTexture, new Rectangle((int)(((HEART_WIDTH) + headX) * jukebox.widthFactor), (int)(headY * jukebox.heightFactor), (int)(enemy[i].width * jukebox.widthFactor), (int)(enemy[i].height * jukebox.heightFactor)), null, Color.White, (float)angle, new Vector2(), SpriteEffects.FlipHorizontally, 0f);
                     }
                 }
                 else
