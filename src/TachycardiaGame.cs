@@ -1666,8 +1666,7 @@ namespace Jukebox
                 Font.Begin();
                 if (currentDirectory != null)
                 {
-                    string directoryToWrite = currentDirectory;
-                    double directoryLong = Font.Draw(FontStyle.Text, new Rectangle((int)(363 * jukebox.widthFactor), (int)(153 * jukebox.heightFactor), (int)(343 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset, directoryToWrite, new Vector4(1, 1, 1, 1));
+                    double directoryLong = Font.Draw(FontStyle.Text, new Rectangle((int)(363 * jukebox.widthFactor), (int)(153 * jukebox.heightFactor), (int)(343 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset, currentDirectory, new Vector4(1, 1, 1, 1));
                     //scrolling countdown
 
                     if (folderScrollPauseTimer > 0)
