@@ -167,7 +167,7 @@ namespace Jukebox
         private const int LEFT_SIDE = 1;
         private const int RIGHT_SIDE = 2;
         private const int DYING = 3;
-        private const int SPLITING_DIFFERENCE = 2;
+        private const int SPLITTING_DIFFERENCE = 2;
         private const double BLOOD_SPEED = 200;
         private int lastEnemyType = LEFT_SIDE;
 
@@ -362,15 +362,15 @@ namespace Jukebox
             {
                 // Arm and nub share the pivot (415, 624), the same point as NUB_BASE_X and
                 // NUB_BASE_Y.
-                arm.baseX = 415;
-                arm.baseY = 624;
+                arm.baseX = NUB_BASE_X;
+                arm.baseY = NUB_BASE_Y;
                 arm.width = 150;
                 arm.height = 35;
                 arm.scale = 1;
                 arm.rotation = Math.PI;
 
-                nub.baseX = 415;
-                nub.baseY = 624;
+                nub.baseX = NUB_BASE_X;
+                nub.baseY = NUB_BASE_Y;
                 nub.width = 155;
                 nub.height = 132;
                 nub.scale = 1;
@@ -756,62 +756,62 @@ namespace Jukebox
                             folderScrollOffset = 0;
                             folderScrolling = 0;
 
-                            string[] tempStringArray;
-                            tempStringArray = Directory.GetDirectories(currentDirectory);
+                            string[] folders;
+                            folders = Directory.GetDirectories(currentDirectory);
                             // i advances only when the folder can be listed. If GetFiles throws,
                             // the entry is cut out of the array and the same i is checked again,
                             // now holding the next entry.
-                            for (int i = 0; i < tempStringArray.Length; )
+                            for (int i = 0; i < folders.Length; )
                             {
                                 try
                                 {
-                                    Directory.GetFiles(tempStringArray[i]);
+                                    Directory.GetFiles(folders[i]);
                                     i++;
                                 }
                                 catch (Exception e)
                                 {
                                     //if its a shortcut for networking or any other restricted folder then remove it
-                                    string[] tempStringArray2 = new string[tempStringArray.Length - 1];
+                                    string[] remaining = new string[folders.Length - 1];
                                     for (int j = 0; j < i; j++)
-                                        tempStringArray2[j] = tempStringArray[j];
-                                    for (int j = i + 1; j < tempStringArray.Length; j++)
-                                        tempStringArray2[j - 1] = tempStringArray[j];
-                                    tempStringArray = new string[tempStringArray2.Length];
-                                    tempStringArray2.CopyTo(tempStringArray, 0);
+                                        remaining[j] = folders[j];
+                                    for (int j = i + 1; j < folders.Length; j++)
+                                        remaining[j - 1] = folders[j];
+                                    folders = new string[remaining.Length];
+                                    remaining.CopyTo(folders, 0);
                                 }
                             }
                             //selection sort directories
-                            for (int i = 0; i < tempStringArray.Length; i++)
+                            for (int i = 0; i < folders.Length; i++)
                             {
                                 int smallestSoFar = i;
-                                for (int j = i + 1; j < tempStringArray.Length; j++)
-                                    if (tempStringArray[j].ToLower().CompareTo(tempStringArray[smallestSoFar].ToLower()) < 0)
+                                for (int j = i + 1; j < folders.Length; j++)
+                                    if (folders[j].ToLower().CompareTo(folders[smallestSoFar].ToLower()) < 0)
                                         smallestSoFar = j;
-                                string tempString = tempStringArray[smallestSoFar];
-                                tempStringArray[smallestSoFar] = tempStringArray[i];
-                                tempStringArray[i] = tempString;
+                                string tempString = folders[smallestSoFar];
+                                folders[smallestSoFar] = folders[i];
+                                folders[i] = tempString;
                             }
 
                             // A three-letter extension pattern can also match longer extensions on
                             // Windows. The A handler checks EndsWith(".mp3") again before a file
                             // is loaded.
-                            string[] patternCheck = Directory.GetFiles(currentDirectory, "*.mp3");
+                            string[] songs = Directory.GetFiles(currentDirectory, "*.mp3");
 
                             //selection sort songs
-                            for (int i = 0; i < patternCheck.Length; i++)
+                            for (int i = 0; i < songs.Length; i++)
                             {
                                 int smallestSoFar = i;
-                                for (int j = i + 1; j < patternCheck.Length; j++)
-                                    if (patternCheck[j].ToLower().CompareTo(patternCheck[smallestSoFar].ToLower()) < 0)
+                                for (int j = i + 1; j < songs.Length; j++)
+                                    if (songs[j].ToLower().CompareTo(songs[smallestSoFar].ToLower()) < 0)
                                         smallestSoFar = j;
-                                string tempString = patternCheck[smallestSoFar];
-                                patternCheck[smallestSoFar] = patternCheck[i];
-                                patternCheck[i] = tempString;
+                                string tempString = songs[smallestSoFar];
+                                songs[smallestSoFar] = songs[i];
+                                songs[i] = tempString;
                             }
 
-                            fileList = new string[tempStringArray.Length + patternCheck.Length];
-                            tempStringArray.CopyTo(fileList, 0);
-                            patternCheck.CopyTo(fileList, tempStringArray.Length);
+                            fileList = new string[folders.Length + songs.Length];
+                            folders.CopyTo(fileList, 0);
+                            songs.CopyTo(fileList, folders.Length);
 
                             // The three scroll arrays are indexed by fileList position in Draw.
                             // They must be reallocated whenever fileList changes length.
@@ -840,61 +840,61 @@ namespace Jukebox
                         // list instead.
                         if (currentDirectory != null && Directory.GetParent(currentDirectory) != null)
                         {
-                            string tempString = currentDirectory;
+                            string folderLeft = currentDirectory;
                             currentDirectory = Directory.GetParent(currentDirectory).FullName;
                             folderScrollPauseTimer = 2;
                             folderScrollOffset = 0;
                             folderScrolling = 0;
 
-                            string[] tempStringArray;
-                            tempStringArray = Directory.GetDirectories(currentDirectory);
-                            for (int i = 0; i < tempStringArray.Length; )
+                            string[] folders;
+                            folders = Directory.GetDirectories(currentDirectory);
+                            for (int i = 0; i < folders.Length; )
                             {
                                 try
                                 {
-                                    Directory.GetFiles(tempStringArray[i]);
+                                    Directory.GetFiles(folders[i]);
                                     i++;
                                 }
                                 catch (Exception e)
                                 {
                                     //if its a shortcut for networking or any other restricted folder then remove it
-                                    string[] tempStringArray2 = new string[tempStringArray.Length - 1];
+                                    string[] remaining = new string[folders.Length - 1];
                                     for (int j = 0; j < i; j++)
-                                        tempStringArray2[j] = tempStringArray[j];
-                                    for (int j = i + 1; j < tempStringArray.Length; j++)
-                                        tempStringArray2[j - 1] = tempStringArray[j];
-                                    tempStringArray = new string[tempStringArray2.Length];
-                                    tempStringArray2.CopyTo(tempStringArray, 0);
+                                        remaining[j] = folders[j];
+                                    for (int j = i + 1; j < folders.Length; j++)
+                                        remaining[j - 1] = folders[j];
+                                    folders = new string[remaining.Length];
+                                    remaining.CopyTo(folders, 0);
                                 }
                             }
                             //selection sort directories
-                            for (int i = 0; i < tempStringArray.Length; i++)
+                            for (int i = 0; i < folders.Length; i++)
                             {
                                 int smallestSoFar = i;
-                                for (int j = i + 1; j < tempStringArray.Length; j++)
-                                    if (tempStringArray[j].ToLower().CompareTo(tempStringArray[smallestSoFar].ToLower()) < 0)
+                                for (int j = i + 1; j < folders.Length; j++)
+                                    if (folders[j].ToLower().CompareTo(folders[smallestSoFar].ToLower()) < 0)
                                         smallestSoFar = j;
-                                string tempString2 = tempStringArray[smallestSoFar];
-                                tempStringArray[smallestSoFar] = tempStringArray[i];
-                                tempStringArray[i] = tempString2;
+                                string tempString = folders[smallestSoFar];
+                                folders[smallestSoFar] = folders[i];
+                                folders[i] = tempString;
                             }
-                            string[] patternCheck = Directory.GetFiles(currentDirectory, "*.mp3");
+                            string[] songs = Directory.GetFiles(currentDirectory, "*.mp3");
 
                             //selection sort songs
-                            for (int i = 0; i < patternCheck.Length; i++)
+                            for (int i = 0; i < songs.Length; i++)
                             {
                                 int smallestSoFar = i;
-                                for (int j = i + 1; j < patternCheck.Length; j++)
-                                    if (patternCheck[j].ToLower().CompareTo(patternCheck[smallestSoFar].ToLower()) < 0)
+                                for (int j = i + 1; j < songs.Length; j++)
+                                    if (songs[j].ToLower().CompareTo(songs[smallestSoFar].ToLower()) < 0)
                                         smallestSoFar = j;
-                                string tempString2 = patternCheck[smallestSoFar];
-                                patternCheck[smallestSoFar] = patternCheck[i];
-                                patternCheck[i] = tempString2;
+                                string tempString = songs[smallestSoFar];
+                                songs[smallestSoFar] = songs[i];
+                                songs[i] = tempString;
                             }
 
-                            fileList = new string[tempStringArray.Length + patternCheck.Length];
-                            tempStringArray.CopyTo(fileList, 0);
-                            patternCheck.CopyTo(fileList, tempStringArray.Length);
+                            fileList = new string[folders.Length + songs.Length];
+                            folders.CopyTo(fileList, 0);
+                            songs.CopyTo(fileList, folders.Length);
 
                             fileScrollPauseTimer = new double[fileList.Length];
                             fileScrollOffset = new double[fileList.Length];
@@ -908,7 +908,7 @@ namespace Jukebox
 
                             currentFile = 0;
                             for (int i = 0; i < fileList.Length; i++)
-                                if (fileList[i] == tempString)
+                                if (fileList[i] == folderLeft)
                                     currentFile = i;
                         }
                         else
@@ -1236,16 +1236,15 @@ namespace Jukebox
             // Arm length is 50 + 450 * percent. A percent of 0 gives 50 px, 0.5 gives 275 px and 1
             // gives 500 px.
             double percent = jukebox.audioObject.GetNormalizedHermite();
-            double distance = (50 + 50 * 9 * percent);
-            int nuba = (int)distance;
+            int armWidth = (int)(50 + 50 * 9 * percent);
 
             // The old width must be compared before it is overwritten on the next line. Reversing
             // the two lines would leave the knife always closed.
-            if ((int)arm.width < nuba)
+            if (arm.width < armWidth)
                 knifeStatus = KNIFE_OPEN;
             else
                 knifeStatus = KNIFE_CLOSED;
-            arm.width = (int)(nuba);
+            arm.width = armWidth;
 
 
 
@@ -1308,7 +1307,7 @@ namespace Jukebox
                     // Adding 2 turns LEFT_SIDE (1) into 3 and RIGHT_SIDE (2) into 4. The result is
                     // at least DYING, so the enemy can't be hit again. Parity is kept, so the %2
                     // direction checks below still send it the same way.
-                    enemy[index].type += SPLITING_DIFFERENCE;
+                    enemy[index].type += SPLITTING_DIFFERENCE;
                     // Set to minus elapsed because the line below adds elapsed this frame. The
                     // dying timer therefore starts at exactly 0, and the blood split drawn as
                     // BLOOD_SPEED * time begins with no gap.
@@ -1458,10 +1457,10 @@ namespace Jukebox
                             // medium (2.0 s) a cell moves origin to END for 0.69 s, then END to
                             // MID_BEGIN for the remaining 1.31 s. At exactly WAVE_TIME it reaches
                             // the catch check.
-                            double catchCellSpeed = WAVE_TIME[difficulty] * TOTAL_TIME1 / TOTAL_TIME2;
-                            if (cell[index].timeSinceLastFrame < catchCellSpeed)
+                            double firstSegmentTime = WAVE_TIME[difficulty] * TOTAL_TIME1 / TOTAL_TIME2;
+                            if (cell[index].timeSinceLastFrame < firstSegmentTime)
                             {
-                                double percent = cell[index].timeSinceLastFrame / catchCellSpeed;
+                                double percent = cell[index].timeSinceLastFrame / firstSegmentTime;
                                 if (cell[index].type == VALVE_X)
                                 {
                                     // First segment, a straight lerp from ORIGIN to END. Valve X
@@ -1485,7 +1484,7 @@ namespace Jukebox
                                 // Second segment, from END to MID_BEGIN over the rest of
                                 // WAVE_TIME. percent restarts at 0 where the first segment ended,
                                 // so the path has no jump.
-                                double percent = (cell[index].timeSinceLastFrame - catchCellSpeed) / (WAVE_TIME[difficulty] - catchCellSpeed);
+                                double percent = (cell[index].timeSinceLastFrame - firstSegmentTime) / (WAVE_TIME[difficulty] - firstSegmentTime);
                                 if (cell[index].type == VALVE_X)
                                 {
                                     cell[index].baseX = VALVE_1_END_X + (VALVE_1_MID_BEGIN_X - VALVE_1_END_X) * (percent);
@@ -1667,8 +1666,7 @@ namespace Jukebox
                 Font.Begin();
                 if (currentDirectory != null)
                 {
-                    string directoryToWrite = currentDirectory;
-                    double directoryLong = Font.Draw(FontStyle.Text, new Rectangle((int)(363 * jukebox.widthFactor), (int)(153 * jukebox.heightFactor), (int)(343 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset, directoryToWrite, new Vector4(1, 1, 1, 1));
+                    double directoryLong = Font.Draw(FontStyle.Text, new Rectangle((int)(363 * jukebox.widthFactor), (int)(153 * jukebox.heightFactor), (int)(343 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset, currentDirectory, new Vector4(1, 1, 1, 1));
                     //scrolling countdown
 
                     if (folderScrollPauseTimer > 0)
@@ -1839,14 +1837,14 @@ namespace Jukebox
                 Font.Begin();
                 // Shows the entry under currentFile, which is the song just played unless the list
                 // has been changed since.
-                string lasSelectedFile = fileList[currentFile];
+                string lastSelectedFile = fileList[currentFile];
                 if (currentDirectory != null)
                 {
-                    int indexBegin = lasSelectedFile.LastIndexOf(Path.DirectorySeparatorChar);
-                    if (indexBegin < lasSelectedFile.Length)
-                        lasSelectedFile = lasSelectedFile.Substring(indexBegin + 1);
+                    int indexBegin = lastSelectedFile.LastIndexOf(Path.DirectorySeparatorChar);
+                    if (indexBegin < lastSelectedFile.Length)
+                        lastSelectedFile = lastSelectedFile.Substring(indexBegin + 1);
                 }
-                double directoryLong = Font.Draw(FontStyle.Text, new Rectangle((int)(363 * jukebox.widthFactor), (int)(153 * jukebox.heightFactor), (int)(343 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset, lasSelectedFile, new Vector4(1, 1, 1, 1));
+                double directoryLong = Font.Draw(FontStyle.Text, new Rectangle((int)(363 * jukebox.widthFactor), (int)(153 * jukebox.heightFactor), (int)(343 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset, lastSelectedFile, new Vector4(1, 1, 1, 1));
                 //scrolling countdown
 
                 if (folderScrollPauseTimer > 0)
@@ -1991,21 +1989,21 @@ namespace Jukebox
                     // s left, alpha is 127.
                     if (feedbackTime[VALVE_X - 1] < SPLAT_TIME)
                         alpha = (byte)(510.0 * feedbackTime[VALVE_X - 1] / FEEDBACK_TIME);
-                    spriteBatch.Draw(feedbackTexture[feedbackNumber[VALVE_X - 1]], new Rectangle((int)(363 * jukebox.widthFactor), (int)(390 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(85 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)alpha));
+                    spriteBatch.Draw(feedbackTexture[feedbackNumber[VALVE_X - 1]], new Rectangle((int)(363 * jukebox.widthFactor), (int)(390 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(85 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, alpha));
                 }
                 if (feedbackTime[VALVE_Y - 1] > 0)
                 {
                     alpha = 255;
                     if (feedbackTime[VALVE_Y - 1] < SPLAT_TIME)
                         alpha = (byte)(510.0 * feedbackTime[VALVE_Y - 1] / FEEDBACK_TIME);
-                    spriteBatch.Draw(feedbackTexture[feedbackNumber[VALVE_Y - 1]], new Rectangle((int)(458 * jukebox.widthFactor), (int)(357 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(85 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)alpha));
+                    spriteBatch.Draw(feedbackTexture[feedbackNumber[VALVE_Y - 1]], new Rectangle((int)(458 * jukebox.widthFactor), (int)(357 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(85 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, alpha));
                 }
                 if (feedbackTime[VALVE_B - 1] > 0)
                 {
                     alpha = 255;
                     if (feedbackTime[VALVE_B - 1] < SPLAT_TIME)
                         alpha = (byte)(510.0 * feedbackTime[VALVE_B - 1] / FEEDBACK_TIME);
-                    spriteBatch.Draw(feedbackTexture[feedbackNumber[VALVE_B - 1]], new Rectangle((int)(558 * jukebox.widthFactor), (int)(326 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(85 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, (byte)alpha));
+                    spriteBatch.Draw(feedbackTexture[feedbackNumber[VALVE_B - 1]], new Rectangle((int)(558 * jukebox.widthFactor), (int)(326 * jukebox.heightFactor), (int)(85 * jukebox.widthFactor), (int)(85 * jukebox.heightFactor)), new Color((byte)255, (byte)255, (byte)255, alpha));
                 }
             }
         }
@@ -2055,17 +2053,17 @@ namespace Jukebox
                         sin *= -1;
                     }
 
-                    int enemytempX = (int)(enemy[i].x + 48 + (diffX * cos - diffY * sin));
+                    int clawX = (int)(enemy[i].x + 48 + (diffX * cos - diffY * sin));
                     if (enemy[i].type == RIGHT_SIDE)
-                        enemytempX = (int)(enemy[i].x - 16 + (diffX * cos - diffY * sin));
-                    int enemytempY = (int)(enemy[i].y + 73 + (diffY * cos + diffX * sin));
+                        clawX = (int)(enemy[i].x - 16 + (diffX * cos - diffY * sin));
+                    int clawY = (int)(enemy[i].y + 73 + (diffY * cos + diffX * sin));
                     if (enemy[i].type % 2 == 1)
                     {
-                        spriteBatch.Draw(enemyClawTexture, new Rectangle((int)(((HEART_WIDTH) + enemytempX) * jukebox.widthFactor), (int)(enemytempY * jukebox.heightFactor), (int)(32 * jukebox.widthFactor), (int)(67 * jukebox.heightFactor)), null, Color.White, (float)-angle, new Vector2(), SpriteEffects.None, 0f);
+                        spriteBatch.Draw(enemyClawTexture, new Rectangle((int)(((HEART_WIDTH) + clawX) * jukebox.widthFactor), (int)(clawY * jukebox.heightFactor), (int)(32 * jukebox.widthFactor), (int)(67 * jukebox.heightFactor)), null, Color.White, (float)-angle, new Vector2(), SpriteEffects.None, 0f);
                     }
                     else if (enemy[i].type % 2 == 0)
                     {
-                        spriteBatch.Draw(enemyClawTexture, new Rectangle((int)(((HEART_WIDTH) + enemytempX) * jukebox.widthFactor), (int)(enemytempY * jukebox.heightFactor), (int)(32 * jukebox.widthFactor), (int)(67 * jukebox.heightFactor)), null, Color.White, (float)-angle, new Vector2(), SpriteEffects.FlipHorizontally, 0f);
+                        spriteBatch.Draw(enemyClawTexture, new Rectangle((int)(((HEART_WIDTH) + clawX) * jukebox.widthFactor), (int)(clawY * jukebox.heightFactor), (int)(32 * jukebox.widthFactor), (int)(67 * jukebox.heightFactor)), null, Color.White, (float)-angle, new Vector2(), SpriteEffects.FlipHorizontally, 0f);
                     }
                 }
                 else
@@ -2105,16 +2103,16 @@ namespace Jukebox
                         diffX = enemy[i].scale * 48;
                         sin *= -1;
                     }
-                    int enemytempX = (int)(enemy[i].x - diffX + (diffX * cos - diffY * sin));
-                    int enemytempY = (int)(enemy[i].y - diffY + (diffY * cos + diffX * sin));
+                    int headX = (int)(enemy[i].x - diffX + (diffX * cos - diffY * sin));
+                    int headY = (int)(enemy[i].y - diffY + (diffY * cos + diffX * sin));
 
                     if (enemy[i].type == LEFT_SIDE)
                     {
-                        spriteBatch.Draw(enemyHeadTexture, new Rectangle((int)(((HEART_WIDTH) + enemytempX) * jukebox.widthFactor), (int)(enemytempY * jukebox.heightFactor), (int)(enemy[i].width * jukebox.widthFactor), (int)(enemy[i].height * jukebox.heightFactor)), null, Color.White, (float)angle, new Vector2(), SpriteEffects.None, 0f);
+                        spriteBatch.Draw(enemyHeadTexture, new Rectangle((int)(((HEART_WIDTH) + headX) * jukebox.widthFactor), (int)(headY * jukebox.heightFactor), (int)(enemy[i].width * jukebox.widthFactor), (int)(enemy[i].height * jukebox.heightFactor)), null, Color.White, (float)angle, new Vector2(), SpriteEffects.None, 0f);
                     }
                     else if (enemy[i].type == RIGHT_SIDE)
                     {
-                        spriteBatch.Draw(enemyHeadTexture, new Rectangle((int)(((HEART_WIDTH) + enemytempX) * jukebox.widthFactor), (int)(enemytempY * jukebox.heightFactor), (int)(enemy[i].width * jukebox.widthFactor), (int)(enemy[i].height * jukebox.heightFactor)), null, Color.White, (float)angle, new Vector2(), SpriteEffects.FlipHorizontally, 0f);
+                        spriteBatch.Draw(enemyHeadTexture, new Rectangle((int)(((HEART_WIDTH) + headX) * jukebox.widthFactor), (int)(headY * jukebox.heightFactor), (int)(enemy[i].width * jukebox.widthFactor), (int)(enemy[i].height * jukebox.heightFactor)), null, Color.White, (float)angle, new Vector2(), SpriteEffects.FlipHorizontally, 0f);
                     }
                 }
                 else
