@@ -471,68 +471,68 @@ namespace Jukebox
         public void LoadGraphicsContent(Microsoft.Xna.Framework.Graphics.GraphicsDevice device)
         {
             //gets the executing assembly so we can get the graphics
-            System.Reflection.Assembly obj = System.Reflection.Assembly.GetExecutingAssembly();
+            System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
 
             //loads graphics for the start screen
-            gui_SS_baseTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.start_screen_base.png"));
+            gui_SS_baseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.start_screen_base.png"));
             // resource names are the embedded file's project path joined with dots under the
             // Jukebox namespace. GetManifestResourceStream returns null when a name does not
             // match.
-            gui_SS_playNormalTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.battle_normal.png"));
-            gui_SS_playHighlightTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.battle_highlight.png"));
-            gui_SS_helpNormalTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.how_to_normal.png"));
-            gui_SS_helpHighlightTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.how_to_highlight.png"));
-            gui_SS_creditsNormalTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.credits_normal.png"));
-            gui_SS_creditsHighlightTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.credits_highlight.png"));
-            gui_SS_exitNormalTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.exit_normal.png"));
-            gui_SS_exitHighlightTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.exit_highlight.png"));
+            gui_SS_playNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.battle_normal.png"));
+            gui_SS_playHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.battle_highlight.png"));
+            gui_SS_helpNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.how_to_normal.png"));
+            gui_SS_helpHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.how_to_highlight.png"));
+            gui_SS_creditsNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.credits_normal.png"));
+            gui_SS_creditsHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.credits_highlight.png"));
+            gui_SS_exitNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.exit_normal.png"));
+            gui_SS_exitHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.exit_highlight.png"));
 
             //loads graphics for the ready screen
-            gui_RS_baseTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Readyscreen.ready_base.png"));
-            gui_RS_player1Texture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Readyscreen.p1_ready.png"));
-            gui_RS_player2Texture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Readyscreen.p2_ready.png"));
+            gui_RS_baseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Readyscreen.ready_base.png"));
+            gui_RS_player1Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Readyscreen.p1_ready.png"));
+            gui_RS_player2Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Readyscreen.p2_ready.png"));
 
             //loads graphics for the "are you sure?" section of the exit confirmation:
-            gui_PS_youSureTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.you_sure_base.png"));
-            gui_PS_noNormalTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.no_normal.png"));
-            gui_PS_noHighlightTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.no_highlight.png"));
-            gui_PS_yesNormalTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.yes_normal.png"));
-            gui_PS_yesHighlightTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.yes_highlight.png"));
+            gui_PS_youSureTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.you_sure_base.png"));
+            gui_PS_noNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.no_normal.png"));
+            gui_PS_noHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.no_highlight.png"));
+            gui_PS_yesNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.yes_normal.png"));
+            gui_PS_yesHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.yes_highlight.png"));
 
             //loads graphics for the pause screen
-            gui_PS_baseTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.pause_base.png"));
-            gui_PS_resumeNormalTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.resume_normal.png"));
-            gui_PS_resumeHighlightTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.resume_highlight.png"));
-            gui_PS_instructionsNormalTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.how_to_normal.png"));
-            gui_PS_instructionsHighlightTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.how_to_highlight.png"));
-            gui_PS_loadNormalTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.load_normal.png"));
-            gui_PS_loadHighlightTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.load_highlight.png"));
-            gui_PS_exitNormalTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.exit_normal.png"));
-            gui_PS_exitHighlightTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.exit_highlight.png"));
+            gui_PS_baseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.pause_base.png"));
+            gui_PS_resumeNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.resume_normal.png"));
+            gui_PS_resumeHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.resume_highlight.png"));
+            gui_PS_instructionsNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.how_to_normal.png"));
+            gui_PS_instructionsHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.how_to_highlight.png"));
+            gui_PS_loadNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.load_normal.png"));
+            gui_PS_loadHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.load_highlight.png"));
+            gui_PS_exitNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.exit_normal.png"));
+            gui_PS_exitHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.exit_highlight.png"));
 
             //loads graphics for the end screen
-            gui_ES_baseTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.score_screen_base.png"));
-            gui_ES_playNormalTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.load_new_normal.png"));
-            gui_ES_playHighlightTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.load_new_highlight.png"));
-            gui_ES_exitNormalTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.return_normal.png"));
-            gui_ES_exitHighlightTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.return_highlight.png"));
-            gui_ES_p1Texture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.P1.png"));
-            gui_ES_p2Texture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.P2.png"));
+            gui_ES_baseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.score_screen_base.png"));
+            gui_ES_playNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.load_new_normal.png"));
+            gui_ES_playHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.load_new_highlight.png"));
+            gui_ES_exitNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.return_normal.png"));
+            gui_ES_exitHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.return_highlight.png"));
+            gui_ES_p1Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.P1.png"));
+            gui_ES_p2Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.P2.png"));
 
             //loads graphics for the load file screen
-            gui_LS_baseTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Loadscreen.load_song.png"));
-            gui_LS_loadingTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Loadscreen.loading.png"));
+            gui_LS_baseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Loadscreen.load_song.png"));
+            gui_LS_loadingTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Loadscreen.loading.png"));
 
             //loads graphics for the help screens
-            gui_HS_helpFromTitleTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Instructions.instructions_from_title.png"));
-            gui_HS_helpFromPauseTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Instructions.instructions_from_pause.png"));
+            gui_HS_helpFromTitleTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Instructions.instructions_from_title.png"));
+            gui_HS_helpFromPauseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Instructions.instructions_from_pause.png"));
 
             //loads graphics for the credits screen
-            gui_CS_creditTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Credits.credits.png"));
+            gui_CS_creditTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Credits.credits.png"));
 
             //loads graphics for the audio slider
-            sliderBaseTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.slider_base.png"));
-            sliderTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.slider.png"));
+            sliderBaseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.slider_base.png"));
+            sliderTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.slider.png"));
 
             //loads the graphics for the numbers at the end of the game
             scoreTexture = new Texture2D[SCORE_FRAMES];
@@ -540,76 +540,76 @@ namespace Jukebox
             // in Draw expects.
             for (int i = 0; i < SCORE_FRAMES; i++)
             {
-                scoreTexture[i] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.font." + i + ".png"));
+                scoreTexture[i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.font." + i + ".png"));
             }
-            percentTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.font.percent.png"));
+            percentTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.font.percent.png"));
 
             
 
             //loads graphics for the avatars
-            avatarTexture[0, 0] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_idle1.png"));
+            avatarTexture[0, 0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_idle1.png"));
             // the second index is the avatar frame: 0 and 1 idle, 2 shoot, 3 hit.
-            avatarTexture[0, 1] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_idle2.png"));
-            avatarTexture[0, 2] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_shoot.png"));
-            avatarTexture[0, 3] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_hit.png"));
-            avatarTexture[1, 0] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_idle1.png"));
-            avatarTexture[1, 1] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_idle2.png"));
-            avatarTexture[1, 2] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_shoot.png"));
-            avatarTexture[1, 3] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_hit.png"));
+            avatarTexture[0, 1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_idle2.png"));
+            avatarTexture[0, 2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_shoot.png"));
+            avatarTexture[0, 3] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_hit.png"));
+            avatarTexture[1, 0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_idle1.png"));
+            avatarTexture[1, 1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_idle2.png"));
+            avatarTexture[1, 2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_shoot.png"));
+            avatarTexture[1, 3] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_hit.png"));
 
             //loads graphics for the various bombs you'll see floating around
-            orbTexture[BLUE_0] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb1.png"));
-            orbTexture[YELLOW_0] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb1.png"));
-            orbTexture[GREEN_0] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb1.png"));
-            orbTexture[RED_0] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb1.png"));
-            orbTexture[BLUE_1] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb2.png"));
-            orbTexture[YELLOW_1] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb2.png"));
-            orbTexture[GREEN_1] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb2.png"));
-            orbTexture[RED_1] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb2.png"));
-            orbTexture[BLUE_2] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb3.png"));
-            orbTexture[YELLOW_2] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb3.png"));
-            orbTexture[GREEN_2] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb3.png"));
-            orbTexture[RED_2] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb3.png"));
-            orbTexture[BLUE_0_PLAIN] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb1_plain.png"));
-            orbTexture[YELLOW_0_PLAIN] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb1_plain.png"));
-            orbTexture[GREEN_0_PLAIN] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb1_plain.png"));
-            orbTexture[RED_0_PLAIN] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb1_plain.png"));
-            orbTexture[BLUE_1_PLAIN] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb2_plain.png"));
-            orbTexture[YELLOW_1_PLAIN] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb2_plain.png"));
-            orbTexture[GREEN_1_PLAIN] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb2_plain.png"));
-            orbTexture[RED_1_PLAIN] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb2_plain.png"));
-            orbTexture[BLUE_2_PLAIN] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb3_plain.png"));
-            orbTexture[YELLOW_2_PLAIN] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb3_plain.png"));
-            orbTexture[GREEN_2_PLAIN] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb3_plain.png"));
-            orbTexture[RED_2_PLAIN] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb3_plain.png"));
+            orbTexture[BLUE_0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb1.png"));
+            orbTexture[YELLOW_0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb1.png"));
+            orbTexture[GREEN_0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb1.png"));
+            orbTexture[RED_0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb1.png"));
+            orbTexture[BLUE_1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb2.png"));
+            orbTexture[YELLOW_1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb2.png"));
+            orbTexture[GREEN_1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb2.png"));
+            orbTexture[RED_1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb2.png"));
+            orbTexture[BLUE_2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb3.png"));
+            orbTexture[YELLOW_2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb3.png"));
+            orbTexture[GREEN_2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb3.png"));
+            orbTexture[RED_2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb3.png"));
+            orbTexture[BLUE_0_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb1_plain.png"));
+            orbTexture[YELLOW_0_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb1_plain.png"));
+            orbTexture[GREEN_0_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb1_plain.png"));
+            orbTexture[RED_0_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb1_plain.png"));
+            orbTexture[BLUE_1_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb2_plain.png"));
+            orbTexture[YELLOW_1_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb2_plain.png"));
+            orbTexture[GREEN_1_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb2_plain.png"));
+            orbTexture[RED_1_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb2_plain.png"));
+            orbTexture[BLUE_2_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb3_plain.png"));
+            orbTexture[YELLOW_2_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb3_plain.png"));
+            orbTexture[GREEN_2_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb3_plain.png"));
+            orbTexture[RED_2_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb3_plain.png"));
 
             //loads graphic for the various explosions
-            bigBombTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.mega_bomb.png"));
+            bigBombTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.mega_bomb.png"));
             // explosion frame i of colour c sits at 24 + 4 * i + c, following colour order blue,
             // yellow, green, red; e.g. blue frame 3 is at 36.
             for (int i = 0; i < 8; i++)
             {
-                orbTexture[24 + 4 * i] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb_explosion" + (i + 1) + ".png"));
-                orbTexture[25 + 4 * i] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb_explosion" + (i + 1) + ".png"));
-                orbTexture[26 + 4 * i] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb_explosion" + (i + 1) + ".png"));
-                orbTexture[27 + 4 * i] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb_explosion" + (i + 1) + ".png"));
+                orbTexture[24 + 4 * i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb_explosion" + (i + 1) + ".png"));
+                orbTexture[25 + 4 * i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb_explosion" + (i + 1) + ".png"));
+                orbTexture[26 + 4 * i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb_explosion" + (i + 1) + ".png"));
+                orbTexture[27 + 4 * i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb_explosion" + (i + 1) + ".png"));
             }
 
             //loads graphics for the background panoramas
-            planetTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.planet_stars_background.png"));
-            platformTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.platform_backtubes.png"));
-            tubeTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.front_tubes.png"));
-            spaceStationTexture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.spacestation.png"));
-            spaceship1Texture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.tiny_spaceship1.png"));
-            spaceship2Texture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.tiny_spaceship2.png"));
-            spaceship3Texture = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.tiny_spaceship3.png"));
+            planetTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.planet_stars_background.png"));
+            platformTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.platform_backtubes.png"));
+            tubeTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.front_tubes.png"));
+            spaceStationTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.spacestation.png"));
+            spaceship1Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.tiny_spaceship1.png"));
+            spaceship2Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.tiny_spaceship2.png"));
+            spaceship3Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.tiny_spaceship3.png"));
 
             //loads graphics for the score feedback
-            feedbackTexture[0] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.yellow_feedback.png"));
-            feedbackTexture[1] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.red_feedback.png"));
-            feedbackTexture[2] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.green_feedback.png"));
-            feedbackTexture[3] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.blue_feedback.png"));
-            feedbackTexture[4] = Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.all_feedback.png"));
+            feedbackTexture[0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.yellow_feedback.png"));
+            feedbackTexture[1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.red_feedback.png"));
+            feedbackTexture[2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.green_feedback.png"));
+            feedbackTexture[3] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.blue_feedback.png"));
+            feedbackTexture[4] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.all_feedback.png"));
 
             //initializes the sprite batch to be used to render graphics
             spriteBatch = new Microsoft.Xna.Framework.Graphics.SpriteBatch(device);
