@@ -2847,9 +2847,9 @@ namespace Jukebox
                         // FLIGHT_LENGTH and is recomputed on every call, so the launch position
                         // set when firing is replaced once t reaches 0.
                         if (player == 0)
-                            inTheAir[player, i].baseX = avatar[0].baseX + ((avatar[1].baseX - avatar[0].baseX) * t); //PLayer1 Shot, PLayer2 Path
+                            inTheAir[player, i].baseX = avatar[0].baseX + ((avatar[1].baseX - avatar[0].baseX) * t); //Player1 Shot, Player2 Path
                         else if (player == 1)
-                            inTheAir[player, i].baseX = avatar[1].baseX + ((avatar[0].baseX - avatar[1].baseX) * t); //PLayer2 Shot, PLayer1 Path
+                            inTheAir[player, i].baseX = avatar[1].baseX + ((avatar[0].baseX - avatar[1].baseX) * t); //Player2 Shot, Player1 Path
                         
                         // height follows a parabola that peaks at t = 0.5 with the colour's height
                         // above baseY 512. Example: red (450) at t = 0.25 gives 512 - 450 * (1 -
