@@ -2609,15 +2609,15 @@ namespace Jukebox
             {
                 jukebox.audioObject.SetVolume((int)(100 * (audioBalance + 1)));
                 jukebox.audioObject.SetPan(-100);
-                jukebox.audioObject2.SetVolume((int)(100));
+                jukebox.audioObject2.SetVolume(100);
                 jukebox.audioObject2.SetPan((int)(100 * (1 + audioBalance)));
             }
             else
             {
-                jukebox.audioObject.SetVolume((int)(100));
+                jukebox.audioObject.SetVolume(100);
                 jukebox.audioObject.SetPan((int)(-100 * (1 - audioBalance)));
                 jukebox.audioObject2.SetVolume((int)(100 * (1 - audioBalance)));
-                jukebox.audioObject2.SetPan((int)(100));
+                jukebox.audioObject2.SetPan(100);
             }
         }
 
