@@ -1634,7 +1634,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].baseY = avatar[PLAYER_ONE].baseY;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].x = (int)avatar[PLAYER_ONE].baseX - 35;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].y = (int)avatar[PLAYER_ONE].baseY - 35;
-                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = 20 + j;
+                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor1 = 4;
 
@@ -1693,7 +1693,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].baseY = avatar[PLAYER_ONE].baseY;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].x = (int)avatar[PLAYER_ONE].baseX - 35;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].y = (int)avatar[PLAYER_ONE].baseY - 35;
-                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = 20 + j;
+                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor1 = 4;
 
@@ -1741,7 +1741,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].baseY = avatar[PLAYER_ONE].baseY;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].x = (int)avatar[PLAYER_ONE].baseX - 35;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].y = (int)avatar[PLAYER_ONE].baseY - 35;
-                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = 20 + j;
+                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor1 = 4;
 
@@ -1789,7 +1789,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].baseY = avatar[PLAYER_ONE].baseY;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].x = (int)avatar[PLAYER_ONE].baseX - 35;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].y = (int)avatar[PLAYER_ONE].baseY - 35;
-                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = 20 + j;
+                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor1 = 4;
 
@@ -1840,7 +1840,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].baseY = avatar[PLAYER_TWO].baseY;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].x = (int)avatar[PLAYER_TWO].baseX - 35;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].y = (int)avatar[PLAYER_TWO].baseY - 35;
-                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = 20 + j;
+                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore2 = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor2 = 4;
 
@@ -1887,7 +1887,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].baseY = avatar[PLAYER_TWO].baseY;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].x = (int)avatar[PLAYER_TWO].baseX - 35;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].y = (int)avatar[PLAYER_TWO].baseY - 35;
-                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = 20 + j;
+                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore2 = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor2 = 4;
 
@@ -1934,7 +1934,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].baseY = avatar[PLAYER_TWO].baseY;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].x = (int)avatar[PLAYER_TWO].baseX - 35;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].y = (int)avatar[PLAYER_TWO].baseY - 35;
-                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = 20 + j;
+                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore2 = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor2 = 4;
 
@@ -1981,7 +1981,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].baseY = avatar[PLAYER_TWO].baseY;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].x = (int)avatar[PLAYER_TWO].baseX - 35;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].y = (int)avatar[PLAYER_TWO].baseY - 35;
-                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = 20 + j;
+                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore2 = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor2 = 4;
 
@@ -2869,9 +2869,9 @@ namespace Jukebox
                         // e.g. -1 + 2.0 = 1.
                         if (BLUE_0_PLAIN <= inTheAir[player, i].type && inTheAir[player, i].type < BLUE_1_PLAIN)
                             audioBoom = 0.3;
-                        else if (BLUE_1_PLAIN <= inTheAir[player, i].type && inTheAir[player, i].type < 20)
+                        else if (BLUE_1_PLAIN <= inTheAir[player, i].type && inTheAir[player, i].type < BLUE_2_PLAIN)
                             audioBoom = 0.8;
-                        else if (20 <= inTheAir[player, i].type && inTheAir[player, i].type < 24)
+                        else if (BLUE_2_PLAIN <= inTheAir[player, i].type && inTheAir[player, i].type < 24)
                             audioBoom = 2.0;
 
                         // player one's hits push the balance up and player two's push it down;
