@@ -2810,7 +2810,7 @@ namespace Jukebox
                     {
                         avatar[player].timeSinceLastFrame = 0.0;
                         avatar[player].type = AVATAR_SHOOT;
-                        avatar[player].currentFrame = 2;
+                        avatar[player].currentFrame = AVATAR_SHOOT;
                     }
 
                     double t;
@@ -2882,7 +2882,7 @@ namespace Jukebox
                             audioBalance -= audioBoom;
 
                         // the side that was hit shows its hit frame (3) for AVATAR_HIT_TIMER.
-                        avatar[otherPlayer].currentFrame = 3;
+                        avatar[otherPlayer].currentFrame = AVATAR_HIT;
                         avatar[otherPlayer].timeSinceLastFrame = 0.0;
                         avatar[otherPlayer].type = AVATAR_HIT;
 
