@@ -38,8 +38,7 @@ namespace Jukebox
         private const int SCROLL_RIGHT = 1;
 
         /// <summary>
-        /// text scrolls at 30 px/s. This value also sets the height of the pause menu items in
-        /// Draw, so changing it resizes them.
+        /// text scrolls at 30 px/s.
         /// </summary>
         private const double SCROLL_CONSTANT = 30.0;
         /// <summary>
@@ -2548,51 +2547,51 @@ namespace Jukebox
                 spriteBatch.Draw(gui_PS_baseTexture, new Rectangle((int)(147 * jukebox.widthFactor), (int)(140 * jukebox.heightFactor), (int)(506 * jukebox.widthFactor), (int)(320 * jukebox.heightFactor)), Color.White);
                 if (exitSelection == EXIT_YES)
                 {
-                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(230 * jukebox.widthFactor), (int)(219 * jukebox.heightFactor), (int)(340 * jukebox.widthFactor), (int)(162 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_noNormalTexture, new Rectangle((int)(355 * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(76 * jukebox.widthFactor), (int)(32 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_yesHighlightTexture, new Rectangle((int)(336 * jukebox.widthFactor), (int)(272 * jukebox.heightFactor), (int)(110 * jukebox.widthFactor), (int)(40 * jukebox.heightFactor)), Color.White);
                 }
                 else if (exitSelection == EXIT_NO)
                 {
-                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(230 * jukebox.widthFactor), (int)(219 * jukebox.heightFactor), (int)(340 * jukebox.widthFactor), (int)(162 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_noHighlightTexture, new Rectangle((int)(355 * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(76 * jukebox.widthFactor), (int)(32 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_yesNormalTexture, new Rectangle((int)(336 * jukebox.widthFactor), (int)(272 * jukebox.heightFactor), (int)(110 * jukebox.widthFactor), (int)(40 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_PLAY)
                 {
-                    spriteBatch.Draw(gui_PS_resumeHighlightTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_resumeHighlightTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_HELP)
                 {
-                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_instructionsHighlightTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_instructionsHighlightTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_LOAD)
                 {
-                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadHighlightTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadHighlightTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_EXIT)
                 {
-                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 spriteBatch.End();
             }
