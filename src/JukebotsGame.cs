@@ -164,24 +164,24 @@ namespace Jukebox
 
         private Launcher jukebox;
 
-        private Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch;
+        private SpriteBatch spriteBatch;
 
         //I'll have an array of 10 of these for the numbers in your score.
         //The array's indices will correspond to the 0-9 number index.
-        private Microsoft.Xna.Framework.Graphics.Texture2D[] scoreTexture = new Texture2D[SCORE_FRAMES];
-        private Microsoft.Xna.Framework.Graphics.Texture2D percentTexture;
+        private Texture2D[] scoreTexture = new Texture2D[SCORE_FRAMES];
+        private Texture2D percentTexture;
 
        
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_baseTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_playNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_playHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_helpNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_helpHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_creditsNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_creditsHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_exitNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_exitHighlightTexture;
+        private Texture2D gui_SS_baseTexture;
+        private Texture2D gui_SS_playNormalTexture;
+        private Texture2D gui_SS_playHighlightTexture;
+        private Texture2D gui_SS_helpNormalTexture;
+        private Texture2D gui_SS_helpHighlightTexture;
+        private Texture2D gui_SS_creditsNormalTexture;
+        private Texture2D gui_SS_creditsHighlightTexture;
+        private Texture2D gui_SS_exitNormalTexture;
+        private Texture2D gui_SS_exitHighlightTexture;
 
         /// <summary>
         /// both lists start at the drive roots, matching currentDirectory being null.
@@ -201,41 +201,41 @@ namespace Jukebox
         /// </summary>
         private bool[] turnedRed = new bool[2];
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_RS_baseTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_RS_player1Texture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_RS_player2Texture;
+        private Texture2D gui_RS_baseTexture;
+        private Texture2D gui_RS_player1Texture;
+        private Texture2D gui_RS_player2Texture;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_youSureTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_noNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_noHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_yesNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_yesHighlightTexture;
+        private Texture2D gui_PS_youSureTexture;
+        private Texture2D gui_PS_noNormalTexture;
+        private Texture2D gui_PS_noHighlightTexture;
+        private Texture2D gui_PS_yesNormalTexture;
+        private Texture2D gui_PS_yesHighlightTexture;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_baseTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_resumeNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_resumeHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_instructionsNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_instructionsHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_loadNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_loadHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_exitNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_exitHighlightTexture;
+        private Texture2D gui_PS_baseTexture;
+        private Texture2D gui_PS_resumeNormalTexture;
+        private Texture2D gui_PS_resumeHighlightTexture;
+        private Texture2D gui_PS_instructionsNormalTexture;
+        private Texture2D gui_PS_instructionsHighlightTexture;
+        private Texture2D gui_PS_loadNormalTexture;
+        private Texture2D gui_PS_loadHighlightTexture;
+        private Texture2D gui_PS_exitNormalTexture;
+        private Texture2D gui_PS_exitHighlightTexture;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_LS_baseTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_LS_loadingTexture;
+        private Texture2D gui_LS_baseTexture;
+        private Texture2D gui_LS_loadingTexture;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_baseTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_playNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_playHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_exitNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_exitHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_p1Texture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_p2Texture;
+        private Texture2D gui_ES_baseTexture;
+        private Texture2D gui_ES_playNormalTexture;
+        private Texture2D gui_ES_playHighlightTexture;
+        private Texture2D gui_ES_exitNormalTexture;
+        private Texture2D gui_ES_exitHighlightTexture;
+        private Texture2D gui_ES_p1Texture;
+        private Texture2D gui_ES_p2Texture;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_HS_helpFromTitleTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_HS_helpFromPauseTexture;
+        private Texture2D gui_HS_helpFromTitleTexture;
+        private Texture2D gui_HS_helpFromPauseTexture;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_CS_creditTexture;
+        private Texture2D gui_CS_creditTexture;
 
         //current folder that each player is looking at
         private string[] currentDirectory = new string[2];
@@ -274,8 +274,8 @@ namespace Jukebox
         /// </summary>
         private double FPS = 6.0;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D sliderBaseTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D sliderTexture;
+        private Texture2D sliderBaseTexture;
+        private Texture2D sliderTexture;
         /// <summary>
         /// raw per-call totals during play, replaced by percentages when the match ends.
         /// </summary>
@@ -286,13 +286,13 @@ namespace Jukebox
         private double audioBalance = 0.0;
         private int shorterSong = 0;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D planetTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D platformTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D tubeTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D spaceStationTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D spaceship1Texture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D spaceship2Texture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D spaceship3Texture;
+        private Texture2D planetTexture;
+        private Texture2D platformTexture;
+        private Texture2D tubeTexture;
+        private Texture2D spaceStationTexture;
+        private Texture2D spaceship1Texture;
+        private Texture2D spaceship2Texture;
+        private Texture2D spaceship3Texture;
 
         private double stationX = 0;
         private double stationY = 0;
@@ -310,7 +310,7 @@ namespace Jukebox
 
         private double timeToDisplayTrickScore = 0;
         private double timeToDisplayTrickScore2 = 0;
-        private Microsoft.Xna.Framework.Graphics.Texture2D[] feedbackTexture = new Texture2D[5];
+        private Texture2D[] feedbackTexture = new Texture2D[5];
         /// <summary>
         /// index into feedbackTexture as loaded: 0 yellow, 1 red, 2 green, 3 blue, 4 all colours.
         /// </summary>
@@ -320,17 +320,17 @@ namespace Jukebox
         /// <summary>
         /// 0..23 are falling and flying orbs, 24..55 explosion frames.
         /// </summary>
-        private Microsoft.Xna.Framework.Graphics.Texture2D[] orbTexture = new Texture2D[56];
+        private Texture2D[] orbTexture = new Texture2D[56];
         /// <summary>
         /// [player, frame].
         /// </summary>
-        private Microsoft.Xna.Framework.Graphics.Texture2D[,] avatarTexture = new Microsoft.Xna.Framework.Graphics.Texture2D[2, 4];
+        private Texture2D[,] avatarTexture = new Texture2D[2, 4];
         /// <summary>
         /// cleared by LoadFile; both must be set to start play.
         /// </summary>
         private bool[] playerIsReady = new bool[2];
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D bigBombTexture;
+        private Texture2D bigBombTexture;
 
         //current game mode (start screen, pause screen, etc...)
         private int gameMode = START_SCREEN;
@@ -467,7 +467,7 @@ namespace Jukebox
         }
 
         //loads graphics and sound for all states of the game
-        public void LoadGraphicsContent(Microsoft.Xna.Framework.Graphics.GraphicsDevice device)
+        public void LoadGraphicsContent(GraphicsDevice device)
         {
             //gets the executing assembly so we can get the graphics
             System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
@@ -611,7 +611,7 @@ namespace Jukebox
             feedbackTexture[4] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.all_feedback.png"));
 
             //initializes the sprite batch to be used to render graphics
-            spriteBatch = new Microsoft.Xna.Framework.Graphics.SpriteBatch(device);
+            spriteBatch = new SpriteBatch(device);
         }
 
         //updates game logic
@@ -2228,7 +2228,7 @@ namespace Jukebox
                 {
                     string folder = currentDirectory[0];
 
-                    double pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)(87 * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset[0], folder, new Microsoft.Xna.Framework.Vector4(1.0f, 1.0f, 1.0f, 1.0f));
+                    double pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)(87 * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset[0], folder, new Vector4(1.0f, 1.0f, 1.0f, 1.0f));
                     // the header scroll cycles: wait SCROLL_PAUSE (2 s), move the offset left at
                     // 30 px/s while Font.Draw returns a positive value, wait 2 s, move back to 0,
                     // wait again. Scrolling advances here in Draw from gameTime, not in Update.
@@ -2280,7 +2280,7 @@ namespace Jukebox
                         // red marks a confirmed file, green the highlighted entry.
                         if (fileSelected[0])
                         {
-                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Microsoft.Xna.Framework.Vector4(1.0f, 0f, 0f, 1.0f));
+                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Vector4(1.0f, 0f, 0f, 1.0f));
                             // turnedRed is set only after the confirmed name has been drawn in
                             // red. Update loads once both are set, and by then this Draw has shown
                             // the loading panel.
@@ -2288,7 +2288,7 @@ namespace Jukebox
                                 turnedRed[0] = true;
                         }
                         else
-                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Microsoft.Xna.Framework.Vector4(0f, 1.0f, 0f, 1.0f));
+                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Vector4(0f, 1.0f, 0f, 1.0f));
 
                         if (fileScrollPauseTimerP1[offset + j] > 0)
                             fileScrollPauseTimerP1[offset + j] -= gameTime.ElapsedGameTime.TotalSeconds;
@@ -2313,7 +2313,7 @@ namespace Jukebox
                         // rows not highlighted reset to offset 0 with SCROLL_RIGHT. When one
                         // becomes highlighted, its pause runs out, then the SCROLL_RIGHT branch at
                         // offset 0 starts a second pause before it scrolls left.
-                        Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Microsoft.Xna.Framework.Vector4(1.0f, 1.0f, 1.0f, 1.0f));
+                        Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Vector4(1.0f, 1.0f, 1.0f, 1.0f));
                         fileScrollPauseTimerP1[offset + j] = SCROLL_PAUSE;
                         fileScrollingP1[offset + j] = SCROLL_RIGHT;
                         fileScrollOffsetP1[offset + j] = 0;
@@ -2326,7 +2326,7 @@ namespace Jukebox
                 {
                     string folder = currentDirectory[1];
 
-                    double pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)(87 * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset[1], folder, new Microsoft.Xna.Framework.Vector4(1.0f, 1.0f, 1.0f, 1.0f));
+                    double pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)(87 * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset[1], folder, new Vector4(1.0f, 1.0f, 1.0f, 1.0f));
                     if (folderScrollPauseTimer[1] > 0)
                         folderScrollPauseTimer[1] -= gameTime.ElapsedGameTime.TotalSeconds;
                     else if (pixelsNeeded > 0 && folderScrolling[1] == SCROLL_LEFT)
@@ -2368,12 +2368,12 @@ namespace Jukebox
                         double pixelsNeeded;
                         if (fileSelected[1])
                         {
-                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP2[offset + j], file, new Microsoft.Xna.Framework.Vector4(1.0f, 0f, 0f, 1.0f));
+                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP2[offset + j], file, new Vector4(1.0f, 0f, 0f, 1.0f));
                             if (!turnedRed[1])
                                 turnedRed[1] = true;
                         }
                         else
-                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP2[offset + j], file, new Microsoft.Xna.Framework.Vector4(0f, 1.0f, 0f, 1.0f));
+                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP2[offset + j], file, new Vector4(0f, 1.0f, 0f, 1.0f));
 
                         if (fileScrollPauseTimerP2[offset + j] > 0)
                             fileScrollPauseTimerP2[offset + j] -= gameTime.ElapsedGameTime.TotalSeconds;
@@ -2395,7 +2395,7 @@ namespace Jukebox
                     }
                     else
                     {
-                        Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP2[offset + j], file, new Microsoft.Xna.Framework.Vector4(1.0f, 1.0f, 1.0f, 1.0f));
+                        Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP2[offset + j], file, new Vector4(1.0f, 1.0f, 1.0f, 1.0f));
                         fileScrollPauseTimerP2[offset + j] = SCROLL_PAUSE;
                         fileScrollingP2[offset + j] = SCROLL_RIGHT;
                         fileScrollOffsetP2[offset + j] = 0;
