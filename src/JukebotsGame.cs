@@ -38,8 +38,7 @@ namespace Jukebox
         private const int SCROLL_RIGHT = 1;
 
         /// <summary>
-        /// text scrolls at 30 px/s. This value also sets the height of the pause menu items in
-        /// Draw, so changing it resizes them.
+        /// text scrolls at 30 px/s.
         /// </summary>
         private const double SCROLL_CONSTANT = 30.0;
         /// <summary>
@@ -165,24 +164,24 @@ namespace Jukebox
 
         private Launcher jukebox;
 
-        private Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch;
+        private SpriteBatch spriteBatch;
 
         //I'll have an array of 10 of these for the numbers in your score.
         //The array's indices will correspond to the 0-9 number index.
-        private Microsoft.Xna.Framework.Graphics.Texture2D[] scoreTexture = new Texture2D[SCORE_FRAMES];
-        private Microsoft.Xna.Framework.Graphics.Texture2D percentTexture;
+        private Texture2D[] scoreTexture = new Texture2D[SCORE_FRAMES];
+        private Texture2D percentTexture;
 
        
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_baseTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_playNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_playHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_helpNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_helpHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_creditsNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_creditsHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_exitNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_SS_exitHighlightTexture;
+        private Texture2D gui_SS_baseTexture;
+        private Texture2D gui_SS_playNormalTexture;
+        private Texture2D gui_SS_playHighlightTexture;
+        private Texture2D gui_SS_helpNormalTexture;
+        private Texture2D gui_SS_helpHighlightTexture;
+        private Texture2D gui_SS_creditsNormalTexture;
+        private Texture2D gui_SS_creditsHighlightTexture;
+        private Texture2D gui_SS_exitNormalTexture;
+        private Texture2D gui_SS_exitHighlightTexture;
 
         /// <summary>
         /// both lists start at the drive roots, matching currentDirectory being null.
@@ -202,41 +201,41 @@ namespace Jukebox
         /// </summary>
         private bool[] turnedRed = new bool[2];
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_RS_baseTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_RS_player1Texture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_RS_player2Texture;
+        private Texture2D gui_RS_baseTexture;
+        private Texture2D gui_RS_player1Texture;
+        private Texture2D gui_RS_player2Texture;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_youSureTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_noNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_noHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_yesNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_yesHighlightTexture;
+        private Texture2D gui_PS_youSureTexture;
+        private Texture2D gui_PS_noNormalTexture;
+        private Texture2D gui_PS_noHighlightTexture;
+        private Texture2D gui_PS_yesNormalTexture;
+        private Texture2D gui_PS_yesHighlightTexture;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_baseTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_resumeNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_resumeHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_instructionsNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_instructionsHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_loadNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_loadHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_exitNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_PS_exitHighlightTexture;
+        private Texture2D gui_PS_baseTexture;
+        private Texture2D gui_PS_resumeNormalTexture;
+        private Texture2D gui_PS_resumeHighlightTexture;
+        private Texture2D gui_PS_instructionsNormalTexture;
+        private Texture2D gui_PS_instructionsHighlightTexture;
+        private Texture2D gui_PS_loadNormalTexture;
+        private Texture2D gui_PS_loadHighlightTexture;
+        private Texture2D gui_PS_exitNormalTexture;
+        private Texture2D gui_PS_exitHighlightTexture;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_LS_baseTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_LS_loadingTexture;
+        private Texture2D gui_LS_baseTexture;
+        private Texture2D gui_LS_loadingTexture;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_baseTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_playNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_playHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_exitNormalTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_exitHighlightTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_p1Texture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_ES_p2Texture;
+        private Texture2D gui_ES_baseTexture;
+        private Texture2D gui_ES_playNormalTexture;
+        private Texture2D gui_ES_playHighlightTexture;
+        private Texture2D gui_ES_exitNormalTexture;
+        private Texture2D gui_ES_exitHighlightTexture;
+        private Texture2D gui_ES_p1Texture;
+        private Texture2D gui_ES_p2Texture;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_HS_helpFromTitleTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_HS_helpFromPauseTexture;
+        private Texture2D gui_HS_helpFromTitleTexture;
+        private Texture2D gui_HS_helpFromPauseTexture;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D gui_CS_creditTexture;
+        private Texture2D gui_CS_creditTexture;
 
         //current folder that each player is looking at
         private string[] currentDirectory = new string[2];
@@ -275,8 +274,8 @@ namespace Jukebox
         /// </summary>
         private double FPS = 6.0;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D sliderBaseTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D sliderTexture;
+        private Texture2D sliderBaseTexture;
+        private Texture2D sliderTexture;
         /// <summary>
         /// raw per-call totals during play, replaced by percentages when the match ends.
         /// </summary>
@@ -287,13 +286,13 @@ namespace Jukebox
         private double audioBalance = 0.0;
         private int shorterSong = 0;
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D planetTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D platformTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D tubeTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D spaceStationTexture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D spaceship1Texture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D spaceship2Texture;
-        private Microsoft.Xna.Framework.Graphics.Texture2D spaceship3Texture;
+        private Texture2D planetTexture;
+        private Texture2D platformTexture;
+        private Texture2D tubeTexture;
+        private Texture2D spaceStationTexture;
+        private Texture2D spaceship1Texture;
+        private Texture2D spaceship2Texture;
+        private Texture2D spaceship3Texture;
 
         private double stationX = 0;
         private double stationY = 0;
@@ -311,7 +310,7 @@ namespace Jukebox
 
         private double timeToDisplayTrickScore = 0;
         private double timeToDisplayTrickScore2 = 0;
-        private Microsoft.Xna.Framework.Graphics.Texture2D[] feedbackTexture = new Texture2D[5];
+        private Texture2D[] feedbackTexture = new Texture2D[5];
         /// <summary>
         /// index into feedbackTexture as loaded: 0 yellow, 1 red, 2 green, 3 blue, 4 all colours.
         /// </summary>
@@ -321,17 +320,17 @@ namespace Jukebox
         /// <summary>
         /// 0..23 are falling and flying orbs, 24..55 explosion frames.
         /// </summary>
-        private Microsoft.Xna.Framework.Graphics.Texture2D[] orbTexture = new Texture2D[56];
+        private Texture2D[] orbTexture = new Texture2D[56];
         /// <summary>
         /// [player, frame].
         /// </summary>
-        private Microsoft.Xna.Framework.Graphics.Texture2D[,] avatarTexture = new Microsoft.Xna.Framework.Graphics.Texture2D[2, 4];
+        private Texture2D[,] avatarTexture = new Texture2D[2, 4];
         /// <summary>
         /// cleared by LoadFile; both must be set to start play.
         /// </summary>
         private bool[] playerIsReady = new bool[2];
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D bigBombTexture;
+        private Texture2D bigBombTexture;
 
         //current game mode (start screen, pause screen, etc...)
         private int gameMode = START_SCREEN;
@@ -468,71 +467,71 @@ namespace Jukebox
         }
 
         //loads graphics and sound for all states of the game
-        public void LoadGraphicsContent(Microsoft.Xna.Framework.Graphics.GraphicsDevice device)
+        public void LoadGraphicsContent(GraphicsDevice device)
         {
             //gets the executing assembly so we can get the graphics
-            System.Reflection.Assembly obj = System.Reflection.Assembly.GetExecutingAssembly();
+            System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
 
             //loads graphics for the start screen
-            gui_SS_baseTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.start_screen_base.png"));
+            gui_SS_baseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.start_screen_base.png"));
             // resource names are the embedded file's project path joined with dots under the
             // Jukebox namespace. GetManifestResourceStream returns null when a name does not
             // match.
-            gui_SS_playNormalTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.battle_normal.png"));
-            gui_SS_playHighlightTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.battle_highlight.png"));
-            gui_SS_helpNormalTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.how_to_normal.png"));
-            gui_SS_helpHighlightTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.how_to_highlight.png"));
-            gui_SS_creditsNormalTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.credits_normal.png"));
-            gui_SS_creditsHighlightTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.credits_highlight.png"));
-            gui_SS_exitNormalTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.exit_normal.png"));
-            gui_SS_exitHighlightTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.exit_highlight.png"));
+            gui_SS_playNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.battle_normal.png"));
+            gui_SS_playHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.battle_highlight.png"));
+            gui_SS_helpNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.how_to_normal.png"));
+            gui_SS_helpHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.how_to_highlight.png"));
+            gui_SS_creditsNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.credits_normal.png"));
+            gui_SS_creditsHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.credits_highlight.png"));
+            gui_SS_exitNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.exit_normal.png"));
+            gui_SS_exitHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Startscreen.exit_highlight.png"));
 
             //loads graphics for the ready screen
-            gui_RS_baseTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Readyscreen.ready_base.png"));
-            gui_RS_player1Texture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Readyscreen.p1_ready.png"));
-            gui_RS_player2Texture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Readyscreen.p2_ready.png"));
+            gui_RS_baseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Readyscreen.ready_base.png"));
+            gui_RS_player1Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Readyscreen.p1_ready.png"));
+            gui_RS_player2Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Readyscreen.p2_ready.png"));
 
             //loads graphics for the "are you sure?" section of the exit confirmation:
-            gui_PS_youSureTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.you_sure_base.png"));
-            gui_PS_noNormalTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.no_normal.png"));
-            gui_PS_noHighlightTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.no_highlight.png"));
-            gui_PS_yesNormalTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.yes_normal.png"));
-            gui_PS_yesHighlightTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.yes_highlight.png"));
+            gui_PS_youSureTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.you_sure_base.png"));
+            gui_PS_noNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.no_normal.png"));
+            gui_PS_noHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.no_highlight.png"));
+            gui_PS_yesNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.yes_normal.png"));
+            gui_PS_yesHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Yousure.yes_highlight.png"));
 
             //loads graphics for the pause screen
-            gui_PS_baseTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.pause_base.png"));
-            gui_PS_resumeNormalTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.resume_normal.png"));
-            gui_PS_resumeHighlightTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.resume_highlight.png"));
-            gui_PS_instructionsNormalTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.how_to_normal.png"));
-            gui_PS_instructionsHighlightTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.how_to_highlight.png"));
-            gui_PS_loadNormalTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.load_normal.png"));
-            gui_PS_loadHighlightTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.load_highlight.png"));
-            gui_PS_exitNormalTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.exit_normal.png"));
-            gui_PS_exitHighlightTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.exit_highlight.png"));
+            gui_PS_baseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.pause_base.png"));
+            gui_PS_resumeNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.resume_normal.png"));
+            gui_PS_resumeHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.resume_highlight.png"));
+            gui_PS_instructionsNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.how_to_normal.png"));
+            gui_PS_instructionsHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.how_to_highlight.png"));
+            gui_PS_loadNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.load_normal.png"));
+            gui_PS_loadHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.load_highlight.png"));
+            gui_PS_exitNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.exit_normal.png"));
+            gui_PS_exitHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Pausescreen.exit_highlight.png"));
 
             //loads graphics for the end screen
-            gui_ES_baseTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.score_screen_base.png"));
-            gui_ES_playNormalTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.load_new_normal.png"));
-            gui_ES_playHighlightTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.load_new_highlight.png"));
-            gui_ES_exitNormalTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.return_normal.png"));
-            gui_ES_exitHighlightTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.return_highlight.png"));
-            gui_ES_p1Texture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.P1.png"));
-            gui_ES_p2Texture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.P2.png"));
+            gui_ES_baseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.score_screen_base.png"));
+            gui_ES_playNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.load_new_normal.png"));
+            gui_ES_playHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.load_new_highlight.png"));
+            gui_ES_exitNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.return_normal.png"));
+            gui_ES_exitHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.return_highlight.png"));
+            gui_ES_p1Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.P1.png"));
+            gui_ES_p2Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Finalscore.P2.png"));
 
             //loads graphics for the load file screen
-            gui_LS_baseTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Loadscreen.load_song.png"));
-            gui_LS_loadingTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Loadscreen.loading.png"));
+            gui_LS_baseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Loadscreen.load_song.png"));
+            gui_LS_loadingTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Loadscreen.loading.png"));
 
             //loads graphics for the help screens
-            gui_HS_helpFromTitleTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Instructions.instructions_from_title.png"));
-            gui_HS_helpFromPauseTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Instructions.instructions_from_pause.png"));
+            gui_HS_helpFromTitleTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Instructions.instructions_from_title.png"));
+            gui_HS_helpFromPauseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Instructions.instructions_from_pause.png"));
 
             //loads graphics for the credits screen
-            gui_CS_creditTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.Credits.credits.png"));
+            gui_CS_creditTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.Credits.credits.png"));
 
             //loads graphics for the audio slider
-            sliderBaseTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.slider_base.png"));
-            sliderTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.GUI.slider.png"));
+            sliderBaseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.slider_base.png"));
+            sliderTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.GUI.slider.png"));
 
             //loads the graphics for the numbers at the end of the game
             scoreTexture = new Texture2D[SCORE_FRAMES];
@@ -540,79 +539,79 @@ namespace Jukebox
             // in Draw expects.
             for (int i = 0; i < SCORE_FRAMES; i++)
             {
-                scoreTexture[i] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.font." + i + ".png"));
+                scoreTexture[i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.font." + i + ".png"));
             }
-            percentTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.font.percent.png"));
+            percentTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.font.percent.png"));
 
             
 
             //loads graphics for the avatars
-            avatarTexture[0, 0] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_idle1.png"));
+            avatarTexture[0, 0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_idle1.png"));
             // the second index is the avatar frame: 0 and 1 idle, 2 shoot, 3 hit.
-            avatarTexture[0, 1] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_idle2.png"));
-            avatarTexture[0, 2] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_shoot.png"));
-            avatarTexture[0, 3] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_hit.png"));
-            avatarTexture[1, 0] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_idle1.png"));
-            avatarTexture[1, 1] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_idle2.png"));
-            avatarTexture[1, 2] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_shoot.png"));
-            avatarTexture[1, 3] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_hit.png"));
+            avatarTexture[0, 1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_idle2.png"));
+            avatarTexture[0, 2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_shoot.png"));
+            avatarTexture[0, 3] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.blue_robot_hit.png"));
+            avatarTexture[1, 0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_idle1.png"));
+            avatarTexture[1, 1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_idle2.png"));
+            avatarTexture[1, 2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_shoot.png"));
+            avatarTexture[1, 3] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Avatar.brown_robot_hit.png"));
 
             //loads graphics for the various bombs you'll see floating around
-            orbTexture[BLUE_0] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb1.png"));
-            orbTexture[YELLOW_0] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb1.png"));
-            orbTexture[GREEN_0] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb1.png"));
-            orbTexture[RED_0] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb1.png"));
-            orbTexture[BLUE_1] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb2.png"));
-            orbTexture[YELLOW_1] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb2.png"));
-            orbTexture[GREEN_1] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb2.png"));
-            orbTexture[RED_1] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb2.png"));
-            orbTexture[BLUE_2] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb3.png"));
-            orbTexture[YELLOW_2] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb3.png"));
-            orbTexture[GREEN_2] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb3.png"));
-            orbTexture[RED_2] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb3.png"));
-            orbTexture[BLUE_0_PLAIN] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb1_plain.png"));
-            orbTexture[YELLOW_0_PLAIN] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb1_plain.png"));
-            orbTexture[GREEN_0_PLAIN] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb1_plain.png"));
-            orbTexture[RED_0_PLAIN] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb1_plain.png"));
-            orbTexture[BLUE_1_PLAIN] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb2_plain.png"));
-            orbTexture[YELLOW_1_PLAIN] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb2_plain.png"));
-            orbTexture[GREEN_1_PLAIN] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb2_plain.png"));
-            orbTexture[RED_1_PLAIN] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb2_plain.png"));
-            orbTexture[BLUE_2_PLAIN] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb3_plain.png"));
-            orbTexture[YELLOW_2_PLAIN] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb3_plain.png"));
-            orbTexture[GREEN_2_PLAIN] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb3_plain.png"));
-            orbTexture[RED_2_PLAIN] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb3_plain.png"));
+            orbTexture[BLUE_0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb1.png"));
+            orbTexture[YELLOW_0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb1.png"));
+            orbTexture[GREEN_0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb1.png"));
+            orbTexture[RED_0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb1.png"));
+            orbTexture[BLUE_1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb2.png"));
+            orbTexture[YELLOW_1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb2.png"));
+            orbTexture[GREEN_1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb2.png"));
+            orbTexture[RED_1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb2.png"));
+            orbTexture[BLUE_2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb3.png"));
+            orbTexture[YELLOW_2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb3.png"));
+            orbTexture[GREEN_2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb3.png"));
+            orbTexture[RED_2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb3.png"));
+            orbTexture[BLUE_0_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb1_plain.png"));
+            orbTexture[YELLOW_0_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb1_plain.png"));
+            orbTexture[GREEN_0_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb1_plain.png"));
+            orbTexture[RED_0_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb1_plain.png"));
+            orbTexture[BLUE_1_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb2_plain.png"));
+            orbTexture[YELLOW_1_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb2_plain.png"));
+            orbTexture[GREEN_1_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb2_plain.png"));
+            orbTexture[RED_1_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb2_plain.png"));
+            orbTexture[BLUE_2_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb3_plain.png"));
+            orbTexture[YELLOW_2_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb3_plain.png"));
+            orbTexture[GREEN_2_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb3_plain.png"));
+            orbTexture[RED_2_PLAIN] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb3_plain.png"));
 
             //loads graphic for the various explosions
-            bigBombTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.mega_bomb.png"));
+            bigBombTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.mega_bomb.png"));
             // explosion frame i of colour c sits at 24 + 4 * i + c, following colour order blue,
             // yellow, green, red; e.g. blue frame 3 is at 36.
             for (int i = 0; i < 8; i++)
             {
-                orbTexture[24 + 4 * i] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb_explosion" + (i + 1) + ".png"));
-                orbTexture[25 + 4 * i] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb_explosion" + (i + 1) + ".png"));
-                orbTexture[26 + 4 * i] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb_explosion" + (i + 1) + ".png"));
-                orbTexture[27 + 4 * i] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb_explosion" + (i + 1) + ".png"));
+                orbTexture[24 + 4 * i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.blue_orb_explosion" + (i + 1) + ".png"));
+                orbTexture[25 + 4 * i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.yellow_orb_explosion" + (i + 1) + ".png"));
+                orbTexture[26 + 4 * i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.green_orb_explosion" + (i + 1) + ".png"));
+                orbTexture[27 + 4 * i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Orbs.red_orb_explosion" + (i + 1) + ".png"));
             }
 
             //loads graphics for the background panoramas
-            planetTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.planet_stars_background.png"));
-            platformTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.platform_backtubes.png"));
-            tubeTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.front_tubes.png"));
-            spaceStationTexture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.spacestation.png"));
-            spaceship1Texture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.tiny_spaceship1.png"));
-            spaceship2Texture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.tiny_spaceship2.png"));
-            spaceship3Texture = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.tiny_spaceship3.png"));
+            planetTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.planet_stars_background.png"));
+            platformTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.platform_backtubes.png"));
+            tubeTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.front_tubes.png"));
+            spaceStationTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.spacestation.png"));
+            spaceship1Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.tiny_spaceship1.png"));
+            spaceship2Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.tiny_spaceship2.png"));
+            spaceship3Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.tiny_spaceship3.png"));
 
             //loads graphics for the score feedback
-            feedbackTexture[0] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.yellow_feedback.png"));
-            feedbackTexture[1] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.red_feedback.png"));
-            feedbackTexture[2] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.green_feedback.png"));
-            feedbackTexture[3] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.blue_feedback.png"));
-            feedbackTexture[4] = (Texture2D)Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(device, obj.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.all_feedback.png"));
+            feedbackTexture[0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.yellow_feedback.png"));
+            feedbackTexture[1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.red_feedback.png"));
+            feedbackTexture[2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.green_feedback.png"));
+            feedbackTexture[3] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.blue_feedback.png"));
+            feedbackTexture[4] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.Jukebots.Backgrounds.all_feedback.png"));
 
             //initializes the sprite batch to be used to render graphics
-            spriteBatch = new Microsoft.Xna.Framework.Graphics.SpriteBatch(device);
+            spriteBatch = new SpriteBatch(device);
         }
 
         //updates game logic
@@ -1634,7 +1633,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].baseY = avatar[PLAYER_ONE].baseY;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].x = (int)avatar[PLAYER_ONE].baseX - 35;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].y = (int)avatar[PLAYER_ONE].baseY - 35;
-                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = 20 + j;
+                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor1 = 4;
 
@@ -1693,7 +1692,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].baseY = avatar[PLAYER_ONE].baseY;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].x = (int)avatar[PLAYER_ONE].baseX - 35;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].y = (int)avatar[PLAYER_ONE].baseY - 35;
-                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = 20 + j;
+                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor1 = 4;
 
@@ -1741,7 +1740,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].baseY = avatar[PLAYER_ONE].baseY;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].x = (int)avatar[PLAYER_ONE].baseX - 35;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].y = (int)avatar[PLAYER_ONE].baseY - 35;
-                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = 20 + j;
+                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor1 = 4;
 
@@ -1789,7 +1788,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].baseY = avatar[PLAYER_ONE].baseY;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].x = (int)avatar[PLAYER_ONE].baseX - 35;
                                     inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].y = (int)avatar[PLAYER_ONE].baseY - 35;
-                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = 20 + j;
+                                    inTheAir[PLAYER_ONE, numInTheAir[PLAYER_ONE]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor1 = 4;
 
@@ -1840,7 +1839,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].baseY = avatar[PLAYER_TWO].baseY;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].x = (int)avatar[PLAYER_TWO].baseX - 35;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].y = (int)avatar[PLAYER_TWO].baseY - 35;
-                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = 20 + j;
+                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore2 = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor2 = 4;
 
@@ -1887,7 +1886,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].baseY = avatar[PLAYER_TWO].baseY;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].x = (int)avatar[PLAYER_TWO].baseX - 35;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].y = (int)avatar[PLAYER_TWO].baseY - 35;
-                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = 20 + j;
+                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore2 = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor2 = 4;
 
@@ -1934,7 +1933,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].baseY = avatar[PLAYER_TWO].baseY;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].x = (int)avatar[PLAYER_TWO].baseX - 35;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].y = (int)avatar[PLAYER_TWO].baseY - 35;
-                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = 20 + j;
+                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore2 = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor2 = 4;
 
@@ -1981,7 +1980,7 @@ namespace Jukebox
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].baseY = avatar[PLAYER_TWO].baseY;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].x = (int)avatar[PLAYER_TWO].baseX - 35;
                                     inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].y = (int)avatar[PLAYER_TWO].baseY - 35;
-                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = 20 + j;
+                                    inTheAir[PLAYER_TWO, numInTheAir[PLAYER_TWO]].type = BLUE_2_PLAIN + j;
                                     timeToDisplayTrickScore2 = DISPLAY_TRICK_SCORE_TIME;
                                     feedbackColor2 = 4;
 
@@ -2229,7 +2228,7 @@ namespace Jukebox
                 {
                     string folder = currentDirectory[0];
 
-                    double pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)(87 * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset[0], folder, new Microsoft.Xna.Framework.Vector4(1.0f, 1.0f, 1.0f, 1.0f));
+                    double pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)(87 * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset[0], folder, new Vector4(1.0f, 1.0f, 1.0f, 1.0f));
                     // the header scroll cycles: wait SCROLL_PAUSE (2 s), move the offset left at
                     // 30 px/s while Font.Draw returns a positive value, wait 2 s, move back to 0,
                     // wait again. Scrolling advances here in Draw from gameTime, not in Update.
@@ -2281,7 +2280,7 @@ namespace Jukebox
                         // red marks a confirmed file, green the highlighted entry.
                         if (fileSelected[0])
                         {
-                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Microsoft.Xna.Framework.Vector4(1.0f, 0f, 0f, 1.0f));
+                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Vector4(1.0f, 0f, 0f, 1.0f));
                             // turnedRed is set only after the confirmed name has been drawn in
                             // red. Update loads once both are set, and by then this Draw has shown
                             // the loading panel.
@@ -2289,7 +2288,7 @@ namespace Jukebox
                                 turnedRed[0] = true;
                         }
                         else
-                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Microsoft.Xna.Framework.Vector4(0f, 1.0f, 0f, 1.0f));
+                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Vector4(0f, 1.0f, 0f, 1.0f));
 
                         if (fileScrollPauseTimerP1[offset + j] > 0)
                             fileScrollPauseTimerP1[offset + j] -= gameTime.ElapsedGameTime.TotalSeconds;
@@ -2314,7 +2313,7 @@ namespace Jukebox
                         // rows not highlighted reset to offset 0 with SCROLL_RIGHT. When one
                         // becomes highlighted, its pause runs out, then the SCROLL_RIGHT branch at
                         // offset 0 starts a second pause before it scrolls left.
-                        Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Microsoft.Xna.Framework.Vector4(1.0f, 1.0f, 1.0f, 1.0f));
+                        Font.Draw(FontStyle.Text, new Rectangle((int)(41 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP1[offset + j], file, new Vector4(1.0f, 1.0f, 1.0f, 1.0f));
                         fileScrollPauseTimerP1[offset + j] = SCROLL_PAUSE;
                         fileScrollingP1[offset + j] = SCROLL_RIGHT;
                         fileScrollOffsetP1[offset + j] = 0;
@@ -2327,7 +2326,7 @@ namespace Jukebox
                 {
                     string folder = currentDirectory[1];
 
-                    double pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)(87 * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset[1], folder, new Microsoft.Xna.Framework.Vector4(1.0f, 1.0f, 1.0f, 1.0f));
+                    double pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)(87 * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), folderScrollOffset[1], folder, new Vector4(1.0f, 1.0f, 1.0f, 1.0f));
                     if (folderScrollPauseTimer[1] > 0)
                         folderScrollPauseTimer[1] -= gameTime.ElapsedGameTime.TotalSeconds;
                     else if (pixelsNeeded > 0 && folderScrolling[1] == SCROLL_LEFT)
@@ -2369,12 +2368,12 @@ namespace Jukebox
                         double pixelsNeeded;
                         if (fileSelected[1])
                         {
-                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP2[offset + j], file, new Microsoft.Xna.Framework.Vector4(1.0f, 0f, 0f, 1.0f));
+                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP2[offset + j], file, new Vector4(1.0f, 0f, 0f, 1.0f));
                             if (!turnedRed[1])
                                 turnedRed[1] = true;
                         }
                         else
-                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP2[offset + j], file, new Microsoft.Xna.Framework.Vector4(0f, 1.0f, 0f, 1.0f));
+                            pixelsNeeded = Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP2[offset + j], file, new Vector4(0f, 1.0f, 0f, 1.0f));
 
                         if (fileScrollPauseTimerP2[offset + j] > 0)
                             fileScrollPauseTimerP2[offset + j] -= gameTime.ElapsedGameTime.TotalSeconds;
@@ -2396,7 +2395,7 @@ namespace Jukebox
                     }
                     else
                     {
-                        Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP2[offset + j], file, new Microsoft.Xna.Framework.Vector4(1.0f, 1.0f, 1.0f, 1.0f));
+                        Font.Draw(FontStyle.Text, new Rectangle((int)(425 * jukebox.widthFactor), (int)((129 + j * 20) * jukebox.heightFactor), (int)(334 * jukebox.widthFactor), (int)(20 * jukebox.heightFactor)), fileScrollOffsetP2[offset + j], file, new Vector4(1.0f, 1.0f, 1.0f, 1.0f));
                         fileScrollPauseTimerP2[offset + j] = SCROLL_PAUSE;
                         fileScrollingP2[offset + j] = SCROLL_RIGHT;
                         fileScrollOffsetP2[offset + j] = 0;
@@ -2548,51 +2547,51 @@ namespace Jukebox
                 spriteBatch.Draw(gui_PS_baseTexture, new Rectangle((int)(147 * jukebox.widthFactor), (int)(140 * jukebox.heightFactor), (int)(506 * jukebox.widthFactor), (int)(320 * jukebox.heightFactor)), Color.White);
                 if (exitSelection == EXIT_YES)
                 {
-                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(230 * jukebox.widthFactor), (int)(219 * jukebox.heightFactor), (int)(340 * jukebox.widthFactor), (int)(162 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_noNormalTexture, new Rectangle((int)(355 * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(76 * jukebox.widthFactor), (int)(32 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_yesHighlightTexture, new Rectangle((int)(336 * jukebox.widthFactor), (int)(272 * jukebox.heightFactor), (int)(110 * jukebox.widthFactor), (int)(40 * jukebox.heightFactor)), Color.White);
                 }
                 else if (exitSelection == EXIT_NO)
                 {
-                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_youSureTexture, new Rectangle((int)(230 * jukebox.widthFactor), (int)(219 * jukebox.heightFactor), (int)(340 * jukebox.widthFactor), (int)(162 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_noHighlightTexture, new Rectangle((int)(355 * jukebox.widthFactor), (int)(324 * jukebox.heightFactor), (int)(76 * jukebox.widthFactor), (int)(32 * jukebox.heightFactor)), Color.White);
                     spriteBatch.Draw(gui_PS_yesNormalTexture, new Rectangle((int)(336 * jukebox.widthFactor), (int)(272 * jukebox.heightFactor), (int)(110 * jukebox.widthFactor), (int)(40 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_PLAY)
                 {
-                    spriteBatch.Draw(gui_PS_resumeHighlightTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_resumeHighlightTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_HELP)
                 {
-                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_instructionsHighlightTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_instructionsHighlightTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_LOAD)
                 {
-                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadHighlightTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadHighlightTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitNormalTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 else if (pauseSelection == PAUSE_EXIT)
                 {
-                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
-                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(SCROLL_CONSTANT * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_resumeNormalTexture, new Rectangle((int)(212 * jukebox.widthFactor), (int)(166 * jukebox.heightFactor), (int)(378 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_instructionsNormalTexture, new Rectangle((int)(221 * jukebox.widthFactor), (int)(242 * jukebox.heightFactor), (int)(357 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_loadNormalTexture, new Rectangle((int)(166 * jukebox.widthFactor), (int)(316 * jukebox.heightFactor), (int)(464 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
+                    spriteBatch.Draw(gui_PS_exitHighlightTexture, new Rectangle((int)(254 * jukebox.widthFactor), (int)(386 * jukebox.heightFactor), (int)(294 * jukebox.widthFactor), (int)(30 * jukebox.heightFactor)), Color.White);
                 }
                 spriteBatch.End();
             }
@@ -2609,15 +2608,15 @@ namespace Jukebox
             {
                 jukebox.audioObject.SetVolume((int)(100 * (audioBalance + 1)));
                 jukebox.audioObject.SetPan(-100);
-                jukebox.audioObject2.SetVolume((int)(100));
+                jukebox.audioObject2.SetVolume(100);
                 jukebox.audioObject2.SetPan((int)(100 * (1 + audioBalance)));
             }
             else
             {
-                jukebox.audioObject.SetVolume((int)(100));
+                jukebox.audioObject.SetVolume(100);
                 jukebox.audioObject.SetPan((int)(-100 * (1 - audioBalance)));
                 jukebox.audioObject2.SetVolume((int)(100 * (1 - audioBalance)));
-                jukebox.audioObject2.SetPan((int)(100));
+                jukebox.audioObject2.SetPan(100);
             }
         }
 
@@ -2810,7 +2809,7 @@ namespace Jukebox
                     {
                         avatar[player].timeSinceLastFrame = 0.0;
                         avatar[player].type = AVATAR_SHOOT;
-                        avatar[player].currentFrame = 2;
+                        avatar[player].currentFrame = AVATAR_SHOOT;
                     }
 
                     double t;
@@ -2847,9 +2846,9 @@ namespace Jukebox
                         // FLIGHT_LENGTH and is recomputed on every call, so the launch position
                         // set when firing is replaced once t reaches 0.
                         if (player == 0)
-                            inTheAir[player, i].baseX = avatar[0].baseX + ((avatar[1].baseX - avatar[0].baseX) * t); //PLayer1 Shot, PLayer2 Path
+                            inTheAir[player, i].baseX = avatar[0].baseX + ((avatar[1].baseX - avatar[0].baseX) * t); //Player1 Shot, Player2 Path
                         else if (player == 1)
-                            inTheAir[player, i].baseX = avatar[1].baseX + ((avatar[0].baseX - avatar[1].baseX) * t); //PLayer2 Shot, PLayer1 Path
+                            inTheAir[player, i].baseX = avatar[1].baseX + ((avatar[0].baseX - avatar[1].baseX) * t); //Player2 Shot, Player1 Path
                         
                         // height follows a parabola that peaks at t = 0.5 with the colour's height
                         // above baseY 512. Example: red (450) at t = 0.25 gives 512 - 450 * (1 -
@@ -2869,9 +2868,9 @@ namespace Jukebox
                         // e.g. -1 + 2.0 = 1.
                         if (BLUE_0_PLAIN <= inTheAir[player, i].type && inTheAir[player, i].type < BLUE_1_PLAIN)
                             audioBoom = 0.3;
-                        else if (BLUE_1_PLAIN <= inTheAir[player, i].type && inTheAir[player, i].type < 20)
+                        else if (BLUE_1_PLAIN <= inTheAir[player, i].type && inTheAir[player, i].type < BLUE_2_PLAIN)
                             audioBoom = 0.8;
-                        else if (20 <= inTheAir[player, i].type && inTheAir[player, i].type < 24)
+                        else if (BLUE_2_PLAIN <= inTheAir[player, i].type && inTheAir[player, i].type < 24)
                             audioBoom = 2.0;
 
                         // player one's hits push the balance up and player two's push it down;
@@ -2882,7 +2881,7 @@ namespace Jukebox
                             audioBalance -= audioBoom;
 
                         // the side that was hit shows its hit frame (3) for AVATAR_HIT_TIMER.
-                        avatar[otherPlayer].currentFrame = 3;
+                        avatar[otherPlayer].currentFrame = AVATAR_HIT;
                         avatar[otherPlayer].timeSinceLastFrame = 0.0;
                         avatar[otherPlayer].type = AVATAR_HIT;
 
