@@ -507,117 +507,117 @@ namespace Jukebox
         {
             System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
             // Images are embedded resources loaded by manifest name; a wrong name gives no stream.
-            startScreenBGTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.start_screen.png"));
-            helpHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.help_highlight.png"));
-            helpNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.help_normal.png"));
-            playHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.play_highlight.png"));
-            playNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.play_normal.png"));
-            exitHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.exit_highlight.png"));
-            exitNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.exit_normal.png"));
-            creditsHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.credits_highlight.png"));
-            creditsNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.credits_normal.png"));
-            hiScoresHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.scores_highlight.png"));
-            hiScoresNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.scores_normal.png"));
+            startScreenBGTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.start_screen.png"));
+            helpHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.help_highlight.png"));
+            helpNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.help_normal.png"));
+            playHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.play_highlight.png"));
+            playNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.play_normal.png"));
+            exitHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.exit_highlight.png"));
+            exitNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.exit_normal.png"));
+            creditsHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.credits_highlight.png"));
+            creditsNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.credits_normal.png"));
+            hiScoresHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.scores_highlight.png"));
+            hiScoresNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.StartScreen.scores_normal.png"));
 
-            creditScreenBGTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.Credits.credits.png"));
+            creditScreenBGTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.Credits.credits.png"));
 
-            finalScoreBGTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.final_score_base.png"));
-            playNewHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.play_new_highlight.png"));
-            playNewNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.play_new_normal.png"));
-            quitHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.quit_highlight.png"));
-            quitNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.quit_normal.png"));
+            finalScoreBGTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.final_score_base.png"));
+            playNewHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.play_new_highlight.png"));
+            playNewNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.play_new_normal.png"));
+            quitHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.quit_highlight.png"));
+            quitNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.quit_normal.png"));
 
-            instructionsPauseBGTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.Instructions.instructions_from_pause.png"));
-            instructionsTitleBGTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.Instructions.instructions_from_title.png"));
+            instructionsPauseBGTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.Instructions.instructions_from_pause.png"));
+            instructionsTitleBGTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.Instructions.instructions_from_title.png"));
 
-            loadSongBGTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.LoadSong.load_song.png"));
-            loadingTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.LoadSong.loading.png"));
+            loadSongBGTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.LoadSong.load_song.png"));
+            loadingTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.LoadSong.loading.png"));
 
-            pauseBGTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.pause_base.png"));
-            exitGameHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.exit_highlight.png"));
-            exitGameNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.exit_normal.png"));
-            instructionsHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.instructions_highlight.png"));
-            instructionsNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.instructions_normal.png"));
-            loadNewHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.load_new_highlight.png"));
-            loadNewNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.load_new_normal.png"));
-            resumeHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.resume_highlight.png"));
-            resumeNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.resume_normal.png"));
+            pauseBGTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.pause_base.png"));
+            exitGameHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.exit_highlight.png"));
+            exitGameNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.exit_normal.png"));
+            instructionsHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.instructions_highlight.png"));
+            instructionsNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.instructions_normal.png"));
+            loadNewHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.load_new_highlight.png"));
+            loadNewNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.load_new_normal.png"));
+            resumeHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.resume_highlight.png"));
+            resumeNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.PauseScreen.resume_normal.png"));
 
-            readyTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.ReadyGo.ready.png"));
+            readyTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.ReadyGo.ready.png"));
 
-            gui_HSS_baseTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.HiScores.high_scores.png"));
-            gui_ES_newHiScoreTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.new_high_score.png"));
-            gui_ES_boxTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.box.png"));
+            gui_HSS_baseTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.HiScores.high_scores.png"));
+            gui_ES_newHiScoreTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.new_high_score.png"));
+            gui_ES_boxTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.FinalScore.box.png"));
 
-            youSureBG1Texture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.you_sure_base.png"));
-            youSureBG3Texture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.you_sure_base3.png"));
-            yesHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.yes_highlight.png"));
-            yesNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.yes_normal.png"));
-            noHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.no_highlight.png"));
-            noNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.no_normal.png"));
-            bigYesHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.big_yes_highlight.png"));
-            bigYesNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.big_yes_normal.png"));
-            bigNoHighlightTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.big_no_highlight.png"));
-            bigNoNormalTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.big_no_normal.png"));
+            youSureBG1Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.you_sure_base.png"));
+            youSureBG3Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.you_sure_base3.png"));
+            yesHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.yes_highlight.png"));
+            yesNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.yes_normal.png"));
+            noHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.no_highlight.png"));
+            noNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.no_normal.png"));
+            bigYesHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.big_yes_highlight.png"));
+            bigYesNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.big_yes_normal.png"));
+            bigNoHighlightTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.big_no_highlight.png"));
+            bigNoNormalTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.YouSure.big_no_normal.png"));
 
             scoreTexture = new Texture2D[SCORE_FRAMES];
             for (int i = 0; i < SCORE_FRAMES; ++i)
             {
-                scoreTexture[i] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font." + i + ".png"));
+                scoreTexture[i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font." + i + ".png"));
             }
-            scoreTextTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font.score.png"));
-            timeTextTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font.time.png"));
-            scoreBackgroundTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font.dashboard.png"));
-            colonTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font.colon.png"));
+            scoreTextTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font.score.png"));
+            timeTextTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font.time.png"));
+            scoreBackgroundTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font.dashboard.png"));
+            colonTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font.colon.png"));
 
-            scoreCloudTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font.score_cloud.png"));
+            scoreCloudTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.font.score_cloud.png"));
 
-            outerTiltTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.TiltMeter.ring.png"));
-            innerTiltTexture[0] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.TiltMeter.green_light.png"));
-            innerTiltTexture[1] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.TiltMeter.red_light.png"));
+            outerTiltTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.TiltMeter.ring.png"));
+            innerTiltTexture[0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.TiltMeter.green_light.png"));
+            innerTiltTexture[1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.GUI.TiltMeter.red_light.png"));
 
-            largeCloudTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.large_cloud.png"));
-            smallCloudTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.small_cloud.png"));
+            largeCloudTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.large_cloud.png"));
+            smallCloudTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.small_cloud.png"));
 
-            cloverTexture[0] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.misc.clover_bronze.png"));
-            cloverTexture[1] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.misc.clover_silver.png"));
-            cloverTexture[2] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.misc.clover_gold.png"));
+            cloverTexture[0] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.misc.clover_bronze.png"));
+            cloverTexture[1] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.misc.clover_silver.png"));
+            cloverTexture[2] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.misc.clover_gold.png"));
 
-            castleTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.castle_clouds.png"));
-            star1Texture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.stars1.png"));
-            star2Texture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.stars2.png"));
-            star3Texture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.stars3.png"));
-            blueSkyTexture = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.blueSky.png"));
+            castleTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.castle_clouds.png"));
+            star1Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.stars1.png"));
+            star2Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.stars2.png"));
+            star3Texture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.stars3.png"));
+            blueSkyTexture = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.backgrounds.blueSky.png"));
 
             // The second dimension must cover the longest animation, 8 frames.
             avatarTexture = new Texture2D[6, 8];
 
             for (int i = 0; i < TOTAL_AVATAR_FRAMES[SWIM]; i++)
             {
-                avatarTexture[SWIM, i] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.Avatar.swim3_F" + (i + 1) + ".png"));
+                avatarTexture[SWIM, i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.Avatar.swim3_F" + (i + 1) + ".png"));
             }
             for (int i = 0; i < TOTAL_AVATAR_FRAMES[JUMP]; i++)
             {
-                avatarTexture[JUMP, i] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.Avatar.jump_F" + (i + 1) + ".png"));
+                avatarTexture[JUMP, i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.Avatar.jump_F" + (i + 1) + ".png"));
             }
             for (int i = 0; i < TOTAL_AVATAR_FRAMES[TSUNAMI]; i++)
             {
-                avatarTexture[TSUNAMI, i] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.Avatar.tsunami_F" + (i + 1) + ".png"));
+                avatarTexture[TSUNAMI, i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.Avatar.tsunami_F" + (i + 1) + ".png"));
             }
             for (int i = 0; i < TOTAL_AVATAR_FRAMES[SUPERMAN]; i++)
             {
-                avatarTexture[SUPERMAN, i] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.Avatar.sprman_F" + (i + 1) + ".png"));
+                avatarTexture[SUPERMAN, i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.Avatar.sprman_F" + (i + 1) + ".png"));
             }
             for (int i = 0; i < TOTAL_AVATAR_FRAMES[CORDOVA]; i++)
             {
-                avatarTexture[CORDOVA, i] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.Avatar.cordova_F" + (i + 1) + ".png"));
+                avatarTexture[CORDOVA, i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.Avatar.cordova_F" + (i + 1) + ".png"));
             }
             for (int i = 0; i < TOTAL_AVATAR_FRAMES[LAZY]; i++)
             {
-                avatarTexture[LAZY, i] = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.Avatar.lzyboy_F" + (i + 1) + ".png"));
+                avatarTexture[LAZY, i] = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.Avatar.lzyboy_F" + (i + 1) + ".png"));
             }
 
-            rainbowStick = (Texture2D)Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.misc.rainbow_stick1px.png"));
+            rainbowStick = Texture2D.FromFile(device, assembly.GetManifestResourceStream("Jukebox.RainbowSurfer.misc.rainbow_stick1px.png"));
 
             spriteBatch = new SpriteBatch(device);
         }
