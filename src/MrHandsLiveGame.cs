@@ -28,7 +28,6 @@ namespace Jukebox
         private const int EXPLODE = 4;
         private const int SCROLL_LEFT = 0;
         private const int SCROLL_RIGHT = 1;
-        private const double SCROLL_CONSTANT = 30;
         private const double SCROLL_PAUSE = 2;
 
         private const int START_SCREEN = 0;

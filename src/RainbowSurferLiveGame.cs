@@ -268,7 +268,6 @@ namespace Jukebox
         private const int SCROLL_LEFT = 0;
         private const int SCROLL_RIGHT = 1;
 
-        private const double SCROLL_CONSTANT = 30;
         private const double SCROLL_PAUSE = 2.0;
 
         private const int MAX_CLOVERS = 20;
@@ -298,7 +297,6 @@ namespace Jukebox
         private const int BACKGROUND_SPEED = 1;
 
         private const int WAVE_WIDTH = 3;
-        private const double WAVE_SPEED = 0.75;
 
         private const int AVATAR_HEIGHT = 100;
         private const int AVATAR_WIDTH = 100;
